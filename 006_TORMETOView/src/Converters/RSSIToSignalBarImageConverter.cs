@@ -1,0 +1,29 @@
+using System;
+using System.Globalization;
+using TORMETO.View.Utils;
+using Xamarin.Forms;
+
+namespace TORMETO.View.Converters
+{
+    public class RSSIToSignalBarImageConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var converted = string.Empty;
+
+            if (value is int)
+            {
+                int intValue = (int)value;
+                // Any non-int value, including null, gives an empty resource string.
+                converted = RssiHelper.GetRssiBarImageResourceString(intValue);
+            }
+
+            return converted;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using TORMETO.Shared;
+using TORMETO.Shared.Enums;
+using TORMETO.ViewModel.Sections.Blinds.Devices.Global;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TORMETO.View.Pages.Devices.Sections.Blinds
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeviceGlobalBlindsPositiveRotationView :
+        BaseSectionView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TORMETO.View.Pages.Devices.Sections.Scenes
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeviceSceneDetailPage : TORMETODataBindedContentPage
+    {
+    }
+}
