@@ -49,7 +49,7 @@ namespace TORMETO.Droid
             PersistenceManager.Instance.Initialize();
             // Only the Themed value selects the dark style and toolbar; every other stored value
             // falls back to the light pair.
-            if (PersistenceManager.Instance.PreferedAppColorTheme == AppColorThemeEnum.Themed)
+            if (PersistenceManager.Instance.PreferedAppColorTheme == AppColorThemeEnum.Dark)
             {
                 SetTheme(Resource.Style.TORMETOThemeDark);
                 ToolbarResource = Resource.Layout.Toolbar;

@@ -286,7 +286,7 @@ namespace TORMETO.Model.Database
             {
                 switch (entityModification.PreferenceModification)
                 {
-                    case PreferenceModificationEnum.BrightnessControl:
+                    case PreferenceModificationEnum.LightIntensity:
                         // Brightness, fan and blind values must have been stored as plain
                         // integers; int.Parse uses the current culture here.
                         AddModificationItemModel<LightsModificationModel>(model, new LightIntensityModificationItemModel
@@ -294,7 +294,7 @@ namespace TORMETO.Model.Database
                             Value = int.Parse(entityModification.Value)
                         });
                         break;
-                    case PreferenceModificationEnum.TemperatureSetpointAbsolute:
+                    case PreferenceModificationEnum.TemperatureSetpoint:
                         AddModificationItemModel<TemperatureModificationModel>(model, new TemperatureAbsoluteSetpointModificationItemModel
                         {
                             Value = float.Parse(entityModification.Value, CultureInfo.InvariantCulture)
@@ -312,13 +312,13 @@ namespace TORMETO.Model.Database
                             Value = int.Parse(entityModification.Value)
                         });
                         break;
-                    case PreferenceModificationEnum.BlindsClosing:
+                    case PreferenceModificationEnum.BlindLevel:
                         AddModificationItemModel<BlindsModificationModel>(model, new BlindLevelModificationItemModel
                         {
                             Value = int.Parse(entityModification.Value)
                         });
                         break;
-                    case PreferenceModificationEnum.Louvers:
+                    case PreferenceModificationEnum.BlindRotation:
                         AddModificationItemModel<BlindsModificationModel>(model, new BlindRotationModificationItemModel
                         {
                             Value = int.Parse(entityModification.Value)

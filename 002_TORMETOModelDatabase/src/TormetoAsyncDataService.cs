@@ -445,7 +445,7 @@ namespace TORMETO.Model.Database
                 }
             }
 
-            if (deviceEntity.DeviceSectionOrderedList.Any(d => d.Section == DeviceSectionEnum.Fans))
+            if (deviceEntity.DeviceSectionOrderedList.Any(d => d.Section == DeviceSectionEnum.Fan))
             {
                 try
                 {
@@ -560,7 +560,7 @@ namespace TORMETO.Model.Database
             {
                 // Old modifications are removed before the update, so a modification that was
                 // dropped from the model does not survive.
-                await ConnectionAsync.Table<PreferenceModificationEntity>().DeleteAsync(pm => pm.PreferenceId == oldPreferenceEntity.Id);
+                await ConnectionAsync.Table<PreferenceModificationEntity>().DeleteAsync(pm => pm.PreferenceId == newPreferenceEntity.Id);
                 await UpdateEntityAsync(newPreferenceEntity);
             }
 
@@ -679,7 +679,7 @@ namespace TORMETO.Model.Database
                     }
                 }
 
-                if (deviceEntity.DeviceSectionOrderedList.Any(d => d.Section == DeviceSectionEnum.Fans))
+                if (deviceEntity.DeviceSectionOrderedList.Any(d => d.Section == DeviceSectionEnum.Fan))
                 {
                     InsertEntity(deviceEntity.FanConfiguration, conn);
                 }

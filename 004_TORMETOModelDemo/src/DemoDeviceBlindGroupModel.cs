@@ -37,13 +37,13 @@ namespace TORMETO.Model.Demo
         {
             // Without auto support this always reads as AutoModeNone, whatever was stored; the
             // stored value returns if HasAuto becomes true.
-            get { if (!HasAuto) { return AutoModeEnum.AutoModeNone; } return _levelAuto; }
+            get { if (!HasAuto) { return AutoModeEnum.Disabled; } return _levelAuto; }
             set => SetProperty(ref _levelAuto, value);
         }
         private AutoModeEnum _rotationAuto;
         public AutoModeEnum RotationAuto
         {
-            get { if (!HasAuto) { return AutoModeEnum.AutoModeNone; } return _rotationAuto; }
+            get { if (!HasAuto) { return AutoModeEnum.Disabled; } return _rotationAuto; }
             set => SetProperty(ref _rotationAuto, value);
         }
         public bool IsEnabled { get; internal set; } = true;
@@ -56,7 +56,7 @@ namespace TORMETO.Model.Demo
                 // Clamped to 0..100, e.g. 103 becomes 100 and -2 becomes 0.
                 this.Level = level > 100 ? 100 : level < 0 ? 0 : level;
                 // Any manual level change drops the group out of scheduled mode.
-                await SetLevelAutoAsync(AutoModeEnum.AutoModeManual, cancellationToken);
+                await SetLevelAutoAsync(AutoModeEnum.Off, cancellationToken);
                 ((DemoModelManager.Instance.DemoConnectedDevice.GlobalBlinds) as DemoDeviceGlobalBlindsModel).Level = Convert.ToInt32(DemoModelManager.Instance.DemoConnectedDevice.BlindGroups.ToList().Select(bg => bg.Level).Average());
             }, cancellationToken);
         }
@@ -66,7 +66,7 @@ namespace TORMETO.Model.Demo
             {
                 // Rotation is not clamped, unlike Level.
                 this.Rotation = rotation;
-                await SetRotationAutoAsync(AutoModeEnum.AutoModeManual, cancellationToken);
+                await SetRotationAutoAsync(AutoModeEnum.Off, cancellationToken);
                 ((DemoModelManager.Instance.DemoConnectedDevice.GlobalBlinds) as DemoDeviceGlobalBlindsModel).Rotation = Convert.ToInt32(DemoModelManager.Instance.DemoConnectedDevice.BlindGroups.ToList().Select(bg => bg.Rotation).Average());
             }, cancellationToken);
         }
@@ -83,13 +83,13 @@ namespace TORMETO.Model.Demo
                 // Read back through the getter, so a group without HasAuto contributes
                 // AutoModeNone here.
                 AutoModeEnum autoMode = this.LevelAuto;
-                if (LevelAuto == AutoModeEnum.AutoModeAutoScheduled)
+                if (LevelAuto == AutoModeEnum.Auto)
                 {
                     foreach (var bg in DemoModelManager.Instance.DemoConnectedDevice.BlindGroups)
                     {
-                        if (bg.LevelAuto != AutoModeEnum.AutoModeAutoScheduled)
+                        if (bg.LevelAuto != AutoModeEnum.Auto)
                         {
-                            autoMode = AutoModeEnum.AutoModeManual;
+                            autoMode = AutoModeEnum.Off;
                             break;
                         }
                     }
@@ -103,13 +103,13 @@ namespace TORMETO.Model.Demo
             {
                 this.RotationAuto = auto;
                 AutoModeEnum autoMode = this.RotationAuto;
-                if (RotationAuto == AutoModeEnum.AutoModeAutoScheduled)
+                if (RotationAuto == AutoModeEnum.Auto)
                 {
                     foreach (var bg in DemoModelManager.Instance.DemoConnectedDevice.BlindGroups)
                     {
-                        if (bg.RotationAuto != AutoModeEnum.AutoModeAutoScheduled)
+                        if (bg.RotationAuto != AutoModeEnum.Auto)
                         {
-                            autoMode = AutoModeEnum.AutoModeManual;
+                            autoMode = AutoModeEnum.Off;
                             break;
                         }
                     }
@@ -135,24 +135,24 @@ namespace TORMETO.Model.Demo
                 this.RotationAuto = auto;
                 AutoModeEnum levelAutoMode = this.LevelAuto;
                 AutoModeEnum rotationAutoMode = this.RotationAuto;
-                if (LevelAuto == AutoModeEnum.AutoModeAutoScheduled)
+                if (LevelAuto == AutoModeEnum.Auto)
                 {
                     foreach (var bg in DemoModelManager.Instance.DemoConnectedDevice.BlindGroups)
                     {
-                        if (bg.LevelAuto != AutoModeEnum.AutoModeAutoScheduled)
+                        if (bg.LevelAuto != AutoModeEnum.Auto)
                         {
-                            levelAutoMode = AutoModeEnum.AutoModeManual;
+                            levelAutoMode = AutoModeEnum.Off;
                             break;
                         }
                     }
                 }
-                if (RotationAuto == AutoModeEnum.AutoModeAutoScheduled)
+                if (RotationAuto == AutoModeEnum.Auto)
                 {
                     foreach (var bg in DemoModelManager.Instance.DemoConnectedDevice.BlindGroups)
                     {
-                        if (bg.RotationAuto != AutoModeEnum.AutoModeAutoScheduled)
+                        if (bg.RotationAuto != AutoModeEnum.Auto)
                         {
-                            rotationAutoMode = AutoModeEnum.AutoModeManual;
+                            rotationAutoMode = AutoModeEnum.Off;
                             break;
                         }
                     }

@@ -53,10 +53,10 @@ namespace TORMETO.Model.Demo
             foreach (var aqPoint in aqInfo)
                 aqPoint.DeviceSection = aqPoint.Id.ToString() switch
                 {
-                    ID_NLIGHT => DeviceSectionEnum.GlobalLights | DeviceSectionEnum.GlobalBlinds | DeviceSectionEnum.CustomActions,
-                    ID_HVAC   => DeviceSectionEnum.AmbientTemp | DeviceSectionEnum.Fan | DeviceSectionEnum.CustomActions,
-                    ID_WRC    => DeviceSectionEnum.GlobalLights,
-                    _ => DeviceSectionEnum.GlobalLights | DeviceSectionEnum.Fan | DeviceSectionEnum.GlobalBlinds | DeviceSectionEnum.AmbientTemp | DeviceSectionEnum.CustomActions
+                    ID_NLIGHT => DeviceSectionEnum.Lights | DeviceSectionEnum.Blinds | DeviceSectionEnum.CustomActions,
+                    ID_HVAC   => DeviceSectionEnum.Temperature | DeviceSectionEnum.Fan | DeviceSectionEnum.CustomActions,
+                    ID_WRC    => DeviceSectionEnum.Lights,
+                    _ => DeviceSectionEnum.Lights | DeviceSectionEnum.Fan | DeviceSectionEnum.Blinds | DeviceSectionEnum.Temperature | DeviceSectionEnum.CustomActions
                 };
 
             // The caller gets the List typed as IList, so adding or removing points later changes
@@ -72,7 +72,7 @@ namespace TORMETO.Model.Demo
             new DemoAccessPointModel
             {
                 Id = deviceId, Name = name, RSSI = rssi, ConfigurationRevision = 1, Favorite = favorite,
-                DeviceSection = DeviceSectionEnum.GlobalLights | DeviceSectionEnum.GlobalBlinds | DeviceSectionEnum.Fan | DeviceSectionEnum.AmbientTemp | DeviceSectionEnum.Scenes | DeviceSectionEnum.CustomActions,
+                DeviceSection = DeviceSectionEnum.Lights | DeviceSectionEnum.Blinds | DeviceSectionEnum.Fan | DeviceSectionEnum.Temperature | DeviceSectionEnum.Scenes | DeviceSectionEnum.CustomActions,
             };
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace TORMETO.Model.Demo
             new DemoAccessPointModel
             {
                 Id = deviceId, Name = name, RSSI = rssi, ConfigurationRevision = 1, Favorite = favorite,
-                DeviceSection = DeviceSectionEnum.GlobalLights | DeviceSectionEnum.GlobalBlinds | DeviceSectionEnum.CustomActions,
+                DeviceSection = DeviceSectionEnum.Lights | DeviceSectionEnum.Blinds | DeviceSectionEnum.CustomActions,
             };
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace TORMETO.Model.Demo
             new DemoAccessPointModel
             {
                 Id = deviceId, Name = name, RSSI = rssi, ConfigurationRevision = 1, Favorite = favorite,
-                DeviceSection = DeviceSectionEnum.AmbientTemp | DeviceSectionEnum.Fan | DeviceSectionEnum.Scenes | DeviceSectionEnum.CustomActions,
+                DeviceSection = DeviceSectionEnum.Temperature | DeviceSectionEnum.Fan | DeviceSectionEnum.Scenes | DeviceSectionEnum.CustomActions,
             };
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace TORMETO.Model.Demo
             new DemoAccessPointModel
             {
                 Id = deviceId, Name = name, RSSI = rssi, ConfigurationRevision = 1, Favorite = favorite,
-                DeviceSection = DeviceSectionEnum.GlobalLights, RequiresPasscode = true
+                DeviceSection = DeviceSectionEnum.Lights, RequiresPasscode = true
             };
 
         /// <summary>
@@ -149,25 +149,25 @@ namespace TORMETO.Model.Demo
             new DemoDeviceModel
             {
                 DeviceId = id, RSSI = rssi, Name = name,
-                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.GlobalLights, DeviceSectionEnum.AmbientTemp, DeviceSectionEnum.Fan, DeviceSectionEnum.GlobalBlinds, DeviceSectionEnum.Scenes, DeviceSectionEnum.CustomActions },
+                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.Lights, DeviceSectionEnum.Temperature, DeviceSectionEnum.Fan, DeviceSectionEnum.Blinds, DeviceSectionEnum.Scenes, DeviceSectionEnum.CustomActions },
                 Temperature = new DemoDeviceTemperatureModel
                 {
-                    TemperatureUnit = TemperatureUnitEnum.Celcius, MinimumSetpoint = 20, MaximumSetpoint = 30, SetpointStep = 0.1, DisplayPrecision = 0.1, HasAmbientTemperature = false, Temperature = 23,
+                    TemperatureUnit = TemperatureUnitEnum.Celsius, MinimumSetpoint = 20, MaximumSetpoint = 30, SetpointStep = 0.1, DisplayPrecision = 0.1, HasAmbientTemperature = false, Temperature = 23,
                     HasHumidity = true, Humidity = 50,
                     HasCO2 = true, CO2Level = 200,
-                    SetpointMode = TemperatureSetpointModeEnum.Single, Setpoint = 23.5, HVACMode =  HVACModeEnum.Cool
+                    SetpointMode = TemperatureSetpointModeEnum.Absolute, Setpoint = 23.5, HVACMode =  HVACModeEnum.Cool
                 },
                 GlobalLights = new DemoDeviceGlobalLightsModel
                 {
                     Intensity = 50,
                     HasAuto = true,
-                    Auto = AutoModeEnum.On,
-                    ControlScheme = GlobalControlSchemeEnum.SimpleUI
+                    Auto = AutoModeEnum.Auto,
+                    ControlScheme = GlobalControlSchemeEnum.SliderMode
                 },
                 LightGroups = (CreateUnifiedLightGroups()).Where(lg => lg.IsEnabled),
                 Fan = new DemoDeviceFanModel
                 {
-                    Mode = FanModeEnum.Auto, HasAuto = true, Auto = AutoModeEnum.On, Speed = 2
+                    Mode = FanModeEnum.Auto, HasAuto = true, Auto = AutoModeEnum.Auto, Speed = 2
                 },
                 GlobalBlinds = new DemoDeviceGlobalBlindsModel
                 {
@@ -175,8 +175,8 @@ namespace TORMETO.Model.Demo
                     Level = 70,
                     Rotation = 60,
                     HasAuto = true,
-                    LevelAuto = AutoModeEnum.On,
-                    RotationAuto = AutoModeEnum.On
+                    LevelAuto = AutoModeEnum.Auto,
+                    RotationAuto = AutoModeEnum.Auto
                 },
                 BlindGroups = CreateUnifiedBlindGroups(BlindConfigurationEnum.ALwaysRotate).Where(bg => bg.IsEnabled),
                 Scenes = CreateUnifiedScenes(),
@@ -192,17 +192,17 @@ namespace TORMETO.Model.Demo
             new DemoDeviceModel
             {
                 DeviceId = id, RSSI = rssi, Name = name,
-                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.GlobalLights, DeviceSectionEnum.GlobalBlinds, DeviceSectionEnum.CustomActions },
+                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.Lights, DeviceSectionEnum.Blinds, DeviceSectionEnum.CustomActions },
                 GlobalLights = new DemoDeviceGlobalLightsModel
                 {
                     Intensity = 68,
-                    ControlScheme = GlobalControlSchemeEnum.Advanced,
+                    ControlScheme = GlobalControlSchemeEnum.RaiseLower,
                 },
                 LightGroups = (CreateNLightLightGroups()).Where(lg => lg.IsEnabled),
                 GlobalBlinds = new DemoDeviceGlobalBlindsModel
                 {
                     BlindConfiguration = BlindConfigurationEnum.UpOnly,
-                    ControlScheme = GlobalControlSchemeEnum.Advanced,
+                    ControlScheme = GlobalControlSchemeEnum.RaiseLower,
                     Level = 50
                 },
                 BlindGroups = (CreateNLightBlindGroups(BlindConfigurationEnum.UpOnly)).Where(bg => bg.IsEnabled),
@@ -218,17 +218,17 @@ namespace TORMETO.Model.Demo
             new DemoDeviceModel
             {
                 DeviceId = id, RSSI = rssi, Name = name,
-                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.AmbientTemp, DeviceSectionEnum.Fan, DeviceSectionEnum.Scenes, DeviceSectionEnum.CustomActions },
+                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.Temperature, DeviceSectionEnum.Fan, DeviceSectionEnum.Scenes, DeviceSectionEnum.CustomActions },
                 Temperature = new DemoDeviceTemperatureModel
                 {
-                    TemperatureUnit = TemperatureUnitEnum.Farenheit, MinimumSetpoint = -18, MaximumSetpoint = 18, SetpointStep = 0.5, DisplayPrecision = 0.1, HasAmbientTemperature = true, Temperature = 75.2,
+                    TemperatureUnit = TemperatureUnitEnum.Fahrenheit, MinimumSetpoint = -18, MaximumSetpoint = 18, SetpointStep = 0.5, DisplayPrecision = 0.1, HasAmbientTemperature = true, Temperature = 75.2,
                     HasHumidity = true, Humidity = 50,
                     HasCO2 = false, CO2Level = 200,
-                    SetpointMode = TemperatureSetpointModeEnum.Dual, Setpoint = -1.5, HVACMode =  HVACModeEnum.HeatCool
+                    SetpointMode = TemperatureSetpointModeEnum.Relative, Setpoint = -1.5, HVACMode =  HVACModeEnum.HeatCool
                 },
                 Fan = new DemoDeviceFanModel
                 {
-                    Mode = FanModeEnum.Manual, Speed = 50
+                    Mode = FanModeEnum.Analog, Speed = 50
                 },
                 Scenes = CreateHVACScenes(),
                 CustomActions = CreateHVACCustomActions().Where(ca => ca.IsEnabled),
@@ -243,13 +243,13 @@ namespace TORMETO.Model.Demo
             new DemoDeviceWithPasscodeModel
             {
                 DeviceId = id, RSSI = rssi, Name = name,
-                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.GlobalLights },
+                OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.Lights },
                 GlobalLights = new DemoDeviceGlobalLightsModel
                 {
                     Intensity = 50,
                     HasAuto = true,
-                    Auto = AutoModeEnum.On,
-                    ControlScheme = GlobalControlSchemeEnum.SimpleUI
+                    Auto = AutoModeEnum.Auto,
+                    ControlScheme = GlobalControlSchemeEnum.SliderMode
                 },
                 LightGroups = (CreateWRCLightGroups()).Where(lg => lg.IsEnabled)
             };
@@ -259,14 +259,14 @@ namespace TORMETO.Model.Demo
         /// </summary>
         private static IList<IDeviceLightGroupModel> CreateUnifiedLightGroups() => new List<IDeviceLightGroupModel>
         {
-            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-02", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-03", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-04", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-05", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.On },
-            new DemoDeviceLightGroupModel { Index = 5, Name = "LG-06", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On},                
-            new DemoDeviceLightGroupModel { Index = 6, Name = "LG-07", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On },
-            new DemoDeviceLightGroupModel { Index = 7, Name = "LG-08", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.On, },                
+            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-02", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-03", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-04", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-05", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.Auto },
+            new DemoDeviceLightGroupModel { Index = 5, Name = "LG-06", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto},                
+            new DemoDeviceLightGroupModel { Index = 6, Name = "LG-07", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto },
+            new DemoDeviceLightGroupModel { Index = 7, Name = "LG-08", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.Auto, },                
         };
         
         /// <summary>
@@ -275,25 +275,25 @@ namespace TORMETO.Model.Demo
         /// </summary>
         private static IList<IDeviceLightGroupModel> CreateNLightLightGroups() => new List<IDeviceLightGroupModel>
         {
-            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 75, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-01 CCT", Intensity = 4000, MinCCT = 3000, MaxCCT = 5000, LightConfiguration = LightConfigurationEnum.CCTOnly },
-            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-02", Intensity = 75, LightConfiguration = LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-02 CCT", Intensity = 4000, MinCCT = 3000, MaxCCT = 5000, LightConfiguration = LightConfigurationEnum.CCTOnly },
-            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-03", Intensity = 25, LightConfiguration = LightConfigurationEnum.DimOnly },
+            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 75, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-01 CCT", Intensity = 4000, MinCCT = 3000, MaxCCT = 5000, LightConfiguration = LightConfigurationEnum.CCT },
+            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-02", Intensity = 75, LightConfiguration = LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-02 CCT", Intensity = 4000, MinCCT = 3000, MaxCCT = 5000, LightConfiguration = LightConfigurationEnum.CCT },
+            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-03", Intensity = 25, LightConfiguration = LightConfigurationEnum.Dim },
             new DemoDeviceLightGroupModel { Index = 5, Name = "LG-04 ", Intensity = 100, LightConfiguration = LightConfigurationEnum.RelayOnly },
-            new DemoDeviceLightGroupModel { Index = 6, Name = "Raise", LightConfiguration = LightConfigurationEnum.MomentaryOnly },
+            new DemoDeviceLightGroupModel { Index = 6, Name = "Raise", LightConfiguration = LightConfigurationEnum.RaiseLower },
         };
         
         private static IList<IDeviceLightGroupModel> CreateWRCLightGroups() => new List<IDeviceLightGroupModel>
         {
-            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-02", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-03", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-04", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On, LightConfiguration =  LightConfigurationEnum.DimOnly },
-            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-05", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.On },
-            new DemoDeviceLightGroupModel { Index = 5, Name = "LG-06", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On},                
-            new DemoDeviceLightGroupModel { Index = 6, Name = "LG-07", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.On },
-            new DemoDeviceLightGroupModel { Index = 7, Name = "LG-08", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.On, },                
+            new DemoDeviceLightGroupModel { Index = 0, Name = "LG-01", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 1, Name = "LG-02", Intensity = 100, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 2, Name = "LG-03", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 3, Name = "LG-04", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto, LightConfiguration =  LightConfigurationEnum.Dim },
+            new DemoDeviceLightGroupModel { Index = 4, Name = "LG-05", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.Auto },
+            new DemoDeviceLightGroupModel { Index = 5, Name = "LG-06", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto},                
+            new DemoDeviceLightGroupModel { Index = 6, Name = "LG-07", Intensity = 50, HasAuto = true, Auto = AutoModeEnum.Auto },
+            new DemoDeviceLightGroupModel { Index = 7, Name = "LG-08", Intensity = 0, HasAuto = true, Auto = AutoModeEnum.Auto, },                
         };
 
         /// <summary>
@@ -304,14 +304,14 @@ namespace TORMETO.Model.Demo
         {
             return new List<IDeviceBlindGroupModel>
             {
-                new DemoDeviceBlindGroupModel { Index = 0, Name = "BG-01", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 1, Name = "BG-02", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 2, Name = "BG-03", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 3, Name = "BG-04", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 4, Name = "BG-05", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 5, Name = "BG-06", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },                
-                new DemoDeviceBlindGroupModel { Index = 6, Name = "BG-07", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
-                new DemoDeviceBlindGroupModel { Index = 7, Name = "BG-08", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.On, RotationAuto = AutoModeEnum.On, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 0, Name = "BG-01", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 1, Name = "BG-02", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 2, Name = "BG-03", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 3, Name = "BG-04", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 4, Name = "BG-05", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 5, Name = "BG-06", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },                
+                new DemoDeviceBlindGroupModel { Index = 6, Name = "BG-07", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
+                new DemoDeviceBlindGroupModel { Index = 7, Name = "BG-08", Level = 50, HasAuto = true, LevelAuto = AutoModeEnum.Auto, RotationAuto = AutoModeEnum.Auto, BlindConfiguration = rotation },
             };
         }
         
@@ -410,19 +410,19 @@ namespace TORMETO.Model.Demo
             {
                 // Each ChangeType decides which fields are filled in. Intensity uses
                 // LightIntensity, Color uses LightColor, and Both uses the two together.
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 75, HasDimSupport = true
+                Section = DeviceSectionEnum.Lights, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 75, HasDimSupport = true
             },
             new DemoDeviceSceneDetailLights
             {
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.Color, LightColor = Color.Yellow
+                Section = DeviceSectionEnum.Lights, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.Color, LightColor = Color.Yellow
             },
             new DemoDeviceSceneDetailLights
             {
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.Both, LightIntensity = 100, HasDimSupport =  false, LightColor = Color.LightBlue
+                Section = DeviceSectionEnum.Lights, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.Both, LightIntensity = 100, HasDimSupport =  false, LightColor = Color.LightBlue
             },
             new DemoDeviceSceneDetailLights
             {
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 4, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 0, HasDimSupport =  false
+                Section = DeviceSectionEnum.Lights, GroupIndex = 4, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 0, HasDimSupport =  false
             },
             new DemoDeviceSceneDetailFan
             {
@@ -430,39 +430,39 @@ namespace TORMETO.Model.Demo
             },
             new DemoDeviceSceneDetailTemperature
             {
-                Section = DeviceSectionEnum.AmbientTemp, ChangeType = SceneChangeTypeEnum.TemperatureContactClosure, TemperatureUnit = TemperatureUnitEnum.Celcius, TemperatureSetpoint = 22, DisplayPrecision = 1
+                Section = DeviceSectionEnum.Temperature, ChangeType = SceneChangeTypeEnum.TemperatureContactClosure, TemperatureUnit = TemperatureUnitEnum.Celsius, TemperatureSetpoint = 22, DisplayPrecision = 1
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 30, BlindLevel = 10, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 30, BlindLevel = 10, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 60, BlindLevel = 25, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 60, BlindLevel = 25, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 2, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 90, BlindLevel = 30, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 2, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 90, BlindLevel = 30, BlindConfiguration = BlindConfigurationEnum.ALwaysRotate
             },
                         new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.LevelContactClosure, BlindLevel = 40, BlindConfiguration = BlindConfigurationEnum.UpOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.LevelContactClosure, BlindLevel = 40, BlindConfiguration = BlindConfigurationEnum.UpOnly
             },
                         new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 4, ChangeType = SceneChangeTypeEnum.RotateContactClosure,  BlindRotation = -90, BlindConfiguration = BlindConfigurationEnum.RelayOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 4, ChangeType = SceneChangeTypeEnum.RotateContactClosure,  BlindRotation = -90, BlindConfiguration = BlindConfigurationEnum.RelayOnly
             },
                         new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 5, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = -45, BlindLevel = 50, BlindConfiguration = BlindConfigurationEnum.RelayOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 5, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = -45, BlindLevel = 50, BlindConfiguration = BlindConfigurationEnum.RelayOnly
             },
                         new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 6, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 0, BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.RelayOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 6, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 0, BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.RelayOnly
             },
                         new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 7, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 45, BlindLevel = 100, BlindConfiguration = BlindConfigurationEnum.RelayOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 7, ChangeType = SceneChangeTypeEnum.LevelAndRotation,  BlindRotation = 45, BlindLevel = 100, BlindConfiguration = BlindConfigurationEnum.RelayOnly
             },
         };
 
@@ -476,23 +476,23 @@ namespace TORMETO.Model.Demo
             {
                 // A LightIntensity of 75 is applied to a group whose Intensity otherwise holds a
                 // CCT value in the 3000..5000 range.
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 75, HasDimSupport = true
+                Section = DeviceSectionEnum.Lights, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 75, HasDimSupport = true
             },
             new DemoDeviceSceneDetailLights
             {
-                Section = DeviceSectionEnum.GlobalLights, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 100, HasDimSupport =  false
+                Section = DeviceSectionEnum.Lights, GroupIndex = 3, ChangeType = SceneChangeTypeEnum.Intensity, LightIntensity = 100, HasDimSupport =  false
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.LevelContactClosure,  BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.UpOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 0, ChangeType = SceneChangeTypeEnum.LevelContactClosure,  BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.UpOnly
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.LevelContactClosure, AutoMode = AutoModeEnum.Off
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 1, ChangeType = SceneChangeTypeEnum.LevelContactClosure, AutoMode = AutoModeEnum.Off
             },
             new DemoDeviceSceneDetailBlinds
             {
-                Section = DeviceSectionEnum.GlobalBlinds, GroupIndex = 2, ChangeType = SceneChangeTypeEnum.LevelContactClosure,  BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.UpOnly
+                Section = DeviceSectionEnum.Blinds, GroupIndex = 2, ChangeType = SceneChangeTypeEnum.LevelContactClosure,  BlindLevel = 75, BlindConfiguration = BlindConfigurationEnum.UpOnly
             },
         };
 
@@ -509,7 +509,7 @@ namespace TORMETO.Model.Demo
             },
             new DemoDeviceSceneDetailTemperature
             {
-                Section = DeviceSectionEnum.AmbientTemp, ChangeType = SceneChangeTypeEnum.TemperatureContactClosure, TemperatureUnit = TemperatureUnitEnum.Farenheit, TemperatureSetpoint = 71.6, DisplayPrecision = 0.1
+                Section = DeviceSectionEnum.Temperature, ChangeType = SceneChangeTypeEnum.TemperatureContactClosure, TemperatureUnit = TemperatureUnitEnum.Fahrenheit, TemperatureSetpoint = 71.6, DisplayPrecision = 0.1
             },
         };
 

@@ -37,7 +37,7 @@ namespace TORMETO.Model.Demo
         {
             // Without auto support the getter reports None whatever was stored, so a stored Off or
             // On stays hidden until HasAuto is set.
-            get => this.HasAuto ? this._auto : AutoModeEnum.None;
+            get => this.HasAuto ? this._auto : AutoModeEnum.Disabled;
             set => this.SetProperty(ref this._auto, value);
         }
 
@@ -47,7 +47,7 @@ namespace TORMETO.Model.Demo
             {
                 // Percent mode clamps to 0..100, any other mode clamps to 0..3; e.g. 150 becomes
                 // 100 in Percent mode and 3 otherwise.
-                this.Speed = this.Mode == FanModeEnum.Percent ? speed > 100 ? 100 : speed < 0 ? 0 : speed : speed > 3 ? 3 : speed < 0 ? 0 : speed;
+                this.Speed = this.Mode == FanModeEnum.Analog ? speed > 100 ? 100 : speed < 0 ? 0 : speed : speed > 3 ? 3 : speed < 0 ? 0 : speed;
                 // A manual speed always turns auto off, the way a user override would.
                 this.Auto = AutoModeEnum.Off;
             });

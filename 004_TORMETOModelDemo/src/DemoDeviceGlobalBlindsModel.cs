@@ -50,13 +50,13 @@ namespace TORMETO.Model.Demo
 
         public AutoModeEnum LevelAuto
         {
-            get => this.HasAuto ? this._levelAuto : AutoModeEnum.None;
+            get => this.HasAuto ? this._levelAuto : AutoModeEnum.Disabled;
             set => this.SetProperty(ref this._levelAuto, value);
         }
 
         public AutoModeEnum RotationAuto
         {
-            get => this.HasAuto ? this._rotationAuto : AutoModeEnum.None;
+            get => this.HasAuto ? this._rotationAuto : AutoModeEnum.Disabled;
             set => this.SetProperty(ref this._rotationAuto, value);
         }
 

@@ -29,7 +29,7 @@ namespace TORMETO.Model.Demo
 
         public AutoModeEnum Auto
         {
-            get => this.HasAuto ? this._auto : AutoModeEnum.None;
+            get => this.HasAuto ? this._auto : AutoModeEnum.Disabled;
             set => this.SetProperty(ref this._auto, value);
         }
 

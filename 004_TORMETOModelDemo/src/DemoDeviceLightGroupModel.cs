@@ -75,7 +75,7 @@ namespace TORMETO.Model.Demo
 
         public AutoModeEnum Auto
         {
-            get => this.HasAuto ? this._autoMode : AutoModeEnum.None;
+            get => this.HasAuto ? this._autoMode : AutoModeEnum.Disabled;
             set => this.SetProperty(ref this._autoMode, value);
         }
 
@@ -130,11 +130,11 @@ namespace TORMETO.Model.Demo
                 AutoModeEnum modeToSendToGlobalLights = this.Auto;
                 // Global auto reads On only when every group is On; a single group that is not On
                 // turns it to Off.
-                if (this.Auto == AutoModeEnum.On)
+                if (this.Auto == AutoModeEnum.Auto)
                 {
                     foreach (DemoDeviceLightGroupModel lg in DemoModelManager.Instance.DemoConnectedDevice.LightGroups)
                     {
-                        if (lg.Auto != AutoModeEnum.On)
+                        if (lg.Auto != AutoModeEnum.Auto)
                         {
                             modeToSendToGlobalLights = AutoModeEnum.Off;
                             break;

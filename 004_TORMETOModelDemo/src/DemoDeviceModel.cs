@@ -203,7 +203,7 @@ namespace TORMETO.Model.Demo
                                 // Saved fan values are percentages. In step mode they map to 0..3:
                                 // 0 stays 0, 1..33 gives 1, 34..67 gives 2, and anything above
                                 // gives 3; e.g. 50 gives 2.
-                                int fanSpeed = this.Fan.Mode == FanModeEnum.Percent ? fanItemMod.IntValue : fanItemMod.IntValue == 0 ? 0 : fanItemMod.IntValue <= 33 ? 1 : fanItemMod.IntValue <= 67 ? 2 : 3;
+                                int fanSpeed = this.Fan.Mode == FanModeEnum.Analog ? fanItemMod.IntValue : fanItemMod.IntValue == 0 ? 0 : fanItemMod.IntValue <= 33 ? 1 : fanItemMod.IntValue <= 67 ? 2 : 3;
                                 await this.Fan.SetFanSpeedAsync(fanSpeed, cancellationToken);
                             }
                         }

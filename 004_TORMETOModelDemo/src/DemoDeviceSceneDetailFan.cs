@@ -2,7 +2,6 @@ namespace TORMETO.Model.Demo
 {
     using TORMETO.Model.Shared;
     using TORMETO.Model.Shared.Interfaces.Sections;
-    using TORMETO.Shared;
     using TORMETO.Shared.Enums;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Shared;
-using TORMETO.Shared.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -7,7 +7,7 @@ using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Navigation.Request;
 
 using Xamarin.Forms;

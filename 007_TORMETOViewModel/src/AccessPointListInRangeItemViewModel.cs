@@ -81,7 +81,7 @@ namespace TORMETO.ViewModel
             // The new value is shown at once, before it is saved.
             get => new Command(async () =>
             {
-                Favorite = Favorite == FavoriteEnum.NotFavorite ? FavoriteEnum.Favorite : FavoriteEnum.NotFavorite;
+                Favorite = Favorite == FavoriteEnum.None ? FavoriteEnum.Favorite : FavoriteEnum.None;
 
                 // save new favorite value
                 await ModelManager.Instance.SetFavoriteForAccessPointAsync(Id, Favorite);
@@ -89,7 +89,7 @@ namespace TORMETO.ViewModel
                 // if favorite auto connect is activated
                 // open auto connect information page if this is at least the second favorite
                 if (!ModelManager.Instance.IsSimulationMode &&
-                    PersistenceManager.Instance.PreferedAutoConnectionMethod == AutoConnectionEnum.FavoriteConnection &&
+                    PersistenceManager.Instance.PreferedAutoConnectionMethod == AutoConnectionEnum.FirstDeviceFound &&
                     Favorite == FavoriteEnum.Favorite &&
                     ModelManager.Instance.AccessPoints.Count(ap => ap.Favorite == FavoriteEnum.Favorite) > 1)
                 {

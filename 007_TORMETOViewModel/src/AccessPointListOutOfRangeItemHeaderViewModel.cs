@@ -1,4 +1,3 @@
-using TORMETO.Shared.Enums;
 
 using Xamarin.Forms;
 

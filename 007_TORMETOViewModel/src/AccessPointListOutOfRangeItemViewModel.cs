@@ -43,7 +43,7 @@ namespace TORMETO.ViewModel
             // No auto-connect prompt is raised here, unlike the in-range item.
             get => new Command(async () =>
             {
-                Favorite = Favorite == FavoriteEnum.NotFavorite ? FavoriteEnum.Favorite : FavoriteEnum.NotFavorite;
+                Favorite = Favorite == FavoriteEnum.None ? FavoriteEnum.Favorite : FavoriteEnum.None;
 
                 // save new favorite value
                 await ModelManager.Instance.SetFavoriteForAccessPointAsync(Id, Favorite);

@@ -2,12 +2,9 @@
 
 using System;
 using Xamarin.Forms;
-using TORMETO.Shared;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Telemetry;
 using TORMETO.Model;
-using TORMETO.Shared.Telemetry.Events;
 using TORMETO.ViewModel.Navigation.Request;
 
 #endregion
@@ -86,7 +83,7 @@ namespace TORMETO.ViewModel
                 {
                     // Cancelling clears the favorite flag for this access point before dismissing;
                     // the dismissal waits for that call to finish.
-                    await ModelManager.Instance.SetFavoriteForAccessPointAsync(_accessPointId, FavoriteEnum.NotFavorite);
+                    await ModelManager.Instance.SetFavoriteForAccessPointAsync(_accessPointId, FavoriteEnum.None);
                     NavigationService.Navigate(new DismissAutoConnectionInformationNavigationRequest());
                 });
             }

@@ -6,10 +6,8 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using TORMETO.Shared;
-using TORMETO.Shared.Bluetooth;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;
-using TORMETO.Shared.Asynchronous;
 using TORMETO.Shared.Telemetry.Events;
 using TORMETO.ViewModel.Navigation.Request;
 using TORMETO.ViewModel.Navigation.Request.Args;
@@ -94,7 +92,7 @@ namespace TORMETO.ViewModel
                 {
                     DeviceConnectionFailedNavigationRequestArgs = new DeviceConnectionFailedNavigationRequestArgs()
                     {
-                        DisconnectionReason = DisconnectionReasonEnum.ErrorUnknown
+                        DisconnectionReason = DisconnectionReasonEnum.ConnectionFailed
                     }
                 });
             }

@@ -61,15 +61,15 @@ namespace TORMETO.ViewModel
 
             switch (disconnectionReason)
             {
-                case DisconnectionReasonEnum.ErrorWrongPin:
+                case DisconnectionReasonEnum.AuthenticationFailed:
                     SummaryExplanation = LocalizationService.LocalizeKey(SUMMARY_WRONG_PIN);
                     DetailExplanation = LocalizationService.LocalizeKey(DETAIL_WRONG_PIN);
                     break;
-                case DisconnectionReasonEnum.ErrorUnsupported:
+                case DisconnectionReasonEnum.DeviceNotSupported:
                     SummaryExplanation = LocalizationService.LocalizeKey(SUMMARY_UNSUPPORTED);
                     DetailExplanation = LocalizationService.LocalizeKey(DETAIL_UNSUPPORTED);
                     break;
-                case DisconnectionReasonEnum.ErrorUnknown:
+                case DisconnectionReasonEnum.ConnectionFailed:
                     SummaryExplanation = LocalizationService.LocalizeKey(SUMMARY_CONNECTION_FAILED);
                     DetailExplanation = LocalizationService.LocalizeKey(DETAIL_CONNECTION_FAILED);
                     break;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using TORMETO.Model;
 using TORMETO.Model.Shared;
 using TORMETO.Model.Shared.Interfaces;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Exceptions;
 using TORMETO.Shared.Extensions;
@@ -179,7 +178,7 @@ namespace TORMETO.ViewModel
                     SupportFan = accessPoint.DeviceSection.HasFlag(DeviceSectionEnum.Fan);
                     SupportBlinds = accessPoint.DeviceSection.HasFlag(DeviceSectionEnum.Blinds);
                     SupportScenes = accessPoint.DeviceSection.HasFlag(DeviceSectionEnum.Scenes);
-                    SupportActions = accessPoint.DeviceSection.HasFlag(DeviceSectionEnum.Actions);
+                    SupportActions = accessPoint.DeviceSection.HasFlag(DeviceSectionEnum.CustomActions);
 
                     if (_connectImmediately)
                     {

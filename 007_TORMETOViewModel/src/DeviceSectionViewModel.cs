@@ -1,5 +1,4 @@
 using System;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using Xamarin.Forms;
 
@@ -94,7 +93,7 @@ namespace TORMETO.ViewModel
                 case DeviceSectionEnum.Scenes:
                     SectionImage = ViewModelManager.Instance.ImageThemeService.ResolveImageResourceKey(SECTION_IMAGE_KEY_SCENES);
                     break;
-                case DeviceSectionEnum.Actions:
+                case DeviceSectionEnum.CustomActions:
                     SectionImage = ViewModelManager.Instance.ImageThemeService.ResolveImageResourceKey(SECTION_IMAGE_KEY_ACTIONS);
                     break;
             }

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using Xamarin.Forms;
 
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Navigation.Request;
 using TORMETO.ViewModel.Navigation.Request.Args;
 using TORMETO.Shared.Enums;
@@ -215,7 +215,7 @@ namespace TORMETO.ViewModel
 
                 // SectionList comes from the base class, which builds it from
                 // GetSupportedDeviceSectionViewModels, so it reflects the same device read here.
-                HasGlobalLightControls = SectionList.Any(ds => ds.Section == DeviceSectionEnum.GlobalLighting);
+                HasGlobalLightControls = SectionList.Any(ds => ds.Section == DeviceSectionEnum.Lights);
             }
         }
 
@@ -384,8 +384,8 @@ namespace TORMETO.ViewModel
         /// </summary>
         private void ActivateLightSection()
         {
-            if (ActiveSection != DeviceSectionEnum.GlobalLighting)
-                SectionSelected(DeviceSectionEnum.GlobalLighting);
+            if (ActiveSection != DeviceSectionEnum.Lights)
+                SectionSelected(DeviceSectionEnum.Lights);
         }
 
         /// <summary>

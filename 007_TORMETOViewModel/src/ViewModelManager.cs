@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using TORMETO.Model;
-using TORMETO.Shared.Enums;
 using TORMETO.Shared.Services.LaunchInfo;
 using TORMETO.ViewModel.Navigation;
 using TORMETO.ViewModel.Navigation.Request;

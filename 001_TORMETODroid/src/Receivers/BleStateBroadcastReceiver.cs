@@ -30,7 +30,7 @@ namespace TORMETO.Droid.Receivers
                     bleAdapter.NotifyStateChanged(BleAdapterState.Unavailable);
                     break;
                 case (int)State.On:
-                    bleAdapter.NotifyStateChanged(BleAdapterState.Poweredon);
+                    bleAdapter.NotifyStateChanged(BleAdapterState.PoweredOn);
                     break;
             }
         }

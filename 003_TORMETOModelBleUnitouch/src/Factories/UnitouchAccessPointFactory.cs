@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 using TORMETO.Model.Ble.Unitouch.Models;
 using TORMETO.Model.Ble.Unitouch.ProtocolBuffer.ManufacturerData;
@@ -13,7 +13,7 @@ using TORMETO.Model.Shared.Ble;
 using TORMETO.Model.Shared.Interfaces;
 using TORMETO.Model.Shared.Extensions;
 
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.Model.Ble.Unitouch.Factories
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 using TORMETO.Shared.Extensions;
 

@@ -2,7 +2,7 @@ namespace TORMETO.Model.Ble.Unitouch.Factories
 {
     using System;
     using System.Collections.Generic;
-    using AcuityBrands.Foundation.BluetoothLE;
+    using ZalviRen.Foundation.BluetoothLE;
     using TORMETO.Shared.Extensions;
 
     public class UnitouchV2UuidProvider : IUuidProvider

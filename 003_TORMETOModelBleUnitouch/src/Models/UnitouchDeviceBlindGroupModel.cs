@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZalviRen.Foundation.BluetoothLE;
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;

@@ -1,5 +1,5 @@
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Shared.Interfaces.Sections;
@@ -11,7 +11,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 namespace TORMETO.Model.Ble.Unitouch.Models
 {

@@ -1,5 +1,5 @@
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;
@@ -13,7 +13,7 @@ using System;
 using System.Threading;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 namespace TORMETO.Model.Ble.Unitouch.Models
 {
@@ -64,7 +64,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // Setting HasAuto overwrites Auto, so any previously chosen auto mode is reset to
                 // Enabled or Disabled.
                 this._hasAuto = value;
-                this.Auto = this._hasAuto ? AutoModeEnum.Enabled : AutoModeEnum.Disabled;
+                this.Auto = this._hasAuto ? AutoModeEnum.Off : AutoModeEnum.Disabled;
             }
         }
         

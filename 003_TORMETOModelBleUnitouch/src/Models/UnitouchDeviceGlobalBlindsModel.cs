@@ -1,5 +1,5 @@
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;
@@ -13,7 +13,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 namespace TORMETO.Model.Ble.Unitouch.Models
 {
@@ -46,9 +46,9 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             {
                 this._blindConfiguration = value;
                 // Anything other than LevelOnly counts as having rotation.
-                WriteBlindAutoRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.LevelOnly;
-                WriteBlindLevelRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.LevelOnly;
-                WriteBlindRotationRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.LevelOnly;
+                WriteBlindAutoRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.None;
+                WriteBlindLevelRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.None;
+                WriteBlindRotationRequest.HasRotation = this._blindConfiguration != BlindConfigurationEnum.None;
             }
         }
 
@@ -74,7 +74,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             {
                 this._hasAuto = value;
                 // Both auto modes are reset together whenever HasAuto is assigned.
-                this.LevelAuto = this.RotationAuto = this._hasAuto ? AutoModeEnum.Enabled : AutoModeEnum.Disabled;
+                this.LevelAuto = this.RotationAuto = this._hasAuto ? AutoModeEnum.Off : AutoModeEnum.Disabled;
             }
         }
         
@@ -124,15 +124,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             // from that until the property is assigned.
             this.WriteBlindAutoRequest = new WriteGlobalBlindAutoRequest(new BleRequestConfig(connection, uuidProvider))
             {
-                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.LevelOnly,
+                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.None,
             };
             this.WriteBlindLevelRequest = new WriteGlobalBlindLevelRequest(new BleRequestConfig(connection, uuidProvider))
             {
-                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.LevelOnly
+                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.None
             };
             this.WriteBlindRotationRequest = new WriteGlobalBlindRotationRequest(new BleRequestConfig(connection, uuidProvider))
             {
-                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.LevelOnly
+                HasRotation = this.BlindConfiguration != BlindConfigurationEnum.None
             };
         }
 

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZalviRen.Foundation.BluetoothLE;
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;
@@ -47,7 +47,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 _hasAuto = value;
                 // Setting HasAuto also overwrites Auto, so assign HasAuto before Auto or the Auto
                 // value is lost.
-                Auto = _hasAuto ? AutoModeEnum.Enabled : AutoModeEnum.Disabled;
+                Auto = _hasAuto ? AutoModeEnum.Off : AutoModeEnum.Disabled;
             }
         }
 

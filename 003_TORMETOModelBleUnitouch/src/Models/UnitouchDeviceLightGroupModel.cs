@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZalviRen.Foundation.BluetoothLE;
 using TORMETO.Model.Ble.Unitouch.Factories;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;
@@ -71,7 +71,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 _hasAuto = value;
                 // Overwrites Auto on every set, so set HasAuto before restoring a specific Auto
                 // value.
-                Auto = _hasAuto ? AutoModeEnum.Enabled : AutoModeEnum.Disabled;
+                Auto = _hasAuto ? AutoModeEnum.Off : AutoModeEnum.Disabled;
             }
         }
 

@@ -1,9 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using System.Threading.Tasks;
 
+using ZalviRen.Foundation.BluetoothLE;
+
+using TORMETO.Model.Ble.Unitouch.Factories;
+using TORMETO.Model.Ble.Unitouch.Requests;
+using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 using TORMETO.Model.Shared.Interfaces.Sections;
+using TORMETO.Model.Shared.Logging;
 
 using TORMETO.Shared;
+using TORMETO.Shared.Exceptions;
+using TORMETO.Shared.Telemetry;
+using TORMETO.Shared.Telemetry.Events;
 
 namespace TORMETO.Model.Ble.Unitouch.Models
 {
@@ -32,7 +44,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
     private bool _isActive;
 
     /// <summary>
-    /// Callers assign this themselves. Nothing in this class invokes it.
+    /// Invoked when the toggle finds no write characteristic.
     /// </summary>
     public Action<Exception> WriteFailedCallback { get; set; }
 
@@ -42,5 +54,39 @@ namespace TORMETO.Model.Ble.Unitouch.Models
       internal set => SetProperty(ref _sceneDetails, value, invokeExpensiveProperty: true);
     }
     private IList<IDeviceSceneDetail> _sceneDetails;
+
+    private static ILog Log => LogProvider.For<UnitouchDeviceSceneModel>();
+
+    private readonly Guid _deviceId;
+    private readonly Stopwatch _stopwatch = new Stopwatch();
+
+    private WriteActiveScenesRequest WriteActiveScenesRequest { get; }
+
+    public UnitouchDeviceSceneModel(BleConnection connection, IUuidProvider uuidProvider, Guid deviceId, int index)
+    {
+      _deviceId = deviceId;
+      Id = Index = index;
+      WriteActiveScenesRequest = new WriteActiveScenesRequest(new BleRequestConfig(connection, uuidProvider));
+    }
+
+    /// <summary>
+    /// One scene is active at a time: activating this scene writes its bit alone, toggling the
+    /// active scene clears them all. IsActive follows on the next live read.
+    /// </summary>
+    public async Task ToggleSceneAsync(CancellationToken token)
+    {
+      _stopwatch.Restart();
+      try
+      {
+        await WriteActiveScenesRequest.GetRequestTask(IsActive ? 0 : 1 << Index, token);
+      }
+      catch (BleCharacteristicNotFoundException ex)
+      {
+        Log.ErrorException(ex.Message, ex);
+        WriteFailedCallback?.Invoke(new WriteFailedException());
+      }
+      _stopwatch.Stop();
+      Tracker.TrackEvent(new BleWriteTelemetryEvent(_deviceId, _stopwatch.ElapsedMilliseconds));
+    }
   }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 
 //TORMETO Shared
 using TORMETO.Shared.Enums;
@@ -21,7 +21,7 @@ using TORMETO.Model.Ble.Unitouch.Requests.Writes;
 
 using Stopwatch = System.Diagnostics.Stopwatch;
 
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.Model.Ble.Unitouch.Models
 {

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using ZalviRen.Foundation.BluetoothLE;
-using TORMETO.Model.Ble.Unitouch.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model.Ble.Unitouch.Requests.Reads;
 using TORMETO.Model.Ble.Unitouch.Responses;
 using TORMETO.Shared.Exceptions;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AcuityBrands.Foundation.BluetoothLE;
+using ZalviRen.Foundation.BluetoothLE;
 using TORMETO.Model.Shared.Interfaces;
 
 namespace TORMETO.Model.Shared.Ble

@@ -7,7 +7,6 @@ using TORMETO.Model.Shared.Interfaces.Configurations;
 using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Model.Shared.Preferences;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Interfaces;
 
 namespace TORMETO.Model.Shared.Interfaces
 {

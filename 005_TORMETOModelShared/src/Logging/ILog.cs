@@ -2,7 +2,7 @@ using System;
 
 namespace TORMETO.Model.Shared.Logging
 {
-    internal interface ILog
+    public interface ILog
     {
         /// <summary>
         /// The message is a delegate so it can be built only when needed.

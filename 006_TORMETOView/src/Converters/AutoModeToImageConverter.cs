@@ -22,9 +22,9 @@ namespace TORMETO.View.Converters
 
 				// No shows no image. Manual shows the manual icon, and every other mode falls
 				// through to the full icon.
-				if (autoMode != AutoModeEnum.No)
+				if (autoMode != AutoModeEnum.Disabled)
 				{
-					image = ImageThemeManager.Instance.GetThemeImageFromResourceKey(autoMode == AutoModeEnum.Manual ? AUTO_MANUAL : AUTO_FULL);
+					image = ImageThemeManager.Instance.GetThemeImageFromResourceKey(autoMode == AutoModeEnum.Off ? AUTO_MANUAL : AUTO_FULL);
 				}
 			}
 

@@ -3,6 +3,8 @@ using TORMETO.ViewModel.Navigation;
 using TORMETO.ViewModel.Navigation.Request;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.View.Navigation.ViewModelNavigationService))]
+
 namespace TORMETO.View.Navigation
 {
     /// <summary>

@@ -1,5 +1,4 @@
-using TORMETO.Shared.Persistence;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 

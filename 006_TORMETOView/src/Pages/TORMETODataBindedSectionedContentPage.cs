@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.ViewModel;
 using Xamarin.Forms;

@@ -8,7 +8,7 @@ namespace TORMETO.View.Pages
 {
     public class TORMETONavigationPage : NavigationPage
     {
-        public static readonly BindableProperty AppColorThemeProperty = BindableProperty.Create(nameof(AppColorTheme), typeof(AppColorThemeEnum), typeof(TORMETONavigationPage), AppColorThemeEnum.AUTOMATIC);
+        public static readonly BindableProperty AppColorThemeProperty = BindableProperty.Create(nameof(AppColorTheme), typeof(AppColorThemeEnum), typeof(TORMETONavigationPage), AppColorThemeEnum.Light);
         public AppColorThemeEnum AppColorTheme
         {
             get => (AppColorThemeEnum)GetValue(AppColorThemeProperty);

@@ -21,13 +21,13 @@ namespace TORMETO.View.Templates
                     case DeviceSectionEnum.Temperature:
                         dataTemplate = TemperatureTemplate;
                         break;
-                    case DeviceSectionEnum.Light:
+                    case DeviceSectionEnum.Lights:
                         dataTemplate = LightTemplate;
                         break;
                     case DeviceSectionEnum.Fan:
                         dataTemplate = FanTemplate;
                         break;
-                    case DeviceSectionEnum.Blind:
+                    case DeviceSectionEnum.Blinds:
                         dataTemplate = BlindTemplate;
                         break;
                 }

@@ -27,7 +27,7 @@ namespace TORMETO.View.Templates
                 {
                     case LightConfigurationEnum.Dim:
                         return DimItemTemplate;
-                    case LightConfigurationEnum.Cct:
+                    case LightConfigurationEnum.CCT:
                         return CctItemTemplate;
                     case LightConfigurationEnum.RaiseLower:
                         return RaiseLowerItemTemplate;

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
 

@@ -1,5 +1,3 @@
-using TORMETO.Shared.Telemetry;
-using TORMETO.Shared.Telemetry.Events;
 using TORMETO.ViewModel.Navigation.Request;
 using Xamarin.Forms;
 

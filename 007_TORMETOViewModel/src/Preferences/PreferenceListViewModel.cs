@@ -194,7 +194,7 @@ namespace TORMETO.ViewModel.Preferences
                         // and water conversion and formatting, and the 0.5 arguments are passed
                         // the same for both.
                         var temperature = TemperatureHelper.ConvertTemperature(
-                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.F,
+                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Fahrenheit,
                             PersistenceManager.Instance.PreferedTemperatureUnit, false);
                         preferenceListItemModificationViewModel.StringValue =
                             TemperatureHelper.FormatTemperatureAsString(temperature, 0.5, 0.5, false);
@@ -203,7 +203,7 @@ namespace TORMETO.ViewModel.Preferences
                              PreferenceModificationEnum.GoalH20Temperature)
                     {
                         var temperature = TemperatureHelper.ConvertTemperature(
-                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.F,
+                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Fahrenheit,
                             PersistenceManager.Instance.PreferedTemperatureUnit, true);
                         preferenceListItemModificationViewModel.StringValue =
                             TemperatureHelper.FormatTemperatureAsString(temperature, 0.5, 0.5, true);

@@ -98,7 +98,7 @@ namespace TORMETO.ViewModel.Preferences
             // names as they are.
             if (ModelManager.Instance.Preferences.Any(p => p.Id != PreferenceId && p.Name == Name.Trim()))
             {
-                Validation = ValidationEnum.NotAvailable;
+                Validation = ValidationEnum.Duplicate;
                 return;
             }
 

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using TORMETO.Model;
 using TORMETO.Model.Shared.Preferences.Modifications;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Preferences;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
 using TORMETO.ViewModel.Navigation.Request;

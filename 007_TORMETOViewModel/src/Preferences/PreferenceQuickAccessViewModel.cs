@@ -190,7 +190,7 @@ namespace TORMETO.ViewModel.Preferences
 
                 // In manual mode the speed is kept as is. Otherwise levels 1 to 3 become
                 // percentages: 1 is 33, 2 is 67, 3 is 100, and any other value is 0.
-                if (device.Fan.Mode == FanModeEnum.Manual)
+                if (device.Fan.Mode == FanModeEnum.Analog)
                 {
                     fan.StringValue = device.Fan.Speed.ToString();
                     fan.Value = device.Fan.Speed;

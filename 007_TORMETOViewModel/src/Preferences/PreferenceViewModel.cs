@@ -105,7 +105,7 @@ namespace TORMETO.ViewModel.Preferences
             {
                 new DeviceSectionViewModel(DeviceSectionEnum.Lights, SectionSelected),
                 new DeviceSectionViewModel(DeviceSectionEnum.Temperature, SectionSelected),
-                new DeviceSectionViewModel(DeviceSectionEnum.Fans, SectionSelected),
+                new DeviceSectionViewModel(DeviceSectionEnum.Fan, SectionSelected),
                 new DeviceSectionViewModel(DeviceSectionEnum.Blinds, SectionSelected),
             };
         }
@@ -156,7 +156,7 @@ namespace TORMETO.ViewModel.Preferences
                     hasContent = preference.Modifications.Any(m => m is TemperatureModificationModel && m.Items.Any());
                     break;
 
-                case DeviceSectionEnum.Fans:
+                case DeviceSectionEnum.Fan:
                     hasContent = preference.Modifications.Any(m => m is FanModificationModel && m.Items.Any());
                     break;
 

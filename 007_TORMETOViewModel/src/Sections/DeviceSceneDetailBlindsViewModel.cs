@@ -1,9 +1,7 @@
 using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Model.Shared.Models;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Util;
 using System;
 using System.Linq;

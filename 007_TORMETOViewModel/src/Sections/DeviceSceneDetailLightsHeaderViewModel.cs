@@ -13,7 +13,7 @@ namespace TORMETO.ViewModel.Sections
         /// lighting entries exist.
         /// </summary>
         public DeviceSceneDetailLightsHeaderViewModel(int itemCount)
-            : base(DeviceSectionEnum.Lighting)
+            : base(DeviceSectionEnum.Lights)
         {
             this.HeaderImage = ViewModelManager.Instance.ImageThemeService.ResolveImageResourceKey("ic_device_strip_menu_lights");
             this.HeaderValue = $"{itemCount}/{MAX_NB_ITEMS} {LocalizationService.LocalizeKey(GROUPS_TEXT_KEY)}";

@@ -90,7 +90,7 @@ namespace TORMETO.ViewModel.Sections
                         vmList.Add(DeviceSceneDetailViewModelFactory.CreateSeparatorViewModel());
 
                     // Add header
-                    if (section == DeviceSectionEnum.Lighting || section == DeviceSectionEnum.Blinds)
+                    if (section == DeviceSectionEnum.Lights || section == DeviceSectionEnum.Blinds)
                         vmList.Add(DeviceSceneDetailViewModelFactory.CreateHeaderViewModel(section, vmListToAdd.Count));
 
                     // Add items

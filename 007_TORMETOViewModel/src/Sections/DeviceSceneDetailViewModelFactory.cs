@@ -40,7 +40,7 @@ namespace TORMETO.ViewModel.Sections
             BaseDeviceSceneDetailListItemViewModel vm = null;
             switch (section)
             {
-                case DeviceSectionEnum.Lighting:
+                case DeviceSectionEnum.Lights:
                     vm = new DeviceSceneDetailLightsHeaderViewModel(itemCount);
                     break;
                 case DeviceSectionEnum.Blinds:

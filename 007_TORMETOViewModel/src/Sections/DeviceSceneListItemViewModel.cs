@@ -1,6 +1,6 @@
 using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Navigation.Request;
 using System;
 using System.Linq;

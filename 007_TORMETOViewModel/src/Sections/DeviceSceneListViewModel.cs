@@ -4,8 +4,6 @@ using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Shared;
 using TORMETO.Shared.EventArguments;
-using TORMETO.Shared.Telemetry;
-using TORMETO.Shared.Util;
 using TORMETO.ViewModel.Navigation.Request;
 using TORMETO.ViewModel.Navigation.Request.Args;
 using Xamarin.Forms;

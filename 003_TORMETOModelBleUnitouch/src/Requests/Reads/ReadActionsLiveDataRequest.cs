@@ -4,7 +4,11 @@ using TORMETO.Model.Ble.Unitouch.Responses;
 using TORMETO.Model.Ble.Unitouch.Responses.Data;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace TORMETO.Model.Ble.Unitouch.Requests.Reads;
 

@@ -5,7 +5,11 @@ using TORMETO.Model.Ble.Unitouch.Responses.Data;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace TORMETO.Model.Ble.Unitouch.Requests.Reads;
 
@@ -106,7 +110,7 @@ public class ReadBlindsLiveDataRequest : BaseReadRequest<ReadBlindsLiveDataRespo
                     .Select(g => CreateBlindLiveData(new BlindRawData
                     {
                         HasAuto = g.HasAuto,
-                        HasRotation = g.BlindConfiguration != BlindConfigurationEnum.RaiseAndLower,
+                        HasRotation = g.BlindConfiguration != BlindConfigurationEnum.None,
                         Level = data.GetBlindGroupLevel(g.Index),
                         LevelFeedback = data.GetBlindGroupLevelFeedback(g.Index),
                         Rotation = data.GetBlindGroupRotation(g.Index),
@@ -155,24 +159,24 @@ public class ReadBlindsLiveDataRequest : BaseReadRequest<ReadBlindsLiveDataRespo
             if (rawData.HasRotation)
             {
                 // A NaN commanded value is how the panel marks auto as active.
-                levelAuto = float.IsNaN(rawData.Level) ? AutoModeEnum.Active : AutoModeEnum.Inactive;
+                levelAuto = float.IsNaN(rawData.Level) ? AutoModeEnum.Auto : AutoModeEnum.Off;
                 // Rotation auto is independent of level auto; either can be active alone.
-                rotationAuto = float.IsNaN(rawData.Rotation) ? AutoModeEnum.Active : AutoModeEnum.Inactive;
+                rotationAuto = float.IsNaN(rawData.Rotation) ? AutoModeEnum.Auto : AutoModeEnum.Off;
             }
             else
             {
                 // A blind without rotation keeps rotationAuto Disabled.
-                levelAuto = float.IsNaN(rawData.Level) ? AutoModeEnum.Active : AutoModeEnum.Inactive;
+                levelAuto = float.IsNaN(rawData.Level) ? AutoModeEnum.Auto : AutoModeEnum.Off;
             }
         }
         // Calculate the level and rotation, using the feedback values while in auto
-        int level = levelAuto == AutoModeEnum.Active
+        int level = levelAuto == AutoModeEnum.Auto
             ? float.IsNaN(rawData.LevelFeedback) ? 0 : Convert.ToInt32(rawData.LevelFeedback)
             : float.IsNaN(rawData.Level) ? 0 : Convert.ToInt32(rawData.Level);
         // In auto the reported feedback is shown; otherwise the commanded value is shown. A NaN in
         // the chosen source becomes 0, and fractions are rounded by Convert.ToInt32, for example
         // 42.5 becomes 42.
-        int rotation = rotationAuto == AutoModeEnum.Active
+        int rotation = rotationAuto == AutoModeEnum.Auto
             ? float.IsNaN(rawData.RotationFeedback) ? 0 : Convert.ToInt32(rawData.RotationFeedback)
             : float.IsNaN(rawData.Rotation) ? 0 : Convert.ToInt32(rawData.Rotation);
         // Create the blind live data with the calculated values

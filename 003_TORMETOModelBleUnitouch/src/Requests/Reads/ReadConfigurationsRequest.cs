@@ -5,7 +5,11 @@ using TORMETO.Model.Shared.Configurations;
 using TORMETO.Model.Shared.Interfaces.Configurations;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace TORMETO.Model.Ble.Unitouch.Requests.Reads;
 

@@ -51,13 +51,13 @@ namespace TORMETO.Model.Ble.Unitouch.Requests.Reads
                     var setpoint = float.IsNaN(tempSetpoint) ? 0 : Convert.ToDouble(tempSetpoint);
 
                     var fanSpeed = 0;
-                    var fanSpeedAutoMode = AutoModeEnum.NotAvailable;
+                    var fanSpeedAutoMode = AutoModeEnum.Disabled;
                     if (HasFan)
                     {
                         var fanSpeedValue = globalData.GetFanSpeed();
                         fanSpeedAutoMode = FanHasAuto
-                            ? (FanIsAnalog && float.IsNaN(fanSpeedValue)) || (!FanIsAnalog && fanSpeedValue == 1) ? AutoModeEnum.Auto : AutoModeEnum.Enabled
-                            : AutoModeEnum.NotAvailable;
+                            ? (FanIsAnalog && float.IsNaN(fanSpeedValue)) || (!FanIsAnalog && fanSpeedValue == 1) ? AutoModeEnum.Auto : AutoModeEnum.Off
+                            : AutoModeEnum.Disabled;
 
                         //Some device sand ECOfactor doesn't exist - should be NaN but is 0 (which is bad)
                         if (fanSpeedAutoMode == AutoModeEnum.Auto)

@@ -72,8 +72,8 @@ namespace TORMETO.Model.Ble.Unitouch.Requests.Reads
             var auto = rawData.HasAuto ? 
                 float.IsNaN(rawData.Intensity) ? 
                     AutoModeEnum.Auto : 
-                    AutoModeEnum.Enabled: 
-                AutoModeEnum.NotAvailable;
+                    AutoModeEnum.Off: 
+                AutoModeEnum.Disabled;
             var intensity = auto == AutoModeEnum.Auto
                 ? float.IsNaN(rawData.IntensityFeedback) ? 0 : Convert.ToInt32(rawData.IntensityFeedback)
                 : float.IsNaN(rawData.Intensity) ? 0 : Convert.ToInt32(rawData.Intensity);

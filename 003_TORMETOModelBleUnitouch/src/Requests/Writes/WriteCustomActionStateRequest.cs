@@ -1,5 +1,4 @@
 using TORMETO.Model.Ble.Unitouch.Helper;
-using TORMETO.Shared.Extensions;
 using System;
 using System.Threading.Tasks;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using TORMETO.Model.Ble.Unitouch.Helper;
 using TORMETO.Model.Ble.Unitouch.Requests.Writes.Args;
-using TORMETO.Shared.Enums;
 
 namespace TORMETO.Model.Ble.Unitouch.Requests.Writes;
 

@@ -1,8 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using Acr.UserDialogs;
-using TORMETO.Shared;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.Devices.Cells;
 using TORMETO.ViewModel;

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Devices
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccessPointListPage : HelpableDataBindedContentPage
     {
         private Image FilterSummaryArrowImage;
@@ -131,7 +130,7 @@ namespace TORMETO.View.Pages.Devices
                 Value = Device.RuntimePlatform == Device.iOS ? 23.5f : 25f
             });
             explanationButtonStyle.Setters.Add(new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(40, 0, 40, 0) });
-            explanationButtonStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(20, 0, 20, 0) });
+            explanationButtonStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(20, 0, 20, 0) });
             explanationButtonStyle.Setters.Add(new Setter { Property = Frame.HasShadowProperty, Value = false });
             explanationButtonStyle.Setters.Add(new Setter { Property = BaseButtonFrame.ColorProperty, Value = new DynamicResource("ButtonBlueTint") });
             explanationButtonStyle.Setters.Add(new Setter { Property = BaseButtonFrame.TouchedColorProperty, Value = new DynamicResource("ButtonBlueTouchedTint") });
@@ -151,7 +150,7 @@ namespace TORMETO.View.Pages.Devices
             filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 50d });
             filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });
             filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("IconBackgroundTint") });
-            filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10, 0, 0, 0) });
+            filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10, 0, 0, 0) });
             filterSummaryStackLayoutStyle.Setters.Add(new Setter { Property = StackLayout.SpacingProperty, Value = 10d });
             resources.Add("FilterSummaryStackLayoutStyle", filterSummaryStackLayoutStyle);
 
@@ -187,13 +186,13 @@ namespace TORMETO.View.Pages.Devices
             filterFillerStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("BackgroundOverlayTint") });
             resources.Add("FilterFillerStackLayout", filterFillerStyle);
 
-            var inRangeItemTemplate = new DataTemplate(LoadInRangeItemTemplate);
+            var inRangeItemTemplate = InRangeItemTemplate;
             resources.Add("InRangeItemDataTemplate", inRangeItemTemplate);
 
-            var outOfRangeItemHeaderTemplate = new DataTemplate(LoadOutOfRangeItemHeaderTemplate);
+            var outOfRangeItemHeaderTemplate = OutOfRangeHeaderTemplate;
             resources.Add("OutOfRangeItemHeaderDataTemplate", outOfRangeItemHeaderTemplate);
 
-            var outOfRangeItemTemplate = new DataTemplate(LoadOutOfRangeItemTemplate);
+            var outOfRangeItemTemplate = OutOfRangeItemTemplate;
             resources.Add("OutOfRangeItemDataTemplate", outOfRangeItemTemplate);
 
             // The selector holds the same template instances that are registered above, so the
@@ -459,7 +458,7 @@ namespace TORMETO.View.Pages.Devices
 
             // The expandable layout gets its content from a template rather than from fixed
             // children.
-            FilterExpandableStackLayout.SetValue(ExpandableStackLayout.ExpandableViewTemplateProperty, new DataTemplate(LoadFilterViewTemplate));
+            FilterExpandableStackLayout.SetValue(ExpandableStackLayout.ExpandableViewTemplateProperty, FilterViewTemplate);
             FilterStackLayout.Children.Add(FilterExpandableStackLayout);
 
             var filterSeparator = new BoxView
@@ -522,7 +521,7 @@ namespace TORMETO.View.Pages.Devices
         /// </summary>
         private static ImageSource ThemedImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageThemeExtension { Source = source }).ProvideValue(null);
+            return (string)((IMarkupExtension)new ImageThemeExtension { Source = source }).ProvideValue(null);
         }
     }
 }

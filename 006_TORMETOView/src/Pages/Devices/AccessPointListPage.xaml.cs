@@ -1,5 +1,4 @@
 using Nito.AsyncEx;
-using TORMETO.Shared;
 using TORMETO.View.Controls.Expandables;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.Help;

@@ -5,8 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Devices
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages\\Devices\\AutoConnectInformationPopupPage.xaml")]
     public partial class AutoConnectInformationPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public AutoConnectInformationPopupPage(Guid accessPointId)

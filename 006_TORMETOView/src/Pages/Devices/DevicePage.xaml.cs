@@ -1,6 +1,6 @@
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Exceptions;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.Devices.Sections.Actions;
 using TORMETO.View.Pages.Devices.Sections.Blinds;
@@ -267,10 +267,10 @@ namespace TORMETO.View.Pages.Devices
             {
                 switch (_navigationRequestArgs.BlindMode)
                 {
-                    case BlindConfigurationEnum.PositiveRotation:
+                    case BlindConfigurationEnum.LouversRotationPositiveRotationRaiseLower:
                         _deviceGlobalBlindsSection = new DeviceGlobalBlindsPositiveRotationView();
                         break;
-                    case BlindConfigurationEnum.InfiniteRotation:
+                    case BlindConfigurationEnum.LouversRotationInfiniteRotationRaiseLower:
                         _deviceGlobalBlindsSection = new DeviceGlobalBlindsInfiniteRotationView();
                         break;
                     // Any blind configuration not named above, including unknown values, falls
@@ -314,17 +314,17 @@ namespace TORMETO.View.Pages.Devices
             {
                 switch (_deviceViewModel.EcoVue)
                 {
-                    case EcoVueEnum.OnEconomy:
-                    case EcoVueEnum.OnEconomyCMin:
-                    case EcoVueEnum.OnEconomyRealGly:
-                    case EcoVueEnum.OnSafety:
+                    case EcoVueEnum.Level_1:
+                    case EcoVueEnum.Level_2:
+                    case EcoVueEnum.Level_3:
+                    case EcoVueEnum.Level_4:
                         // The icon resource name comes from the enum's integer value, so an enum
                         // value of 3 gives "ic_ecovue_3". Renumbering EcoVueEnum changes which
                         // image is loaded.
                         ecoVueToolbarItem.IconImageSource = string.Format("ic_ecovue_{0}", (int)_deviceViewModel.EcoVue);
                         break;
 
-                    case EcoVueEnum.Custom:
+                    case EcoVueEnum.None:
                         // Custom has no icon, so the item is removed rather than left showing a
                         // stale mode.
                         ToolbarItems.Remove(ecoVueToolbarItem);
@@ -335,7 +335,7 @@ namespace TORMETO.View.Pages.Devices
             {
                 // When the item is absent, every value except Custom adds it. This includes values
                 // that the switch above leaves untouched when the item already exists.
-                if (_deviceViewModel.EcoVue != EcoVueEnum.Custom)
+                if (_deviceViewModel.EcoVue != EcoVueEnum.None)
                 {
                     ToolbarItems.Add(new ToolbarItem()
                     {

@@ -41,7 +41,7 @@ namespace TORMETO.View.Pages.General
 
             // Both keys are checked so that a renamed style in the XAML leaves the large style in
             // place instead of throwing.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone &&
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small &&
                 this.Resources.ContainsKey(APPNAME_TEXT_STYLE) &&
                 this.Resources.ContainsKey(APPNAME_TEXT_STYLE_SMALL))
             {

@@ -1,6 +1,5 @@
 using System;
 using TORMETO.View.Extensions;
-using TORMETO.ViewModel.Shared;
 using Rg.Plugins.Popup.Services;
 using Serilog;
 using Xamarin.Forms;
@@ -8,27 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.General
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DrawerMenuPage : ContentPage
     {
-        protected override void OnAppearing()
-        {
-            try
-            {
-            }
-            catch (Exception ex)
-            {
-                Log.Error(ex, $"Ошибка {ex.Message} в OnAppearing");
-            }
-
-            base.OnAppearing();
-        }
-
-        public DrawerMenuPage()
-        {
-            InitializeComponent();
-        }
-
         #region Методы
 
         #region Стиль
@@ -72,7 +52,7 @@ namespace TORMETO.View.Pages.General
                     CreateSetter(StackLayout.VerticalOptionsProperty, LayoutOptions.FillAndExpand),
                     CreateSetter(VisualElement.BackgroundColorProperty, headerBackgroundTint),
                     CreateSetter(StackLayout.SpacingProperty, 0d),
-                    CreateSetter(Layout.PaddingProperty, Device.RuntimePlatform == Device.iOS ? new Thickness(0, 20, 0, 0) : new Thickness(0))
+                    CreateSetter(Xamarin.Forms.Layout.PaddingProperty, Device.RuntimePlatform == Device.iOS ? new Thickness(0, 20, 0, 0) : new Thickness(0))
                 }
             };
 
@@ -352,7 +332,7 @@ namespace TORMETO.View.Pages.General
 
         private static ImageSource GetThemeImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageThemeExtension { Source = source }).ProvideValue(null);
+            return (string)((IMarkupExtension)new ImageThemeExtension { Source = source }).ProvideValue(null);
         }
 
         #endregion

@@ -36,7 +36,7 @@ namespace TORMETO.View.Pages.General
             
             // All four keys must exist, otherwise the indexer read would throw for a missing small
             // style.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone &&
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small &&
                 Resources.ContainsKey(LABEL_HEADER_STYLE) &&
                 Resources.ContainsKey(LABEL_HEADER_STYLE_SMALL) &&
                 Resources.ContainsKey(IMAGE_HEADER_STYLE) &&

@@ -73,7 +73,7 @@ namespace TORMETO.View.Pages.General
 
             // On phones the regular style keys are pointed at their small variants, e.g. the outer
             // margin 18,30,18,0 becomes 18,10,18,0 and the terms spacing 5 becomes -8.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 // The swap happens only if all eight keys exist, so a missing key leaves every
                 // style unchanged rather than throwing from the indexer.

@@ -1,9 +1,6 @@
-using TORMETO.Shared.Constants;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Extensions;
 using TORMETO.View.Controls.Touchables.Args;
 using TORMETO.View.Extensions;
-using TORMETO.View.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,7 +9,6 @@ namespace TORMETO.View.Pages.Preferences
 	/// <summary>
 	/// Page code behind.
 	/// </summary>
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PreferencePage : TORMETODataBindedSectionedContentPage
 	{
 		private StackLayout TitleStackLayout;
@@ -48,7 +44,7 @@ namespace TORMETO.View.Pages.Preferences
 					new Setter { Property = Xamarin.Forms.View.VerticalOptionsProperty, Value = LayoutOptions.FillAndExpand },
 					new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
 					new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
-					new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+					new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) },
 					new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(0d) },
 					new Setter
 					{
@@ -74,7 +70,7 @@ namespace TORMETO.View.Pages.Preferences
 			{
 				Setters =
 				{
-					new Setter { Property = Layout.PaddingProperty, Value = new Thickness(24d, 24d, 24d, 0d) },
+					new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(24d, 24d, 24d, 0d) },
 					new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(0d) },
 					new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent },
 					new Setter { Property = Frame.HasShadowProperty, Value = false }
@@ -200,7 +196,7 @@ namespace TORMETO.View.Pages.Preferences
 					new Setter { Property = VisualElement.HeightRequestProperty, Value = Device.RuntimePlatform == Device.iOS ? 47d : 50d },
 					new Setter { Property = Frame.CornerRadiusProperty, Value = Device.RuntimePlatform == Device.iOS ? 23.5f : 25f },
 					new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(40d, 0d, 40d, 0d) },
-					new Setter { Property = Layout.PaddingProperty, Value = new Thickness(20d, 0d, 20d, 0d) },
+					new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(20d, 0d, 20d, 0d) },
 					new Setter { Property = Frame.HasShadowProperty, Value = false },
 					DynamicResourceSetter(Controls.Touchables.BaseButtonFrame.ColorProperty, "ButtonBlueTint"),
 					DynamicResourceSetter(Controls.Touchables.BaseButtonFrame.TouchedColorProperty, "ButtonBlueTouchedTint")
@@ -258,7 +254,7 @@ namespace TORMETO.View.Pages.Preferences
 				Style = FindStaticResource<Style>("TitleViewLeftImageStyle"),
 				AutomationId = "EditPreferenceToolbarItem"
 			};
-			titleImage.Source = (ImageSource)((IMarkupExtension)new ImageThemeExtension { Source = "ic_preference_edit" }).ProvideValue(null);
+			titleImage.Source = (string)((IMarkupExtension)new ImageThemeExtension { Source = "ic_preference_edit" }).ProvideValue(null);
 			TitleStackLayout.Children.Add(titleImage);
 
 			var titleLabel = new Label
@@ -288,7 +284,7 @@ namespace TORMETO.View.Pages.Preferences
 				Style = FindStaticResource<Style>("SectionStackLayoutRepeaterStyle")
 			};
 			SectionListStackLayoutRepeater.SetBinding(Controls.StackLayoutRepeater.ItemsSourceProperty, "SectionList");
-			SectionListStackLayoutRepeater.SetValue(Controls.StackLayoutRepeater.ItemTemplateProperty, new DataTemplate(CreateSectionItemView));
+			SectionListStackLayoutRepeater.SetValue(Controls.StackLayoutRepeater.ItemTemplateProperty, CreateSectionTemplate());
 			sectionScrollView.Content = SectionListStackLayoutRepeater;
 			contentGrid.Children.Add(sectionScrollView);
 
@@ -306,10 +302,10 @@ namespace TORMETO.View.Pages.Preferences
 			discardButton.Touched += DiscardTapButtonFrameTouched;
 
 			var discardLabel = new Label { Style = FindStaticResource<Style>("LabelDiscardButtonContentStyle") };
-			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Light, "preference_page_discard_light_preference_button_text"));
+			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Lights, "preference_page_discard_light_preference_button_text"));
 			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Temperature, "preference_page_discard_temperature_preference_button_text"));
 			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Fan, "preference_page_discard_fan_preference_button_text"));
-			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Blind, "preference_page_discard_blind_preference_button_text"));
+			discardLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Blinds, "preference_page_discard_blind_preference_button_text"));
 			discardButton.Content = discardLabel;
 			explanationDiscardGrid.Children.Add(discardButton);
 
@@ -319,10 +315,10 @@ namespace TORMETO.View.Pages.Preferences
 				AutomationId = "PreferenceExplanationText"
 			};
 			explanationLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("SectionHasChange", converter: invertedBoolConverter));
-			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Light, "preference_page_set_light_preference_info_text"));
+			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Lights, "preference_page_set_light_preference_info_text"));
 			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Temperature, "preference_page_set_temperature_preference_info_text"));
 			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Fan, "preference_page_set_fan_preference_info_text"));
-			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Blind, "preference_page_set_blind_preference_info_text"));
+			explanationLabel.Triggers.Add(CreateActiveSectionTextTrigger(DeviceSectionEnum.Blinds, "preference_page_set_blind_preference_info_text"));
 			explanationDiscardGrid.Children.Add(explanationLabel);
 
 			var separatorBoxView = new BoxView { Style = FindStaticResource<Style>("ExplanationDiscardSeparatorBoxViewStyle") };

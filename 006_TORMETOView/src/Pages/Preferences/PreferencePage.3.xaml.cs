@@ -1,13 +1,9 @@
 using TORMETO.View.Controls;
-using TORMETO.View.Controls.Ripples;
-using TORMETO.View.Controls.Templates;
-using TORMETO.ViewModel.Factories;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Preferences
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PreferencePage : TORMETODataBindedSectionedContentPage
     {
         /// <summary>

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Interfaces;
 using TORMETO.View.Controls.Touchables.Args;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.Preferences.Sections.Blinds;
 using TORMETO.View.Pages.Preferences.Sections.Fan;
@@ -123,16 +123,16 @@ namespace TORMETO.View.Pages.Preferences
 
             switch (section)
             {
-                case DeviceSectionEnum.ENLIGHTENMENT:
+                case DeviceSectionEnum.Lights:
                     view = this.CreateLightsView();
                     break;
-                case DeviceSectionEnum.TEMPERATURE:
+                case DeviceSectionEnum.Temperature:
                     view = this.CreateTemperatureView();
                     break;
-                case DeviceSectionEnum.VENTILATION:
+                case DeviceSectionEnum.Fan:
                     view = this.CreateFanView();
                     break;
-                case DeviceSectionEnum.BLINDS_ROLLING_SHUTTER:
+                case DeviceSectionEnum.Blinds:
                     view = this.CreateBlindsView();
                     break;
             }

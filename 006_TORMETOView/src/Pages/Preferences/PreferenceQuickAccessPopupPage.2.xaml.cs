@@ -1,27 +1,11 @@
 using AiForms.Layouts;
 
-using TORMETO.Shared.Helpers.ValueConverter;
-using TORMETO.Shared.Helpers.Constants;
-using TORMETO.Shared.Helpers.Serialization;
-using TORMETO.Model.Shared.AccessManagement;
-using TORMETO.Model.Shared.ApiRequest;
-using TORMETO.Model.Shared.ApiRequest.Preferences.Graph;
-using TORMETO.Model.Shared.Dto;
-using TORMETO.Model.Shared.QueueModel;
-using TORMETO.Model.Shared.QueueNotification;
-using TORMETO.Model.Shared.QueueNotification.OriginUser;
-using TORMETO.Model.Shared.VersionHistory;
-using TORMETO.ViewModel.Base;
 
 using TORMETO.View.Behaviors;
 using TORMETO.View.Controls.Touchables;
 using TORMETO.View.Controls.Touchables.Args;
 using TORMETO.View.Converters;
 using TORMETO.View.Extensions;
-using TORMETO.View.Resources.Languages.Localization;
-using TORMETO.View.Resources.Styles.Brushes;
-using TORMETO.View.Resources.Styles.Sizes;
-using TORMETO.View.Resources.Styles.Typographie;
 using TORMETO.View.Templates;
 
 using Rg.Plugins.Popup.Animations;
@@ -34,7 +18,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Preferences
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PreferenceQuickAccessPopupPage : PopupPage
     {
         /// <summary>
@@ -287,11 +270,11 @@ namespace TORMETO.View.Pages.Preferences
             };
             resources.Add("LabelHeaderStyle", labelHeaderStyle);
 
-            var headerDataTemplate = new DataTemplate(LoadHeaderDataTemplate);
+            var headerDataTemplate = CreateListHeaderTemplate();
             resources.Add("HeaderDataTemplate", headerDataTemplate);
-            var createItemDataTemplate = new DataTemplate(LoadCreateItemDataTemplate);
+            var createItemDataTemplate = new DataTemplate(new ap { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             resources.Add("CreateItemDataTemplate", createItemDataTemplate);
-            var applyItemDataTemplate = new DataTemplate(LoadApplyItemDataTemplate);
+            var applyItemDataTemplate = CreatePreferenceItemTemplate();
             resources.Add("ApplyItemDataTemplate", applyItemDataTemplate);
 
             var templateSelector = new PreferenceQuickAccessTemplateSelector

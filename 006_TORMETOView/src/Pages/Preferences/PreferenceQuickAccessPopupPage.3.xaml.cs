@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Preferences
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PreferenceQuickAccessPopupPage : PopupPage
     {
         async void HandleClose()

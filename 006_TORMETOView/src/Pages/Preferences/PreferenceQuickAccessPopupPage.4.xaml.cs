@@ -2,10 +2,7 @@ using AiForms.Effects;
 using AiForms.Layouts;
 using Acr.UserDialogs;
 using TORMETO.Model.Shared;
-using TORMETO.Shared.Constants.Consts;
-using TORMETO.Shared.Helpers;
 using TORMETO.View.Extensions;
-using TORMETO.ViewModel.ViewModels.Preferences;
 using Rg.Plugins.Popup.Pages;
 using System;
 using Xamarin.Forms;
@@ -17,6 +14,9 @@ namespace TORMETO.View.Pages.Preferences
 	{
 		private sealed partial class ap
 		{
+			internal object[] parentValues;
+			internal PreferenceQuickAccessPopupPage root;
+
 			/// <summary>
 			/// Builds one list cell: a wrapping row of saved preference changes beside a create
 			/// icon, with a one-unit separator line underneath. Styles are looked up when each cell
@@ -58,7 +58,7 @@ namespace TORMETO.View.Pages.Preferences
 				createImage.Style = (Style)FindResource("PreferenceItemCreateImageStyle");
 				createImage.AutomationId = "PreferenceCreateImage";
 				var imageTheme = new ImageThemeExtension { Source = "ic_device_preference_quickaccess_create" };
-				createImage.Source = (ImageSource)((IMarkupExtension)imageTheme).ProvideValue(null);
+				createImage.Source = (string)((IMarkupExtension)imageTheme).ProvideValue(null);
 				grid.Children.Add(createImage);
 
 				var separator = new BoxView();
@@ -96,6 +96,9 @@ namespace TORMETO.View.Pages.Preferences
 			{
 				internal object[] parentValues;
 				internal PreferenceQuickAccessPopupPage root;
+
+				// One modification row of the create cell, the same row the apply cells show.
+				internal object LoadDataTemplate() => root.CreateModificationItemTemplate().CreateContent();
 			}
 		}
 	}

@@ -2,7 +2,6 @@ using TORMETO.View.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
-using TORMETO.ViewModel.Pages.Preferences;
 
 namespace TORMETO.View.Pages.Preferences
 {

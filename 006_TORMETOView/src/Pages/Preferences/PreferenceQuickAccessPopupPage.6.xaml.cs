@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Preferences {
     [XamlFilePath ("Pages\\Preferences\\PreferenceQuickAccessPopupPage.xaml")]
-    [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class PreferenceQuickAccessPopupPage : PopupPage {
 
         private DataTemplate CreatePreferenceItemTemplate () {
@@ -35,7 +34,7 @@ namespace TORMETO.View.Pages.Preferences {
             };
             modificationRepeater.SetBinding (RepeatableFlex.ItemsSourceProperty, "PreferenceModifications");
             // Each modification gets its own template instance per item.
-            modificationRepeater.SetValue (RepeatableFlex.ItemTemplateProperty, new DataTemplate (LoadPreferenceModificationTemplate));
+            modificationRepeater.SetValue (RepeatableFlex.ItemTemplateProperty, CreateModificationItemTemplate ());
             infoLayout.Children.Add (modificationRepeater);
 
             // Separator sits outside infoLayout so its style does not apply to it.
@@ -50,21 +49,6 @@ namespace TORMETO.View.Pages.Preferences {
             return new ViewCell {
                 View = cellLayout
             };
-        }
-
-        /// <summary>
-        /// Looks a style up in the page's own resources first, then in the application's, so a
-        /// page-level entry with the same key wins. A missing key throws KeyNotFoundException
-        /// rather than leaving the view unstyled, and a value stored under the key that is not a
-        /// Style fails the cast.
-        /// </summary>
-        private Style FindStyle (string key) {
-            if (Resources != null && Resources.TryGetValue (key, out var value))
-                return (Style)value;
-            var application = Application.Current;
-            if (application?.Resources != null && application.Resources.TryGetValue (key, out value))
-                return (Style)value;
-            throw new KeyNotFoundException ($"StaticResource not found for key {key}");
         }
     }
 }

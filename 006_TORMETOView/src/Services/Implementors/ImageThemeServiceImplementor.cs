@@ -1,6 +1,8 @@
 using TORMETO.Shared.Services.ImageTheme;
 using TORMETO.View.Services.Managers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.View.Services.Implementors.ImageThemeServiceImplementor))]
+
 namespace TORMETO.View.Services.Implementors
 {
     public class ImageThemeServiceImplementor : IImageThemeService

@@ -1,6 +1,8 @@
 using TORMETO.Shared.Services.Localization;
 using TORMETO.View.Services.Managers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.View.Services.Implementors.LocalizationServiceImplementor))]
+
 namespace TORMETO.View.Services.Implementors
 {
     public class LocalizationServiceImplementor : ILocalizationService

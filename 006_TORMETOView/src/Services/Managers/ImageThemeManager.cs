@@ -44,7 +44,7 @@ namespace TORMETO.View.Services.Managers
             // The dark variant is used only in Night theme, and only if that image resource
             // exists. Otherwise the key comes back unchanged, so a missing dark image falls back
             // to the regular one. For example, "ic_signal_bars_2" becomes "ic_signal_bars_2_dark".
-            if (!string.IsNullOrEmpty(resourceKey) && PersistenceManager.Instance.PreferedAppColorTheme == AppColorThemeEnum.Night && ResourceLocator.DoesImageResourceExist(dark))
+            if (!string.IsNullOrEmpty(resourceKey) && PersistenceManager.Instance.PreferedAppColorTheme == AppColorThemeEnum.Dark && ResourceLocator.DoesImageResourceExist(dark))
             {
                 return dark;
             }

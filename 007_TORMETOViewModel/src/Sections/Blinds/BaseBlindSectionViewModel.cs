@@ -5,7 +5,7 @@ using TORMETO.Model.Shared;
 using TORMETO.Shared.Enums;
 using System.Windows.Input;
 using Xamarin.Forms;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Shared.Util;
 
 namespace TORMETO.ViewModel.Sections.Blinds

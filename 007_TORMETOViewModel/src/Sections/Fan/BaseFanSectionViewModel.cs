@@ -1,8 +1,5 @@
 using System.Threading.Tasks;
 using TORMETO.Model.Shared;
-using TORMETO.Shared.Enums;
-using TORMETO.Shared.Telemetry;
-using TORMETO.Shared.Telemetry.Events;
 using System.Windows.Input;
 using Xamarin.Forms;
 

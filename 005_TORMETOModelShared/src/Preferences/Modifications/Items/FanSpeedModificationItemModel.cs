@@ -6,7 +6,7 @@ namespace TORMETO.Model.Shared.Preferences.Modifications.Items
 {
     public class FanSpeedModificationItemModel : ObservableObject, IModificationItemModel
     {
-        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.FanStep;
+        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.FanSpeed;
 
         public object Value { get; set; }
         /// <summary>

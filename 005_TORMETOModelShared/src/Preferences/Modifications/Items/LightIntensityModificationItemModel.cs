@@ -6,7 +6,7 @@ namespace TORMETO.Model.Shared.Preferences.Modifications.Items
 {
     public class LightIntensityModificationItemModel : ObservableObject, IModificationItemModel
     {
-        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.Intensity;
+        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.LightIntensity;
 
         public object Value { get; set; }
         /// <summary>

@@ -6,7 +6,7 @@ namespace TORMETO.Model.Shared.Preferences.Modifications.Items
 {
     public class TemperatureAbsoluteSetpointModificationItemModel : ObservableObject, IModificationItemModel
     {
-        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.AbsoluteSetpoint;
+        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.TemperatureSetpoint;
 
         public object Value { get; set; }
 

@@ -6,7 +6,7 @@ namespace TORMETO.Model.Shared.Preferences.Modifications.Items
 {
     public class TemperatureRelativeSetpointModificationItemModel : ObservableObject, IModificationItemModel
     {
-        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.RelativeSetpoint;
+        public PreferenceModificationEnum ModificationType => PreferenceModificationEnum.TemperatureSetpointRelative;
 
         public object Value { get; set; }
 

@@ -60,7 +60,7 @@ namespace TORMETO.View.Pages.Devices.Cells
             {
                 Setters =
                 {
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10d, 0d, 10d, 0d) },
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10d, 0d, 10d, 0d) },
                     new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(0d, 18d, 0d, 0d) },
                     new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("BackgroundTint") }
                 }
@@ -115,7 +115,7 @@ namespace TORMETO.View.Pages.Devices.Cells
                     new Setter { Property = VisualElement.WidthRequestProperty, Value = 48d },
                     new Setter { Property = VisualElement.HeightRequestProperty, Value = 52d },
                     new Setter { Property = Xamarin.Forms.View.VerticalOptionsProperty, Value = LayoutOptions.Center },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(4d) },
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(4d) },
                     new Setter { Property = Frame.CornerRadiusProperty, Value = 8f },
                     new Setter { Property = Frame.HasShadowProperty, Value = false },
                     new Setter { Property = Frame.BorderColorProperty, Value = new DynamicResource("BorderTint") },
@@ -333,7 +333,7 @@ namespace TORMETO.View.Pages.Devices.Cells
                     Style = filterDetailLargeImageStyle,
                     AutomationId = $"MinRssiShown{number}Image"
                 };
-                image.Source = (ImageSource)ProvideMarkupValue(
+                image.Source = (string)ProvideMarkupValue(
                     new ImageThemeExtension { Source = $"ic_signal_bars_{number}" },
                     image,
                     Image.SourceProperty);

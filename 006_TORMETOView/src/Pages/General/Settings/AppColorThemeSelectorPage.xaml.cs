@@ -24,8 +24,8 @@ namespace TORMETO.View.Pages.General.Settings
         {
             this.AppColorThemes = new ObservableCollection<SelectableCell<AppColorThemeEnum>>()
             {
-                new SelectableCell<AppColorThemeEnum>(AppColorThemeEnum.system, LocalizationManager.Instance.Localize(APPCOLORTHEME_OPTIONS_LIGHT), SelectedPreference == AppColorThemeEnum.system),
-                new SelectableCell<AppColorThemeEnum>(AppColorThemeEnum.dark, LocalizationManager.Instance.Localize(APPCOLORTHEME_OPTIONS_DARK), AppColorThemeEnum.dark == SelectedPreference)
+                new SelectableCell<AppColorThemeEnum>(AppColorThemeEnum.Light, LocalizationManager.Instance.Localize(APPCOLORTHEME_OPTIONS_LIGHT), SelectedPreference == AppColorThemeEnum.Light),
+                new SelectableCell<AppColorThemeEnum>(AppColorThemeEnum.Dark, LocalizationManager.Instance.Localize(APPCOLORTHEME_OPTIONS_DARK), AppColorThemeEnum.Dark == SelectedPreference)
             };
             // Both the list and the binding context must be set before InitializeComponent,
             // because AppColorThemes raises no change notification and the ItemsSource binding

@@ -37,9 +37,9 @@ namespace TORMETO.View.Pages.General.Settings
             // values; otherwise none does.
             AutoConnectionOptions = new ObservableCollection<SelectableCell<AutoConnectionEnum>>()
             {
-                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.connectDisable, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_DISABLE), SelectedPreference == AutoConnectionEnum.connectDisable),
-                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.connectFirst, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_FIRST_FOUND), AutoConnectionEnum.connectFirst == SelectedPreference),
-                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.connectSingle, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_SINGLE_ONLY), AutoConnectionEnum.connectSingle == SelectedPreference),
+                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.Disabled, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_DISABLE), SelectedPreference == AutoConnectionEnum.Disabled),
+                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.FirstDeviceFound, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_FIRST_FOUND), AutoConnectionEnum.FirstDeviceFound == SelectedPreference),
+                new SelectableCell<AutoConnectionEnum>(AutoConnectionEnum.SingleDeviceOnly, LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_SINGLE_ONLY), AutoConnectionEnum.SingleDeviceOnly == SelectedPreference),
             };
 
             // AutoConnectionOptions has no change notification, so it must be filled before the

@@ -64,7 +64,7 @@ namespace TORMETO.View.Pages.General.Settings
                     case AutoConnectionEnum.Disabled:
                         res = LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_DISABLE);
                         break;
-                    case AutoConnectionEnum.ConnectSingleOnly:
+                    case AutoConnectionEnum.SingleDeviceOnly:
                         res = LocalizationManager.Instance.Localize(AUTOCONNECT_OPTIONS_CONNECT_SINGLE_ONLY);
                         break;
                     // ConnectFirstFound and any other value fall through to the first-found label.

@@ -1,4 +1,3 @@
-using TORMETO.Shared.Constants;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Telemetry;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.ViewModel.Sections.Actions.Devices
 {

@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using TORMETO.Model.Shared.Interfaces.Sections;
-using TORMETO.Shared.Enums;
-using TORMETO.Shared.Interfaces;
-using TORMETO.Shared.Util;
 using System.Windows.Input;
 using Xamarin.Forms;
 using TORMETO.Model.Shared;

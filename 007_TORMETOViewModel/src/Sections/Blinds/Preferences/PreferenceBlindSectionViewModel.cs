@@ -11,7 +11,7 @@ using TORMETO.Shared.Telemetry.Events;
 using TORMETO.Shared.Util;
 using TORMETO.ViewModel.Dialog;
 using TORMETO.ViewModel.Helpers;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using Xamarin.Forms;
 
 namespace TORMETO.ViewModel.Sections.Blinds.Preferences

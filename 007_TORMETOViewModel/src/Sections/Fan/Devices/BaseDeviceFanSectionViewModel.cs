@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.ViewModel.Sections.Fan.Devices
 {
@@ -52,7 +52,7 @@ namespace TORMETO.ViewModel.Sections.Fan.Devices
                     {
                         // Only switches auto mode off; pressing it while auto is already off does
                         // nothing.
-                        if (Auto == AutoModeEnum.On)
+                        if (Auto == AutoModeEnum.Auto)
                         {
                             // Set locally before the device call, and not restored if that call
                             // throws.

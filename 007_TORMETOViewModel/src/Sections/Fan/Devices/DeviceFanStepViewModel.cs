@@ -1,4 +1,4 @@
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
@@ -61,7 +61,7 @@ namespace TORMETO.ViewModel.Sections.Fan.Devices
                 {
                     await ModelManager.Instance.SetConnectedDeviceFanSpeedAsync(Convert.ToInt32(Speed), CancellationToken.None);
 
-                    Tracker.TrackEvent(new FanSpeedChangedTelemetryEvent(Speed, FanModeEnum.Manual, ModelManager.Instance.IsSimulationMode));
+                    Tracker.TrackEvent(new FanSpeedChangedTelemetryEvent(Speed, FanModeEnum.Analog, ModelManager.Instance.IsSimulationMode));
                 }
             }
             catch (NullReferenceException)

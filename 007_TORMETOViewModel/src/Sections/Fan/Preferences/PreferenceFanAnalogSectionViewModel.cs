@@ -73,7 +73,7 @@ namespace TORMETO.ViewModel.Sections.Fan.Preferences
                         // catch if discarding fails.
                         HasChange = false;
                         await ModelManager.Instance.DiscardPreferenceModificationAsync<FanModificationModel>(PreferenceId, true);
-                        Tracker.TrackEvent(new PreferenceSectionValueDiscardedTelemetryEvent(DeviceSectionEnum.PReferencesFan));
+                        Tracker.TrackEvent(new PreferenceSectionValueDiscardedTelemetryEvent(DeviceSectionEnum.Fan));
 
                         // Reset to the default only after a successful discard, so a failed
                         // discard leaves the shown speed in place.
@@ -111,7 +111,7 @@ namespace TORMETO.ViewModel.Sections.Fan.Preferences
                 //update preference modification
                 await ModelManager.Instance.UpsertPreferenceModificationAsync(PreferenceId, CreateFanModificationModel(speed));
 
-                Tracker.TrackEvent(new PreferenceSectionValueChangedTelemetryEvent(PreferenceModificationEnum.Fan, speed));
+                Tracker.TrackEvent(new PreferenceSectionValueChangedTelemetryEvent(PreferenceModificationEnum.FanSpeed, speed));
             }
             catch (Exception)
             {

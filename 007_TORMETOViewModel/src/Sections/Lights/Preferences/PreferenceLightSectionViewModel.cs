@@ -107,7 +107,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Preferences
 
                         await ModelManager.Instance.DiscardPreferenceModificationAsync<LightsModificationModel>(this.PreferenceId, true);
 
-                        Tracker.TrackEvent(new PreferenceSectionValueDiscardedTelemetryEvent(DeviceSectionEnum.LightsSection));
+                        Tracker.TrackEvent(new PreferenceSectionValueDiscardedTelemetryEvent(DeviceSectionEnum.Lights));
 
                         // Intensity is reset only after the discard succeeded, so a failure leaves
                         // the shown value untouched.
@@ -181,7 +181,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Preferences
                 // item.
                 await ModelManager.Instance.UpsertPreferenceModificationAsync(this.PreferenceId, this.CreateLightsModificationModel(intensity));
 
-                Tracker.TrackEvent(new PreferenceSectionValueChangedTelemetryEvent(PreferenceModificationEnum.LightsIntensity, intensity));
+                Tracker.TrackEvent(new PreferenceSectionValueChangedTelemetryEvent(PreferenceModificationEnum.LightIntensity, intensity));
             }
             catch (Exception)
             {

@@ -12,8 +12,7 @@ using System.Threading;
 using TORMETO.Shared.Persistence;
 
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Util;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.ViewModel.Sections.Temperature.Devices
 {

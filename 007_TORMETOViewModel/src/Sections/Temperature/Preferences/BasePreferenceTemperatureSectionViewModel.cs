@@ -11,7 +11,6 @@ using TORMETO.Shared.Interfaces;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.Shared.Util;
 using Xamarin.Forms;
 
 namespace TORMETO.ViewModel.Sections.Temperature.Preferences

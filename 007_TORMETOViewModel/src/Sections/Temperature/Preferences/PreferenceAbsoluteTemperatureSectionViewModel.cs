@@ -69,7 +69,7 @@ namespace TORMETO.ViewModel.Sections.Temperature.Preferences
 
         protected override PreferenceModificationEnum PreferenceModification
         {
-            get { return PreferenceModificationEnum.TemperatureAbsoluteSetpoint; }
+            get { return PreferenceModificationEnum.TemperatureSetpoint; }
         }
 
         protected override double DefaultSetpoint

@@ -68,7 +68,7 @@ namespace TORMETO.ViewModel.Sections.Temperature.Preferences
 
         protected override PreferenceModificationEnum PreferenceModification
         {
-            get { return PreferenceModificationEnum.TemperatureRelativeSetpoint; }
+            get { return PreferenceModificationEnum.TemperatureSetpointRelative; }
         }
 
         protected override double DefaultSetpoint

@@ -1,4 +1,4 @@
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Sections.Actions.Devices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

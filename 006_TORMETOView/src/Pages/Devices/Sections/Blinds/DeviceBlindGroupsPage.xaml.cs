@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel;
 using TORMETO.ViewModel.Sections;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Groups;

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using TORMETO.Resources;
-using TORMETO.Shared.Enums;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Global;
 using TORMETO.ViewModel.Sections.Lights.Devices.Dynamic;
 using TORMETO.ViewModel.Sections.Miscellaneous.Devices;

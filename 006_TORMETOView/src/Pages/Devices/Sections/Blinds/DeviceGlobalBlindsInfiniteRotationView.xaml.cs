@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 
 using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Touchables.Args;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Services.Helpers;
 
@@ -13,7 +13,6 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
     /// <summary>
     /// View for <see cref="DeviceGlobalBlindsInfiniteRotationView"/>.
     /// </summary>
-    [XamlFilePath("Pages\\Devices\\Sections\\Blinds\\DeviceGlobalBlindsInfiniteRotationView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceGlobalBlindsInfiniteRotationView : BaseSectionView
     {
@@ -72,7 +71,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
             InitializeComponent();
             switch (ScreenSizeHelper.Instance.FormFactor)
             {
-                case FormFactorEnum.FORM_GT10INCHES:
+                case FormFactorEnum.Large:
                     // All four keys are checked first, because reading a missing key from the
                     // resource dictionary throws. If any key is absent, the default styles stay in
                     // place.
@@ -90,7 +89,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
 
                     break;
                 
-                case FormFactorEnum.FORM_LT9INCHES:
+                case FormFactorEnum.Small:
                     if (Resources.ContainsKey(GRID_STYLE) &&
                         Resources.ContainsKey(GRID_STYLE_SMALL) &&
                         Resources.ContainsKey(SLIDER_STYLE) &&

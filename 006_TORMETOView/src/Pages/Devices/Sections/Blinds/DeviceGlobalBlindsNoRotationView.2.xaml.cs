@@ -1,22 +1,15 @@
 using TORMETO.View.Controls.Sliders;
+using TORMETO.View.Controls.Touchables;
+using TORMETO.View.Services.Managers;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Global;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Devices.Sections.Blinds
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceGlobalBlindsNoRotationView : BaseSectionView
     {
-        /// <summary>
-        /// Build the layout only after InitializeComponent, because the Content assigned in
-        /// BuildLayout replaces anything the XAML set.
-        /// </summary>
-        public DeviceGlobalBlindsNoRotationView()
-        {
-            InitializeComponent();
-            BuildLayout();
-        }
+        private StepSlider Slider { get; set; }
 
         /// <summary>
         /// All bindings here give a path but no source, so they resolve against whatever
@@ -74,9 +67,14 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
             var autoLabel = new Label { HorizontalOptions = LayoutOptions.Center };
             autoLabel.SetBinding(Label.TextProperty, nameof(DeviceGlobalBlindsNoRotationSectionViewModel.Auto));
 
+            // The detail button opens the blind groups page, as in the other global blinds views.
+            var detailButton = new TouchButtonImage { HeightRequest = 40d, AutomationId = "BlindsDetailButton" };
+            detailButton.Source = ImageThemeManager.Instance.GetThemeImageFromResourceKey("ic_device_lights_detail_button");
+            detailButton.Touched += GlobalBlindGroupDetailImage_Tapped;
+
             Content = new StackLayout
             {
-                Children = { levelLabel, raiseLowerLayout, Slider, autoButton, autoLabel }
+                Children = { levelLabel, raiseLowerLayout, Slider, autoButton, autoLabel, detailButton }
             };
         }
     }

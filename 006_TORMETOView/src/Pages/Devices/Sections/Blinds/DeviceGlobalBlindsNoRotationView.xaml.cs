@@ -1,4 +1,4 @@
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Global;
 using System;
 using Xamarin.Forms;
@@ -33,7 +33,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
 
             // Overwrites the base style keys with the tablet or phone variant. Only this view's
             // own resource dictionary is changed. Any other form factor keeps the default styles.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // All four keys must exist. Otherwise the indexer read would throw and the
                 // constructor would fail.
@@ -43,7 +43,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if(ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if(ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 if (Resources.ContainsKey(GRID_STYLE) && Resources.ContainsKey(GRID_STYLE_SMALL) && Resources.ContainsKey(SLIDER_STYLE) && Resources.ContainsKey(SLIDER_STYLE_SMALL))
                 {
@@ -51,6 +51,10 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_SMALL];
                 }
             }
+
+            // Built after InitializeComponent, because the Content assigned in BuildLayout
+            // replaces anything the XAML set.
+            BuildLayout();
         }
 
         public override void OnAddedToContentFrame()

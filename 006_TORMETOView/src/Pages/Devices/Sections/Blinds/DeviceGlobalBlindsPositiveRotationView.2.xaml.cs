@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Tools;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Global;

@@ -1,5 +1,3 @@
-using TORMETO.Shared;
-using TORMETO.Shared.Enums;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Global;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,7 @@
 using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Controls.Touchables.Args;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel;

@@ -5,7 +5,6 @@ using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Controls.Touchables;
 using TORMETO.View.Converters;
 using TORMETO.View.Extensions;
-using TORMETO.View.Resources.Dictionaries;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -14,10 +13,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
 {
     public partial class DeviceFanAnalogView : BaseSectionView
     {
-        public DeviceFanAnalogView()
-        {
-            InitializeComponent();
-        }
+        private StepSlider Slider;
 
         /// <summary>
         /// Each resource must be added before any element below looks it up by key, since the
@@ -40,7 +36,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
                     new Setter { Property = Grid.RowSpacingProperty, Value = 0d },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = 0d },
                     new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(0d) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) }
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) }
                 }
             });
 
@@ -51,7 +47,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
                     new Setter { Property = Xamarin.Forms.View.HorizontalOptionsProperty, Value = LayoutOptions.Center },
                     new Setter { Property = Xamarin.Forms.View.VerticalOptionsProperty, Value = LayoutOptions.Center },
                     new Setter { Property = Xamarin.Forms.View.MarginProperty, Value = new Thickness(0d, 0d, 0d, 0d) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) },
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) },
                     new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent },
                     new Setter { Property = Frame.HasShadowProperty, Value = false }
                 }
@@ -161,7 +157,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
             Grid.SetRow(Slider, 1);
             Grid.SetColumn(Slider, 1);
             Slider.SetDynamicResource(VisualElement.StyleProperty, SLIDER_STYLE);
-            Slider.SetBinding(StepSlider.AlternateProperty, new Binding("Auto", converter: (IValueConverter)resources["AutoModeToBoolConverter"], converterParameter: AutoModeEnum.Full));
+            Slider.SetBinding(StepSlider.AlternateProperty, new Binding("Auto", converter: (IValueConverter)resources["AutoModeToBoolConverter"], converterParameter: AutoModeEnum.Auto));
             Slider.SetBinding(StepSlider.ValueProperty, new Binding("Speed"));
             Slider.SetBinding(StepSlider.StartSlideCommandProperty, new Binding("ChangingCommand"));
             Slider.SetBinding(StepSlider.SlidingCommandProperty, new Binding("ChangingFanSpeedCommand"));
@@ -177,13 +173,13 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
             Grid.SetColumn(autoButton, 1);
             autoButton.SetBinding(Image.SourceProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToImageConverter")));
             autoButton.SetBinding(BaseButtonImage.TouchedCommandProperty, new Binding("ToggleAutoCommand"));
-            autoButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToInvertedBoolConverter"), converterParameter: AutoModeEnum.NotAvailable));
+            autoButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToInvertedBoolConverter"), converterParameter: AutoModeEnum.Disabled));
             grid.Children.Add(autoButton);
 
             var autoFullLabel = new Label { AutomationId = "FanAutoFullImage" };
             Grid.SetRow(autoFullLabel, 2);
             Grid.SetColumn(autoFullLabel, 1);
-            autoFullLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)resources["AutoModeToBoolConverter"], converterParameter: AutoModeEnum.Full));
+            autoFullLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)resources["AutoModeToBoolConverter"], converterParameter: AutoModeEnum.Auto));
             grid.Children.Add(autoFullLabel);
 
             Content = grid;
@@ -219,7 +215,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
                 {
                     new Setter { Property = VisualElement.WidthRequestProperty, Value = FindStaticResource(sizeKey) },
                     new Setter { Property = VisualElement.HeightRequestProperty, Value = FindStaticResource(sizeKey) },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) }
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) }
                 }
             };
         }
@@ -258,7 +254,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
             var extension = new ImageThemeExtension { Source = source };
             // The extension is run by hand, outside XAML, so it needs a service provider that
             // names the image and property being set.
-            return (ImageSource)((IMarkupExtension)extension).ProvideValue(new ValueTarget(target, Image.SourceProperty));
+            return (string)((IMarkupExtension)extension).ProvideValue(new ValueTarget(target, Image.SourceProperty));
         }
 
         private sealed class ValueTarget : IServiceProvider, IProvideValueTarget

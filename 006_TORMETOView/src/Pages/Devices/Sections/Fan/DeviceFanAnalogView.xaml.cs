@@ -1,6 +1,6 @@
 using AiForms.Effects;
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Fan.Devices;
 using Xamarin.Forms;
@@ -39,7 +39,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
             BindingContext = ViewModel;
             InitializeComponent();
             // Form factors other than Tablet and Phone keep the default styles.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // Each swap runs only when both the base key and its sized variant exist. If any
                 // one is missing, all four base styles stay unchanged, so sizes are never mixed.
@@ -57,7 +57,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 if (Resources.ContainsKey(FRAME_STYLE) && Resources.ContainsKey(FRAME_STYLE_SMALL)
                     && Resources.ContainsKey(ABSLAYOUT_STYLE) && Resources.ContainsKey(ABSLAYOUT_STYLE_SMALL)

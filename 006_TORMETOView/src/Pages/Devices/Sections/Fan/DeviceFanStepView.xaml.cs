@@ -1,4 +1,4 @@
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Pages.Devices.Sections.Base;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Fan.Devices;

@@ -13,6 +13,8 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
 {
     public partial class DeviceGlobalLightsView : BaseSectionView
     {
+        private StepSlider Slider;
+
         /// <summary>
         /// Builds the section in code. The slider is registered in a new name scope before anything
         /// else so lookups by "Slider" resolve; resources are added before the controls that read
@@ -36,7 +38,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
             lightsGridStyle.Setters.Add(CreateSetter(Grid.RowSpacingProperty, 0d));
             lightsGridStyle.Setters.Add(CreateSetter(Grid.ColumnSpacingProperty, 0d));
             lightsGridStyle.Setters.Add(CreateSetter(FormsView.MarginProperty, new Thickness(0d)));
-            lightsGridStyle.Setters.Add(CreateSetter(Layout.PaddingProperty, new Thickness(0d)));
+            lightsGridStyle.Setters.Add(CreateSetter(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d)));
             resources.Add("LightsGridStyle", lightsGridStyle);
 
             var imageStyle = new Style(typeof(Image));
@@ -144,7 +146,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
             Grid.SetColumn(slider, 1);
             slider.SetDynamicResource(VisualElement.StyleProperty, SLIDER_STYLE);
             slider.AutomationId = "LightSlider";
-            slider.SetBinding(StepSlider.AlternateProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToBoolConverter"), converterParameter: AutoModeEnum.Full));
+            slider.SetBinding(StepSlider.AlternateProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToBoolConverter"), converterParameter: AutoModeEnum.Auto));
             slider.SetBinding(StepSlider.ValueProperty, "Intensity");
             slider.SetBinding(VisualElement.IsVisibleProperty, "IsInSliderMode");
             slider.SetBinding(StepSlider.StartSlideCommandProperty, "ChangingCommand");
@@ -163,7 +165,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
             var autoFullLabel = new Label { AutomationId = "LightsAutoFullImage" };
             Grid.SetRow(autoFullLabel, 2);
             Grid.SetColumn(autoFullLabel, 1);
-            autoFullLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToBoolConverter"), converterParameter: AutoModeEnum.Full));
+            autoFullLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("Auto", converter: (IValueConverter)FindStaticResource("AutoModeToBoolConverter"), converterParameter: AutoModeEnum.Auto));
             grid.Children.Add(autoFullLabel);
 
             var detailButton = new TouchButtonImage { Style = detailImageStyle, AutomationId = "LightsDetailButton" };
@@ -232,7 +234,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
         {
             var extension = new ImageThemeExtension { Source = source };
             // ProvideValue gets a null service provider, so the extension must not depend on one.
-            return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)((IMarkupExtension)extension).ProvideValue(null);
         }
     }
 }

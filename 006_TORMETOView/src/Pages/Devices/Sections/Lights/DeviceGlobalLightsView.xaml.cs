@@ -1,5 +1,5 @@
 using TORMETO.View.Controls.Touchables.Args;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Lights.Devices.Global;

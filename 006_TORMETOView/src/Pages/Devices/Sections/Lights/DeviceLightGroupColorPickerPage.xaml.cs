@@ -1,6 +1,5 @@
 using System.Linq;
 using Acr.UserDialogs;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Touchables.Args;
 using TORMETO.View.Extensions;
@@ -150,7 +149,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
                         // gives "ic_ecovue_3", so image names must follow the enum values.
                         ecovueToolbarItem.IconImageSource = $"ic_ecovue_{(int)_viewModel.EcoVue}";
                         break;
-                    case EcoVueEnum.Undetermined:
+                    case EcoVueEnum.None:
                         // A level that later becomes known is added back by the else branch.
                         ToolbarItems.Remove(ecovueToolbarItem);
                         break;
@@ -158,7 +157,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
             }
             else
             {
-                if (_viewModel.EcoVue != EcoVueEnum.Undetermined)
+                if (_viewModel.EcoVue != EcoVueEnum.None)
                 {
                     ToolbarItems.Add(new ToolbarItem()
                     {

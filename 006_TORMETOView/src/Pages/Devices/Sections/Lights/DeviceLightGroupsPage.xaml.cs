@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 
 namespace TORMETO.View.Pages.Devices.Sections.Lights
@@ -135,10 +135,10 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
             {
                 switch (_viewModel.EcoVue)
                 {
-                    case EcoVueEnum.EcoVue1:
-                    case EcoVueEnum.EcoVue2:
-                    case EcoVueEnum.EcoVue3:
-                    case EcoVueEnum.EcoVue4:
+                    case EcoVueEnum.Level_1:
+                    case EcoVueEnum.Level_2:
+                    case EcoVueEnum.Level_3:
+                    case EcoVueEnum.Level_4:
                     {
                         // The icon name uses the enum's integer value, so the image resources must
                         // be named after those values.

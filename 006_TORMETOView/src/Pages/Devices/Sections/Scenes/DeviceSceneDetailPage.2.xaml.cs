@@ -5,11 +5,9 @@ using AiForms.Layouts;
 using TORMETO.View.Converters;
 using TORMETO.View.Extensions;
 using TORMETO.View.Templates;
-using TORMETO.ViewModel.Pages.Details.Sections.Scenes;
 
 namespace TORMETO.View.Pages.Devices.Sections.Scenes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceSceneDetailPage : TORMETODataBindedContentPage
     {
         /// <summary>
@@ -32,7 +30,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
             resources.Add("ScrollViewMainStyle", scrollViewMainStyle);
 
             var stackLayoutMainStyle = new Style(typeof(StackLayout));
-            stackLayoutMainStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0, 0, 0, 24) });
+            stackLayoutMainStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0, 0, 0, 24) });
             resources.Add("StackLayoutMainStyle", stackLayoutMainStyle);
 
             var repeatableFlexStyle = new Style(typeof(RepeatableFlex));
@@ -119,24 +117,16 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
             boxViewSeparatorHorizontalStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("CellSeparatorTint") });
             resources.Add("BoxViewSeparatorHorizontalStyle", boxViewSeparatorHorizontalStyle);
 
-            var headerDataTemplate = new DataTemplate();
-            var headerTemplateLoader = new HeaderTemplateLoader { root = this, parentValues = new object[] { headerDataTemplate, resources, this } };
-            ((IDataTemplate)headerDataTemplate).LoadTemplate = headerTemplateLoader.LoadDataTemplate;
+            var headerDataTemplate = new DataTemplate(LoadSceneHeaderTemplate);
             resources.Add("HeaderDataTemplate", headerDataTemplate);
 
-            var separatorDataTemplate = new DataTemplate();
-            var separatorTemplateLoader = new SeparatorTemplateLoader { root = this, parentValues = new object[] { separatorDataTemplate, resources, this } };
-            ((IDataTemplate)separatorDataTemplate).LoadTemplate = separatorTemplateLoader.LoadDataTemplate;
+            var separatorDataTemplate = new DataTemplate(LoadSeparatorTemplate);
             resources.Add("SeparatorDataTemplate", separatorDataTemplate);
 
-            var lightsItemDataTemplate = new DataTemplate();
-            var lightsItemTemplateLoader = new LightsItemTemplateLoader { root = this, parentValues = new object[] { lightsItemDataTemplate, resources, this } };
-            ((IDataTemplate)lightsItemDataTemplate).LoadTemplate = lightsItemTemplateLoader.LoadDataTemplate;
+            var lightsItemDataTemplate = CreateSceneLightsDetailsTemplate();
             resources.Add("LightsItemDataTemplate", lightsItemDataTemplate);
 
-            var blindsItemDataTemplate = new DataTemplate();
-            var blindsItemTemplateLoader = new BlindsItemTemplateLoader { root = this, parentValues = new object[] { blindsItemDataTemplate, resources, this } };
-            ((IDataTemplate)blindsItemDataTemplate).LoadTemplate = blindsItemTemplateLoader.LoadDataTemplate;
+            var blindsItemDataTemplate = CreateSceneBlindsDetailsTemplate();
             resources.Add("BlindsItemDataTemplate", blindsItemDataTemplate);
 
             var templateSelector = new SceneDetailListDataTemplateSelector
@@ -171,7 +161,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
             var sceneActiveImage = new Image
             {
                 Style = imageHeaderStyle,
-                Source = (ImageSource)new ImageThemeExtension { Source = "ic_checkmark_green" }.ProvideValue(null),
+                Source = (string)new ImageThemeExtension { Source = "ic_checkmark_green" }.ProvideValue(null),
                 AutomationId = "SceneActiveImage"
             };
             sceneActiveImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSceneActive"));

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Devices.Sections.Scenes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceSceneDetailPage : TORMETODataBindedContentPage
     {
         /// <summary>

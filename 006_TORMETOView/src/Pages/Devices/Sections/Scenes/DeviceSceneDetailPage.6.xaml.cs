@@ -1,80 +1,17 @@
-using System;
-using TORMETO.Shared.Localization;
-using TORMETO.View.Statics;
-using TORMETO.View.Utilities;
-using TORMETO.Shared.IoC;
-using TORMETO.Shared.Models;
-using TORMETO.ViewModel.Devices.Sections;
-using TORMETO.ViewModel.Protocols;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using TORMETO.Shared.Logs;
-using TORMETO.Shared.Interfaces;
-using TORMETO.Shared.Events;
-using TORMETO.ViewModel.Statics.AppInfo;
-using TORMETO.Shared.AppInfo;
-using Microsoft.AppCenter.Analytics;
-using TORMETO.View.Pages.Devices.Sections.Scenes.Popups;
-using TORMETO.Shared.Models.Scenes;
 
 namespace TORMETO.View.Pages.Devices.Sections.Scenes
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DeviceSceneDetailPage : TORMETODataBindedContentPage
 	{
-		#region fields
-
-		private DeviceScenesSectionViewModel _deviceScenesSectionViewModel;
-		private bool _isBrandIconExpanded = false;
-
-		#endregion fields
-
-		#region Constructors
-
-		public DeviceSceneDetailPage()
-		{
-			// The view model comes from the IoC container rather than a constructor parameter, so
-			// this page needs a parameterless constructor.
-			IOCContainer.Resolve(out _deviceScenesSectionViewModel);
-
-			InitializeLayout(_deviceScenesSectionViewModel);
-		}
-
-		#endregion
-
 		#region Instance methods
-
-		/// <summary>
-		/// Runs after InitializeComponent, so each new page starts with the brand icon collapsed.
-		/// </summary>
-		private void InitializeUI()
-		{
-			_isBrandIconExpanded = false;
-		}
-
-		private void InitializeLayout(TORMETOViewModel viewModel)
-		{
-			// A null view model is rejected before it can become the page's binding context.
-			if (viewModel is null)
-			{
-				throw new ArgumentNullException(nameof(viewModel));
-			}
-
-			BindingContext = viewModel;
-
-			// BindingContext is set before the XAML is loaded, so bindings made during
-			// InitializeComponent already see the view model.
-			InitializeComponent();
-
-			InitializeUI();
-		}
 
 		/// <summary>
 		/// Builds one row per light group; each row binds to its item's GroupName, LightIntensity
 		/// and LightColor, and the children sit in order margin, icon placeholder, swatch with
 		/// name, padding, intensity, margin.
 		/// </summary>
-		protected override DataTemplate LoadDataTemplate()
+		private DataTemplate CreateSceneLightsDetailsTemplate()
 		{
 			return new DataTemplate(() =>
 			{
@@ -84,7 +21,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 				{
 					#region StyleClassCell
 
-					Style = (Style)Application.Current.Resources["ButtonLightColorStyle"],
+					Style = FindStyle("ButtonLightColorStyle"),
 
 					#endregion styleclasscell
 
@@ -95,7 +32,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 				// LightColor; the converter resource turns it into a Forms colour for
 				// BackgroundColor.
 				lightColorButton.SetBinding(VisualElement.BackgroundColorProperty,
-					new Binding("LightColor", converter: (IValueConverter)Application.Current.Resources["DrawingColorToFormsColorConverter"]));
+					new Binding("LightColor", converter: (IValueConverter)Resources["DrawingColorToFormsColorConverter"]));
 
 				#endregion light device button
 
@@ -103,7 +40,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 				{
 					#region StyleClassCell
 
-					Style = (Style)Application.Current.Resources["LabelItemStyle"],
+					Style = FindStyle("LabelItemStyle"),
 
 					#endregion StyleClassCell
 
@@ -116,7 +53,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 				{
 					#region StyleClassCell
 
-					Style = (Style)Application.Current.Resources["LabelItemStyle"],
+					Style = FindStyle("LabelItemStyle"),
 
 					#endregion StyleClassCell
 
@@ -130,7 +67,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
 				return new FlexLayout()
 				{
-					Style = (Style)Application.Current.Resources["FlexLayoutItemStyle"],
+					Style = FindStyle("FlexLayoutItemStyle"),
 
 					AutomationId = "SceneLightsDetailsCell",
 
@@ -140,7 +77,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
 						new BoxView
 						{
-							Style = (Style) Application.Current.Resources["BoxViewMarginStyle"],
+							Style = FindStyle("BoxViewMarginStyle"),
 						},
 
 						#endregion
@@ -149,7 +86,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
 						new BoxView
 						{
-							Style = (Style) Application.Current.Resources["BoxViewImagePlaceholderStyle"],
+							Style = FindStyle("BoxViewImagePlaceholderStyle"),
 						},
 
 						#endregion
@@ -159,7 +96,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 							Orientation = StackOrientation.Vertical,
 							#region StyleClassCell
 
-							Style = (Style)Application.Current.Resources["StackLayoutCompositeElementStyle"],
+							Style = FindStyle("StackLayoutCompositeElementStyle"),
 
 							#endregion
 
@@ -176,7 +113,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
 						new BoxView
 						{
-							Style = (Style) Application.Current.Resources["BoxViewPaddingStyle"],
+							Style = FindStyle("BoxViewPaddingStyle"),
 						},
 
 						#endregion
@@ -187,7 +124,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
 						new BoxView
 						{
-							Style = (Style) Application.Current.Resources["BoxViewMarginStyle"],
+							Style = FindStyle("BoxViewMarginStyle"),
 						},
 
 						#endregion

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TORMETO.View.Pages.Devices.Sections.Scenes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceSceneDetailPage : TORMETODataBindedContentPage
     {
         private DataTemplate CreateSceneBlindsDetailsTemplate()
@@ -60,18 +59,6 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
 
                 return cell;
             });
-        }
-
-        /// <summary>
-        /// Looks a style up in the page's own resources first, then falls back to the application
-        /// resources. A key missing from both makes the indexer throw, and a resource that is not a
-        /// Style fails the cast.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (Style)value;
-            return (Style)Application.Current.Resources[key];
         }
     }
 }

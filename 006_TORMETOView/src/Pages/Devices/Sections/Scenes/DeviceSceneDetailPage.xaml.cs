@@ -1,4 +1,3 @@
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.View.Navigation;
 using TORMETO.ViewModel;
@@ -99,7 +98,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
             if (ecovueToolbarItem == null)
             {
                 // NoShow means no icon, so none is added until the mode changes.
-                if (_viewModel.EcoVue != EcoVueEnum.NoShow)
+                if (_viewModel.EcoVue != EcoVueEnum.None)
                 {
                     ToolbarItems.Add(
                     new ToolbarItem()
@@ -114,13 +113,13 @@ namespace TORMETO.View.Pages.Devices.Sections.Scenes
             {
                 switch (_viewModel.EcoVue)
                 {
-                    case EcoVueEnum.FullShow:
-                    case EcoVueEnum.UpsOnly:
-                    case EcoVueEnum.PowderOnly:
-                    case EcoVueEnum.OffShow:
+                    case EcoVueEnum.Level_1:
+                    case EcoVueEnum.Level_2:
+                    case EcoVueEnum.Level_3:
+                    case EcoVueEnum.Level_4:
                         ecovueToolbarItem.IconImageSource = $"ic_ecovue_{((int)_viewModel.EcoVue)}";
                         break;
-                    case EcoVueEnum.NoShow:
+                    case EcoVueEnum.None:
                         ToolbarItems.Remove(ecovueToolbarItem);
                         break;
                 }

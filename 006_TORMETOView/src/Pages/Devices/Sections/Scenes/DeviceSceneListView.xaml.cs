@@ -6,7 +6,7 @@ using TORMETO.ViewModel;
 
 namespace TORMETO.View.Pages.Devices.Sections.Scenes
 {
-    using TORMETO.View.Logging;
+    using TORMETO.Model.Shared.Logging;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeviceSceneListView : BaseSectionView
     {

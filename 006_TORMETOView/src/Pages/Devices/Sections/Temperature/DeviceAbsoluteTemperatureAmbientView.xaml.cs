@@ -1,5 +1,5 @@
 using TORMETO.View.Controls;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Temperature.Devices.Absolute;
 using TORMETO.Shared.Enums;

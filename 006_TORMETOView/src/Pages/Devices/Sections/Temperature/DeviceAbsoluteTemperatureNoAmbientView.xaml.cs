@@ -3,7 +3,7 @@ using TORMETO.ViewModel.Sections.Temperature.Devices.Absolute;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 
 namespace TORMETO.View.Pages.Devices.Sections.Temperature
@@ -64,7 +64,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
             // fail earlier and no swap would happen.
             InitializeComponent();
 
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // All sixteen keys are checked up front so the swap is all-or-nothing; if any base
                 // or large style is missing, none is replaced and the tablet keeps the default
@@ -99,7 +99,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
                 // Reached for every non-tablet form factor, so the FormFactor check is repeated
                 // here: only phones get the small styles, and any other form factor keeps the
                 // defaults declared in XAML.
-                if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone && Resources.ContainsKey(TEMPERATURE_STACKLAYOUT_STYLE) && Resources.ContainsKey(TEMPERATURE_STACKLAYOUT_STYLE_SMALL) &&
+                if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small && Resources.ContainsKey(TEMPERATURE_STACKLAYOUT_STYLE) && Resources.ContainsKey(TEMPERATURE_STACKLAYOUT_STYLE_SMALL) &&
                     Resources.ContainsKey(CURRENT_TEMPERATURE_LABEL_STYLE) && Resources.ContainsKey(CURRENT_TEMPERATURE_LABEL_STYLE_SMALL) &&
                     Resources.ContainsKey(CURRENT_TEMPERATURE_UNIT_LABEL_STYLE) && Resources.ContainsKey(CURRENT_TEMPERATURE_UNIT_LABEL_STYLE_SMALL) &&
                     Resources.ContainsKey(CURRENT_TEMPERATURE_DECIMAL_LABEL_STYLE) && Resources.ContainsKey(CURRENT_TEMPERATURE_DECIMAL_LABEL_STYLE_SMALL) &&

@@ -1,5 +1,5 @@
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Temperature.Devices.Relative;
 using Xamarin.Forms.Xaml;
@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace TORMETO.View.Pages.Devices.Sections.Temperature
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages\\Devices\\Sections\\Temperature\\DeviceRelativeTemperatureAmbientView.xaml")]
     public partial class DeviceRelativeTemperatureAmbientView : BaseSectionView
     {
         /// <summary>
@@ -47,12 +46,6 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
         private const string SLIDER_STYLE_LARGE = "SliderControlStyleLarge";
 
         /// <summary>
-        /// Assigned from the XAML by InitializeComponent; it stays null until then, so the appear
-        /// and disappear handlers depend on the constructor having completed.
-        /// </summary>
-        private TORMETO.View.Controls.Sliders.StepSlider Slider;
-
-        /// <summary>
         /// A logger is requested from LogProvider on every access instead of being cached in a
         /// field.
         /// </summary>
@@ -76,7 +69,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
             // Runs after InitializeComponent so the base style keys already exist in Resources;
             // the XAML elements that look these keys up as dynamic resources pick up the swapped
             // value, while static lookups would already have resolved to the default.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // All sixteen keys must be present before any swap happens, so a missing large or
                 // base style leaves every element on its default style rather than mixing sizes.
@@ -117,7 +110,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
                         Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 // Same all-or-nothing check as the tablet branch, using the small variants.
                 if (Resources.ContainsKey(TEMPERATURE_STACKLAYOUT_STYLE) &&

@@ -1,10 +1,9 @@
 using TORMETO.ViewModel.Sections.Temperature.Devices.Relative;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.Shared.Enums;
-using TORMETO.ViewModel.Sections.Devices;
 
 namespace TORMETO.View.Pages.Devices.Sections.Temperature
 {
@@ -95,7 +94,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
             // once it has loaded. Overwriting a base key updates elements that reference it as a
             // DynamicResource. A StaticResource lookup has already resolved during
             // InitializeComponent and keeps the default style.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // All eighteen keys must exist before any swap is made, so the styles change
                 // together or not at all. A partial swap would leave mixed sizes, and reading a
@@ -133,7 +132,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Temperature
                     Resources[REL_SLIDER_STYLE] = Resources[REL_SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 // The Phone branch uses the same all-or-nothing rule as the Tablet branch, with
                 // the SMALL variants.

@@ -1,5 +1,5 @@
 using System;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Blinds.Preferences;
 using Xamarin.Forms.Xaml;
@@ -24,7 +24,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Blinds
             get { return LogProvider.For<PreferenceInfiniteBlindsView>(); }
         }
 
-        public PreferenceInfiniteBlindsView(Guid id) : base(new PreferenceBlindSectionViewModel(id, BlindConfigurationEnum.Infinite))
+        public PreferenceInfiniteBlindsView(Guid id) : base(new PreferenceBlindSectionViewModel(id, BlindConfigurationEnum.LouversRotationInfiniteRotationRaiseLower))
         {
             BindingContext = ViewModel;
             // InitializeComponent must run first so the style keys are loaded into Resources
@@ -33,7 +33,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Blinds
 
             // Tablets take the large styles and phones the small ones; any other form factor keeps
             // the XAML defaults unchanged.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // All four keys must exist, or the indexer read of a missing key would throw; if
                 // any is absent the defaults stay.
@@ -45,7 +45,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Blinds
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 if (Resources.ContainsKey(GRID_STYLE) && Resources.ContainsKey(GRID_STYLE_SMALL) && Resources.ContainsKey(SLIDER_STYLE) && Resources.ContainsKey(SLIDER_STYLE_SMALL))
                 {

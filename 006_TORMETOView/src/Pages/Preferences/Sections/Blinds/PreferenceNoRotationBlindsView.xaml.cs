@@ -1,7 +1,6 @@
 using TORMETO.Model;
-using TORMETO.Shared;
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Pages.HomeNavigation.Sections.BlindsNavigation.Helpers;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel;

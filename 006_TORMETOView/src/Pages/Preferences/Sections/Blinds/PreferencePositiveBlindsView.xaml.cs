@@ -1,11 +1,10 @@
 using System;
 using TORMETO.View.Controls;
 using TORMETO.View.Services.Helpers;
-using TORMETO.View.Utilities;
 using TORMETO.ViewModel.Sections.Blinds.Preferences;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Controls.Sliders;
 using TORMETO.Shared.Enums;
 using TORMETO.View.Services;
@@ -24,7 +23,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Blinds
 
         private static ILog Log => LogProvider.For<PreferencePositiveBlindsView>();
 
-        public PreferencePositiveBlindsView(Guid id) : base(new PreferenceBlindSectionViewModel(id, BlindConfigurationEnum.Positive))
+        public PreferencePositiveBlindsView(Guid id) : base(new PreferenceBlindSectionViewModel(id, BlindConfigurationEnum.LouversRotationPositiveRotationRaiseLower))
         {
             // The binding context is set before the XAML loads, so bindings resolve against the
             // view model from the start.

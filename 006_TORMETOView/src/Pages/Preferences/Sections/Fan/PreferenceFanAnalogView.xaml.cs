@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms.Xaml;
 
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Services.Helpers;
 

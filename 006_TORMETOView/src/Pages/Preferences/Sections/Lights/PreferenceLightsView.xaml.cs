@@ -1,7 +1,7 @@
 using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Extensions;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel;
 using TORMETO.ViewModel.Sections.Lights.Preferences;

@@ -1,5 +1,5 @@
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Temperature.Preferences;
 using System;
@@ -74,7 +74,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Temperature
             InitializeComponent();
 
             // Assign resources according to device
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.TABLET)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // The swap runs only when every base key and every large key exists. If even one
                 // is missing, no style is replaced and the page keeps its default styles
@@ -110,7 +110,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Temperature
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.PHONE)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 // This check has the same all-or-nothing rule as the tablet branch. A new style
                 // key has to be added to both the check and the assignments here, and also to the

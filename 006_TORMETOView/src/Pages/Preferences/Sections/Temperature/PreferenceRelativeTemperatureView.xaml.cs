@@ -1,6 +1,6 @@
 using System;
 using TORMETO.Shared.Enums;
-using TORMETO.View.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Temperature.Preferences;
 using Xamarin.Forms;
@@ -70,7 +70,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Temperature
 
             // Form factors other than Tablet and Phone get no swap and use the base styles
             // unchanged.
-            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Tablet)
+            if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Large)
             {
                 // The swap is all-or-nothing. If any base or large key is missing from this view's
                 // resources, every element keeps its default style rather than getting a mix of
@@ -106,7 +106,7 @@ namespace TORMETO.View.Pages.Preferences.Sections.Temperature
                     Resources[SLIDER_STYLE] = Resources[SLIDER_STYLE_LARGE];
                 }
             }
-            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Phone)
+            else if (ScreenSizeHelper.Instance.FormFactor == FormFactorEnum.Small)
             {
                 // This is the same all-or-nothing check as for tablets, but against the Small
                 // variants.

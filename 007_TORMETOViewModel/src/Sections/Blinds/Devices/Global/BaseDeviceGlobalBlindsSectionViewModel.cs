@@ -6,7 +6,7 @@ using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Model;
 using Xamarin.Forms;
 
@@ -54,7 +54,7 @@ namespace TORMETO.ViewModel.Sections.Blinds.Devices.Global
         {
             try
             {
-                if (Auto == AutoModeEnum.On)
+                if (Auto == AutoModeEnum.Auto)
                 {
                     // Both local flags are cleared before the device call, so the screen shows
                     // manual mode even if that call fails.

@@ -7,7 +7,7 @@ using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using Xamarin.Forms;
 
 namespace TORMETO.ViewModel.Sections.Blinds.Devices.Groups
@@ -54,7 +54,7 @@ namespace TORMETO.ViewModel.Sections.Blinds.Devices.Groups
         {
             try
             {
-                if (Auto == AutoModeEnum.Manual)
+                if (Auto == AutoModeEnum.Off)
                 {
                     // Both local auto flags are set before the device call, so the screen shows
                     // automatic even if the call then fails.

@@ -7,7 +7,7 @@ using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
 using TORMETO.Shared.Util;
 using TORMETO.ViewModel.Helpers;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 
 namespace TORMETO.ViewModel.Sections.Blinds.Devices.Groups
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using TORMETO.Shared.Enums;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.ViewModel.Sections.Lights.Devices.Global.Adapters;
 using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
@@ -51,7 +51,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Global
 
         public bool IsInRaiseLowerMode
         {
-            get { return ControlScheme == GlobalControlSchemeEnum.RaiseLowerMode; }
+            get { return ControlScheme == GlobalControlSchemeEnum.RaiseLower; }
         }
 
         public bool IsInSliderMode
@@ -77,19 +77,19 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Global
                     {
                         // Only leaves auto mode; when auto is not in use, pressing the toggle does
                         // nothing.
-                        if (Auto == AutoModeEnum.AutoInUse)
+                        if (Auto == AutoModeEnum.Auto)
                         {
                             // need to do this so the button does not revert back when if turns Off - needs to wait for the response from firmware then call model to update
                             // when a user changes the value optimistically update the UI then run in thread to update the value after
-                            Auto = AutoModeEnum.AutoNotInUse;
+                            Auto = AutoModeEnum.Off;
 
                             // The UI value was already set above, so a failure here leaves Auto
                             // showing not-in-use until the model reports otherwise.
-                            await ModelManager.Instance.SetConnectedDeviceGlobalLightAutoAsync(AutoModeEnum.AutoNotInUse);
+                            await ModelManager.Instance.SetConnectedDeviceGlobalLightAutoAsync(AutoModeEnum.Off);
 
                             // Telemetry is recorded only after the device call completes without
                             // throwing.
-                            Tracker.TrackEvent(new GlobalLightsAutoChangedTelemetryEvent(AutoModeEnum.AutoNotInUse, ModelManager.Instance.IsSimulationMode));
+                            Tracker.TrackEvent(new GlobalLightsAutoChangedTelemetryEvent(AutoModeEnum.Off, ModelManager.Instance.IsSimulationMode));
                         }
                     }
                     catch (NullReferenceException)

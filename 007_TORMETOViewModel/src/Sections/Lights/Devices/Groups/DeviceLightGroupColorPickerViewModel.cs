@@ -9,7 +9,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
     using System;
     using System.Linq;
     using Xamarin.Forms;
-    using Logging;
+    using TORMETO.Model.Shared.Logging;
 
     /// <summary>
     /// Represents the device light group color picker view model.
@@ -232,7 +232,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
                     {
                         DeviceId = this.DeviceId,
                         DeviceName = this.Title,
-                        DisconnectionReason = Shared.Enums.DisconnectionReasonEnum.AutoReconnectFailed
+                        DisconnectionReason = Shared.Enums.DisconnectionReasonEnum.ConnectionFailed
                     }
                 });
             }
@@ -278,7 +278,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
             // Wrong TV version and manual disconnection navigate with no failure arguments; every
             // other reason is passed on with the device identity.
             if (e.DisconnectionReason != Shared.Enums.DisconnectionReasonEnum.WrongTvVersion
-                && e.DisconnectionReason != Shared.Enums.DisconnectionReasonEnum.ManualDisconnection)
+                && e.DisconnectionReason != Shared.Enums.DisconnectionReasonEnum.UserDisconnect)
             {
                 requestArgs.DeviceConnectionFailedNavigationRequestArgs = new Navigation.Request.Args.DeviceConnectionFailedNavigationRequestArgs
                 {

@@ -7,9 +7,8 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.Colors;
 using TORMETO.Shared.Telemetry;
-using TORMETO.ViewModel.Logging;
+using TORMETO.Model.Shared.Logging;
 using TORMETO.Shared.Telemetry.Events;
 using TORMETO.Model.Shared.Interfaces.Sections;
 using TORMETO.ViewModel.Navigation.Request;
@@ -123,14 +122,14 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
             try
             {
                 // Only On switches to Scheduled. In any other state the command does nothing.
-                if (Auto == AutoModeEnum.On)
+                if (Auto == AutoModeEnum.Auto)
                 {
                     // The local state is set before the await so the UI updates at once. It is not
                     // reverted if the send fails.
-                    Auto = AutoModeEnum.Scheduled;
-                    await Model.ModelManager.Instance.SetConnectedDeviceLightGroupAutoAsync(Index, AutoModeEnum.Scheduled);
+                    Auto = AutoModeEnum.Auto;
+                    await Model.ModelManager.Instance.SetConnectedDeviceLightGroupAutoAsync(Index, AutoModeEnum.Auto);
 
-                    Tracker.TrackEvent(new LightsGroupChangedTelemetryEvent("Auto", $"{AutoModeEnum.Scheduled}", Index, Name, Model.ModelManager.Instance.IsSimulationMode));
+                    Tracker.TrackEvent(new LightsGroupChangedTelemetryEvent("Auto", $"{AutoModeEnum.Auto}", Index, Name, Model.ModelManager.Instance.IsSimulationMode));
                 }
             }
             catch (NullReferenceException) { }

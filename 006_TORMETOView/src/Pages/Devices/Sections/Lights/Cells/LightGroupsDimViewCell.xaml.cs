@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using TORMETO.View.Controls;
 using TORMETO.View.Extensions;
-using TORMETO.Shared.Enums;
 using System.CodeDom.Compiler;
 
 namespace TORMETO.View.Pages.Devices.Sections.Lights.Cells

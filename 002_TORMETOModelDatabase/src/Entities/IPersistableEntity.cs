@@ -1,0 +1,7 @@
+namespace TORMETO.Model.Database.Entities
+{
+    public interface IPersistableEntity
+    {
+        void OnUpsert(bool insert);
+    }
+}

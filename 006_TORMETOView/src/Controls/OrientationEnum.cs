@@ -1,0 +1,8 @@
+namespace TORMETO.View.Controls
+{
+    public enum OrientationEnum
+    {
+        Vertical,
+        Horizontal
+    }
+}

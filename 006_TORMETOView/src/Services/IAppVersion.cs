@@ -1,0 +1,7 @@
+namespace TORMETO.View.Services
+{
+    public interface IAppVersion
+    {
+        string Version();
+    }
+}

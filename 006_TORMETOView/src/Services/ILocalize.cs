@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace TORMETO.View.Services
+{
+    public interface ILocalize
+    {
+        CultureInfo GetCurrentCultureInfo();
+
+        void SetLocale(CultureInfo cultureInfo);
+    }
+}

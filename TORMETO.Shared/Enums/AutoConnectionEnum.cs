@@ -1,0 +1,9 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum AutoConnectionEnum
+    {
+        Disabled = 0,
+        FirstDeviceFound = 1,
+        SingleDeviceOnly = 2,
+    }
+}

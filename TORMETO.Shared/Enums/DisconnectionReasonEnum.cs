@@ -1,0 +1,19 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum DisconnectionReasonEnum
+    {
+        Unspecified,
+        Unknown,
+        Unforeseen,
+        ConnectionFailed,
+        AuthenticationFailed,
+        DeviceNotSupported,
+        DeviceNotFound,
+        Canceled,
+        Transferred,
+        BluetoothNotAvaliable,
+        UserDisconnect,
+        ApplicationClosed,
+        WrongTvVersion,
+    }
+}

@@ -1,0 +1,9 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum FormFactorEnum
+    {
+        Small,
+        Medium,
+        Large,
+    }
+}

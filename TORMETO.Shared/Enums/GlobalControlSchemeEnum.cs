@@ -1,0 +1,11 @@
+namespace TORMETO.Shared.Enums
+{
+    /// <summary>
+    /// Read from the device and stored by 002; 0 is the scheme of devices from before it existed.
+    /// </summary>
+    public enum GlobalControlSchemeEnum
+    {
+        SliderMode = 0,
+        RaiseLower = 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum HVACModeEnum
+    {
+        Cool,
+        HeatCool,
+    }
+}

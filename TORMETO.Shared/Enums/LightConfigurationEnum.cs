@@ -1,0 +1,16 @@
+using System;
+
+namespace TORMETO.Shared.Enums
+{
+    /// <summary>
+    /// Capability bits, read from the device and stored by 002; RelayOnly (0) is on/off only.
+    /// </summary>
+    [Flags]
+    public enum LightConfigurationEnum
+    {
+        RelayOnly = 0,
+        Dim = 1,
+        CCT = 2,
+        RaiseLower = 4,
+    }
+}

@@ -1,0 +1,7 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum PlatformEnum
+    {
+        Android,
+    }
+}

@@ -1,0 +1,19 @@
+namespace TORMETO.Shared.Enums
+{
+    /// <summary>
+    /// Stored by 002 as an integer; preference lists are shown in this order.
+    /// </summary>
+    public enum PreferenceModificationEnum
+    {
+        LightIntensity = 0,
+        TemperatureSetpoint = 1,
+        TemperatureSetpointRelative = 2,
+        TemperatureSetpointHeating = 3,
+        TemperatureSetpointCooling = 4,
+        GoalTemperature = 5,
+        GoalH20Temperature = 6,
+        FanSpeed = 7,
+        BlindLevel = 8,
+        BlindRotation = 9,
+    }
+}

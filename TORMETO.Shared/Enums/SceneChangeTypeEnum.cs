@@ -1,0 +1,14 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum SceneChangeTypeEnum
+    {
+        Intensity,
+        Color,
+        Both,
+        Auto,
+        TemperatureContactClosure,
+        LevelAndRotation,
+        LevelContactClosure,
+        RotateContactClosure,
+    }
+}

@@ -1,0 +1,11 @@
+namespace TORMETO.Shared.Enums
+{
+    /// <summary>
+    /// Read from the device (signed) and stored by 002 as an integer.
+    /// </summary>
+    public enum TemperatureUnitEnum
+    {
+        Celsius = 0,
+        Fahrenheit = 1,
+    }
+}

@@ -1,0 +1,9 @@
+namespace TORMETO.Shared.Enums
+{
+    public enum ValidationEnum
+    {
+        Valid,
+        Empty,
+        Duplicate,
+    }
+}

@@ -1,0 +1,10 @@
+using ZalviRen.Foundation.BluetoothLE;
+
+namespace TORMETO.Shared.Services.BleAdapterFactory
+{
+    public interface IBleAdapterFactory
+    {
+        IBleAdapter GetBleAdapter();
+        BleAdapterState GetAdapterState();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TORMETO.Shared.Services.Localization
+{
+    public interface ILocalizationService
+    {
+        string LocalizeKey(string key);
+    }
+}

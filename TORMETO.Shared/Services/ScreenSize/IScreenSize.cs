@@ -1,0 +1,7 @@
+namespace TORMETO.Shared.Services.ScreenSize
+{
+    public interface IScreenSize
+    {
+        ScreenSize GetScreenSize();
+    }
+}
