@@ -1,4 +1,3 @@
-using TORMETO.Model.Shared.Events;
 using TORMETO.ViewModel.Navigation.Request;
 
 namespace TORMETO.ViewModel

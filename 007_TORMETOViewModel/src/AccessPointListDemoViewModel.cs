@@ -2,7 +2,6 @@ using System.Linq;
 
 using TORMETO.Model;
 using TORMETO.Model.Shared;
-using TORMETO.Model.Shared.Events;
 using TORMETO.Shared;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Telemetry;

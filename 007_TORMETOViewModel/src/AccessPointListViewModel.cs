@@ -15,7 +15,6 @@ using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Services.LaunchInfo;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
-using TORMETO.ViewModel.Navigation.Parameter;
 using TORMETO.ViewModel.Navigation.Request;
 using Xamarin.Forms;
 

@@ -150,7 +150,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 await DisconnectAsync();
                 throw;
             }
-            StartLiveData();
+            // A link lost while connecting has been reported already; nothing is polled then.
+            if (_connection != null)
+            {
+                StartLiveData();
+            }
             return _configuration;
         }
 

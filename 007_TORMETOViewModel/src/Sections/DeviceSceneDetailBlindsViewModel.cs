@@ -1,6 +1,5 @@
 using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
-using TORMETO.Model.Shared.Models;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Util;
 using System;

@@ -1,5 +1,4 @@
 using TORMETO.Model.Shared.Interfaces.Sections;
-using TORMETO.Model.Shared.Models;
 using TORMETO.Shared.Enums;
 
 namespace TORMETO.ViewModel.Sections

@@ -1,4 +1,3 @@
-using TORMETO.Model.Shared.Models;
 using TORMETO.Shared.Enums;
 
 namespace TORMETO.ViewModel.Sections

@@ -1,5 +1,4 @@
 using TORMETO.Model.Shared.Interfaces.Sections;
-using TORMETO.Model.Shared.Models;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Util;

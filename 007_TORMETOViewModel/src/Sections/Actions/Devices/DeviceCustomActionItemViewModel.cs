@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using TORMETO.Model.Shared.Logging;
-using TORMETO.ViewModel.Sections.Actions.Scenes;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
 using Xamarin.Forms;

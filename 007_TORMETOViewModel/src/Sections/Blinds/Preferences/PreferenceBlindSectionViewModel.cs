@@ -9,7 +9,6 @@ using TORMETO.Shared.Interfaces;
 using TORMETO.Shared.Telemetry;
 using TORMETO.Shared.Telemetry.Events;
 using TORMETO.Shared.Util;
-using TORMETO.ViewModel.Dialog;
 using TORMETO.ViewModel.Helpers;
 using TORMETO.Model.Shared.Logging;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using TORMETO.Shared.Enums;
 using TORMETO.Model.Shared.Logging;
-using TORMETO.ViewModel.Sections.Lights.Devices.Global.Adapters;
 using TORMETO.Model;
 using TORMETO.Model.Shared.Interfaces.Sections;
 using System.Windows.Input;

@@ -83,6 +83,9 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
 
         private EcoVueEnum _ecovue;
 
+        private Color _color;
+        private Color _originalColor;
+
         /// <summary>
         /// Held weakly so this view model does not keep a replaced connected-device model alive.
         /// </summary>

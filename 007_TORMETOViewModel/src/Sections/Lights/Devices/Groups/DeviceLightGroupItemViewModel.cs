@@ -23,7 +23,26 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
 
         #endregion
 
+        #region Fields
+
+        private DeviceLightGroupItemModelAdapter _sectionModelAdapter;
+        private Color _color;
+
+        #endregion
+
         #region Public Properties
+
+        public int Index { get; }
+
+        public string Name { get; }
+
+        public bool HasColorSupport { get; }
+
+        public LightConfigurationEnum LightConfiguration { get; }
+
+        public int MinCCT { get; private set; }
+
+        public int MaxCCT { get; private set; }
 
         public override double Intensity
         {
