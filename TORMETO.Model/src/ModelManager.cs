@@ -93,10 +93,7 @@ namespace TORMETO.Model
                 // A demo device must not stay connected in real mode, nor a real one in the demo.
                 _ = DisconnectAsync();
                 SetProperty(ref _isSimulationMode, value);
-                lock (AccessPoints)
-                {
-                    AccessPoints.ResetCollectionWith(value ? DemoModelManager.Instance.AccessPoints : CreateOutOfRangeAccessPoints());
-                }
+                AccessPoints.ResetCollectionWith(value ? DemoModelManager.Instance.AccessPoints : CreateOutOfRangeAccessPoints());
             }
         }
 
@@ -274,12 +271,7 @@ namespace TORMETO.Model
             if (accessPoint is OutOfRangeAccessPointModel)
             {
                 if (favorite != FavoriteEnum.Favorite)
-                {
-                    lock (AccessPoints)
-                    {
-                        AccessPoints.Remove(accessPoint);
-                    }
-                }
+                    AccessPoints.Remove(accessPoint);
             }
             else
             {
@@ -293,21 +285,12 @@ namespace TORMETO.Model
         private void StartAccessPointScan()
         {
             StopAccessPointScan();
-            lock (AccessPoints)
-            {
-                AccessPoints.ResetCollectionWith(CreateOutOfRangeAccessPoints());
-            }
+            AccessPoints.ResetCollectionWith(CreateOutOfRangeAccessPoints());
             _isScanning = true;
             _bleAdapter.StartScan(_accessPointFactory.ServiceUuids);
         }
 
-        private List<IAccessPointModel> GetInRangeAccessPoints()
-        {
-            lock (AccessPoints)
-            {
-                return AccessPoints.Where(ap => !(ap is OutOfRangeAccessPointModel)).ToList();
-            }
-        }
+        private IEnumerable<IAccessPointModel> GetInRangeAccessPoints() => AccessPoints.Where(ap => !(ap is OutOfRangeAccessPointModel));
 
         private IEnumerable<IAccessPointModel> CreateOutOfRangeAccessPoints() =>
             _favorites.Values.Where(f => f.Favorite == FavoriteEnum.Favorite)
@@ -325,30 +308,23 @@ namespace TORMETO.Model
             if (accessPoint == null)
                 return;
 
-            bool updated = false;
-            lock (AccessPoints)
+            var existing = AccessPoints.FirstOrDefault(ap => ap.Id == accessPoint.Id);
+            if (existing is OutOfRangeAccessPointModel)
             {
-                var existing = AccessPoints.FirstOrDefault(ap => ap.Id == accessPoint.Id);
-                if (existing is OutOfRangeAccessPointModel)
-                {
-                    accessPoint.Favorite = existing.Favorite;
-                    AccessPoints[AccessPoints.IndexOf(existing)] = accessPoint;
-                }
-                else if (existing != null)
-                {
-                    existing.UpdateAccessPoint(accessPoint);
-                    existing.RSSI = accessPoint.RSSI;
-                    updated = true;
-                }
-                else
-                {
-                    accessPoint.Favorite = _favorites.TryGetValue(accessPoint.Id, out var favoriteEntity) ? favoriteEntity.Favorite : FavoriteEnum.None;
-                    AccessPoints.Add(accessPoint);
-                }
+                accessPoint.Favorite = existing.Favorite;
+                AccessPoints[AccessPoints.IndexOf(existing)] = accessPoint;
             }
-
-            if (updated)
+            else if (existing != null)
+            {
+                existing.UpdateAccessPoint(accessPoint);
+                existing.RSSI = accessPoint.RSSI;
                 AccessPointUpdated?.Invoke(this, new AccessPointUpdatedEventArgs(accessPoint.Id));
+            }
+            else
+            {
+                accessPoint.Favorite = _favorites.TryGetValue(accessPoint.Id, out var favoriteEntity) ? favoriteEntity.Favorite : FavoriteEnum.None;
+                AccessPoints.Add(accessPoint);
+            }
         });
 
         private void HandleBleAdapterStateChanged(object sender, BleAdapterState state) => Device.BeginInvokeOnMainThread(() =>

@@ -14,7 +14,7 @@ namespace TORMETO.Droid.ColorPicker
     /// <summary>
     /// Horizontal hue strip. Hue 360 sits at the left edge and 0 at the right.
     /// </summary>
-    public class HuePickerView : View
+    public class HuePickerView : Android.Views.View
     {
         #region Constructors
 

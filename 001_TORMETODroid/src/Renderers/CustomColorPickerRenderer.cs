@@ -6,6 +6,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomColorPicker), typeof(TORMETO.Droid.Renderers.CustomColorPickerRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     /// <summary>

@@ -6,6 +6,8 @@ using TORMETO.Droid.Extensions;
 using TORMETO.View.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(GradientBoxView), typeof(TORMETO.Droid.Renderers.GradientBoxViewRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     public class GradientBoxViewRenderer : BoxRenderer

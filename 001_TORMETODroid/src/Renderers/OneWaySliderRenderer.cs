@@ -11,6 +11,8 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms.Platform.Android;
 using ColorExtensions = Xamarin.Forms.Platform.Android.ColorExtensions;
 
+[assembly: ExportRenderer(typeof(OneWaySlider), typeof(TORMETO.Droid.Renderers.OneWaySliderRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     /// <summary>

@@ -5,6 +5,8 @@ using TORMETO.View.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(OneWaySwitch), typeof(TORMETO.Droid.Renderers.OneWaySwitchRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     public class OneWaySwitchRenderer : SwitchRenderer

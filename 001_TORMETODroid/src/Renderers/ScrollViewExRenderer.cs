@@ -2,6 +2,8 @@ using System.ComponentModel;
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(TORMETO.Droid.Renderers.ScrollViewExRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     public class ScrollViewExRenderer : ScrollViewRenderer

@@ -7,6 +7,8 @@ using TORMETO.View.Pages;
 using Plugin.CurrentActivity;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TORMETONavigationPage), typeof(TORMETO.Droid.Renderers.TORMETONavigationPageRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     public class TORMETONavigationPageRenderer : NavigationPageRenderer

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 
+[assembly: ExportRenderer(typeof(ViewCell), typeof(TORMETO.Droid.Renderers.ViewCellTransparentSelectorCustomRenderer))]
+
 namespace TORMETO.Droid.Renderers
 {
     /// <summary>

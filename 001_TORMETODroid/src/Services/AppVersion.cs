@@ -2,6 +2,8 @@ using Android.App;
 using Android.Content.PM;
 using TORMETO.View.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.AppVersion))]
+
 namespace TORMETO.Droid.Services
 {
     public class AppVersion : IAppVersion

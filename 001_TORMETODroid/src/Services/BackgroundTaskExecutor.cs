@@ -1,6 +1,8 @@
 using System.Threading.Tasks;
 using TORMETO.Shared.Services.BackgroundTaskExecutor;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.BackgroundTaskExecutor))]
+
 namespace TORMETO.Droid.Services
 {
     public class BackgroundTaskExecutor : IBackgroundTaskExecutor

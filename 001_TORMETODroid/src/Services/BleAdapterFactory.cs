@@ -1,9 +1,10 @@
 using System;
-using Acuity.Ys5.Mobile.Core.Services.BleAdapterFactory;
 using ZalviRen.Foundation.Android.BluetoothLE;
 using ZalviRen.Foundation.BluetoothLE;
 using Android.OS;
 using TORMETO.Shared.Services.BleAdapterFactory;
+
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.BleAdapterFactory))]
 
 namespace TORMETO.Droid.Services
 {

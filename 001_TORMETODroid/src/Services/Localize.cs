@@ -5,6 +5,8 @@ using Java.Util;
 using TORMETO.View.Services;
 using TORMETO.View.Services.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.Localize))]
+
 namespace TORMETO.Droid.Services
 {
     public class Localize : ILocalize

@@ -1,6 +1,8 @@
 using Android.App;
 using TORMETO.View.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.ResourceLocator))]
+
 namespace TORMETO.Droid.Services
 {
     public class ResourceLocator : IResourceLocator

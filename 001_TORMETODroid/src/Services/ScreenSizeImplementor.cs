@@ -3,6 +3,8 @@ using TORMETO.Shared.Enums;
 using TORMETO.Shared.Services.ScreenSize;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.ScreenSizeImplementor))]
+
 namespace TORMETO.Droid.Services
 {
     public class ScreenSizeImplementor : IScreenSize

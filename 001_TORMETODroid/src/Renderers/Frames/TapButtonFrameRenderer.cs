@@ -4,6 +4,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(TORMETO.View.Controls.Touchables.TapButtonFrame), typeof(TORMETO.Droid.Renderers.Frames.TapButtonFrameRenderer))]
+
 namespace TORMETO.Droid.Renderers.Frames
 {
     /// <summary>

@@ -4,6 +4,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(TORMETO.View.Controls.Touchables.TouchButtonFrame), typeof(TORMETO.Droid.Renderers.Frames.TouchButtonFrameRenderer))]
+
 namespace TORMETO.Droid.Renderers.Frames
 {
     /// <summary>

@@ -3,6 +3,8 @@ using System.Text.RegularExpressions;
 using ZalviRen.Foundation.Android.BluetoothLE;
 using TORMETO.Shared.Services.LaunchInfo;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TORMETO.Droid.Services.LaunchInformation.LaunchInfoImplementor))]
+
 namespace TORMETO.Droid.Services.LaunchInformation
 {
     public class LaunchInfoImplementor : ILaunchInfoService

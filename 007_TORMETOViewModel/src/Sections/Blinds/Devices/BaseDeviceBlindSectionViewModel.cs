@@ -10,6 +10,7 @@ namespace TORMETO.ViewModel.Sections.Blinds.Devices
     public abstract class BaseDeviceBlindSectionViewModel<TModel> : BaseBlindSectionViewModel<TModel> where TModel : class, IDeviceBlindModel
     {
         private TORMETO.Shared.Enums.AutoModeEnum _levelAuto;
+        // Off until a rotation view model sets it, so a blind without rotation shows its level's mode.
         private TORMETO.Shared.Enums.AutoModeEnum _rotationAuto;
 
         protected abstract void Refresh(TModel blindModel);

@@ -140,7 +140,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
         {
             try
             {
-                // Only On switches to Scheduled. In any other state the command does nothing.
+                // Only manual (Off) switches to Auto. In any other state the command does nothing.
                 if (Auto == AutoModeEnum.Auto)
                 {
                     // The local state is set before the await so the UI updates at once. It is not
