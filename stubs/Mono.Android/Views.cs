@@ -36,6 +36,14 @@ namespace Android.Views
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         public void Invalidate() { }
         public void Layout(int l, int t, int r, int b) { }
+
+        public event EventHandler<TouchEventArgs> Touch;
+
+        public class TouchEventArgs : EventArgs
+        {
+            public MotionEvent Event { get; }
+            public bool Handled { get; set; }
+        }
     }
 
     public abstract class ViewGroup : View
@@ -53,11 +61,16 @@ namespace Android.Views
     public class MotionEvent
     {
         public MotionEventActions Action { get; }
+        public MotionEventActions ActionMasked => Action;
+        public int ActionIndex { get; }
+        public int GetPointerId(int pointerIndex) => 0;
         public float GetX() => 0;
         public float GetY() => 0;
+        public float GetX(int pointerIndex) => 0;
+        public float GetY(int pointerIndex) => 0;
     }
 
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, PointerDown = 5, PointerUp = 6 }
     [Flags] public enum SystemUiFlags { LightStatusBar = 8192 }
     [Flags] public enum StatusBarVisibility { Visible = 0 }
 

@@ -87,6 +87,8 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ViewCellRenderer : CellRenderer { }
 
+    public abstract class PlatformEffect : PlatformEffect<ViewGroup, AView> { }
+
     public static class ColorExtensions
     {
         public static AColor ToAndroid(this Color self) => AColor.Argb((int)(255 * self.A), (int)(255 * self.R), (int)(255 * self.G), (int)(255 * self.B));

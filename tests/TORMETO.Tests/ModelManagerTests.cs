@@ -10,7 +10,6 @@ using TORMETO.Model.Shared.Preferences;
 using TORMETO.Model.Shared.Preferences.Modifications;
 using TORMETO.Model.Shared.Preferences.Modifications.Items;
 using TORMETO.Shared.Enums;
-using TORMETO.Shared.EventArguments;
 using TORMETO.Shared.Exceptions;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Services.BleAdapterFactory;

@@ -33,7 +33,7 @@ namespace TORMETO.View.Pages
             if (PopupNavigation.Instance.PopupStack.Any()) // We handle BACK on a POPUP
             {
                 // let the popup do stuff (handle back?)
-                handled = PopupNavigation.Instance.PopupStack[0].SendBackButtonPressed();
+                handled = PopupNavigation.Instance.PopupStack.Last().SendBackButtonPressed();
                 if (!handled)
                 {
                     // close the popup by default

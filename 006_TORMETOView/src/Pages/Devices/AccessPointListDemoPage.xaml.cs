@@ -5,7 +5,6 @@ using TORMETO.Model.Shared.Logging;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.Devices.Cells;
 using TORMETO.ViewModel;
-using TORMETO.ViewModel.Localization;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

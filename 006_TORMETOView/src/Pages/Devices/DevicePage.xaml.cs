@@ -33,7 +33,7 @@ namespace TORMETO.View.Pages.Devices
         private const string BACKBUTTON_DISCONNECT_TOAST = "device_page_backbutton_disconnect_toast";
         private const string ECOVUE_TOOLBAR_ITEM_AUTOMATION_ID = "EcovueToolbarItem";
         private const string APPLY_PREFERENCE_TOOLBAR_ITEM_AUTOMATION_ID = "ApplyPreferenceToolbarItem";
-        private static Logging.ILog Log { get => LogProvider.For<DevicePage>(); }
+        private static ILog Log { get => LogProvider.For<DevicePage>(); }
 
         private DateTime? _lastBackPress;
         private DeviceNavigationRequestArgs _navigationRequestArgs;

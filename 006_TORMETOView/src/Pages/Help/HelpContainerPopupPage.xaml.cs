@@ -1,6 +1,4 @@
 using TORMETO.View.Extensions;
-using TORMETO.ViewModel.Interface;
-using TORMETO.ViewModel.ViewModel;
 using Rg.Plugins.Popup.Pages;
 using System;
 using Xamarin.Forms;

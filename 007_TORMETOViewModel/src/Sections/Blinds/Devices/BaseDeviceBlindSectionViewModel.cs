@@ -11,7 +11,7 @@ namespace TORMETO.ViewModel.Sections.Blinds.Devices
     {
         private TORMETO.Shared.Enums.AutoModeEnum _levelAuto;
         // Off until a rotation view model sets it, so a blind without rotation shows its level's mode.
-        private TORMETO.Shared.Enums.AutoModeEnum _rotationAuto;
+        private TORMETO.Shared.Enums.AutoModeEnum _rotationAuto = TORMETO.Shared.Enums.AutoModeEnum.Off;
 
         protected abstract void Refresh(TModel blindModel);
         protected abstract void HandlePropertyChanged(object sender, PropertyChangedEventArgs e);

@@ -1,5 +1,4 @@
 using TORMETO.Model.Shared.Logging;
-using TORMETO.View.Pages.Devices.Sections.Base;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel.Sections.Fan.Devices;
 using Xamarin.Forms;
@@ -15,18 +14,18 @@ namespace TORMETO.View.Pages.Devices.Sections.Fan
         /// SMALL or LARGE variant, so renaming a key here requires the same rename in the XAML
         /// resources.
         /// </summary>
-        private const string FRAME_STYLE = "FanImageFrameStyle";
-        private const string FRAME_STYLE_SMALL = "FanImageFrameStyleSmall";
-        private const string FRAME_STYLE_LARGE = "FanImageFrameStyleLarge";
-        private const string ABSLAYOUT_STYLE = "FanAbsoluteLayoutImageContainerStyle";
-        private const string ABSLAYOUT_STYLE_SMALL = "FanAbsoluteLayoutImageContainerStyleSmall";
-        private const string ABSLAYOUT_STYLE_LARGE = "FanAbsoluteLayoutImageContainerStyleLarge";
-        private const string IMAGE_STYLE = "FanImageStyle";
-        private const string IMAGE_STYLE_SMALL = "FanImageStyleSmall";
-        private const string IMAGE_STYLE_LARGE = "FanImageStyleLarge";
-        private const string SLIDER_STYLE = "FanSliderStyle";
-        private const string SLIDER_STYLE_SMALL = "FanSliderStyleSmall";
-        private const string SLIDER_STYLE_LARGE = "FanSliderStyleLarge";
+        private const string FRAME_STYLE = "FrameStyle";
+        private const string FRAME_STYLE_SMALL = "FrameStyleSmall";
+        private const string FRAME_STYLE_LARGE = "FrameStyleLarge";
+        private const string ABSLAYOUT_STYLE = "AbsLayoutStyle";
+        private const string ABSLAYOUT_STYLE_SMALL = "AbsLayoutStyleSmall";
+        private const string ABSLAYOUT_STYLE_LARGE = "AbsLayoutStyleLarge";
+        private const string IMAGE_STYLE = "ImageStyle";
+        private const string IMAGE_STYLE_SMALL = "ImageStyleSmall";
+        private const string IMAGE_STYLE_LARGE = "ImageStyleLarge";
+        private const string SLIDER_STYLE = "SliderStyle";
+        private const string SLIDER_STYLE_SMALL = "SliderStyleSmall";
+        private const string SLIDER_STYLE_LARGE = "SliderStyleLarge";
         
         private static ILog Log
         {

@@ -18,7 +18,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Lights
         private const string SLIDER_STYLE_SMALL = "GlobalLightSliderStyleSmall";
         private const string SLIDER_STYLE_LARGE = "GlobalLightSliderStyleLarge";
 
-        private static TORMETO.View.Logging.ILog Log => LogProvider.For<DeviceGlobalLightsView>();
+        private static ILog Log => LogProvider.For<DeviceGlobalLightsView>();
 
         public DeviceGlobalLightsView() : base(new DeviceGlobalLightsViewModel())
         {

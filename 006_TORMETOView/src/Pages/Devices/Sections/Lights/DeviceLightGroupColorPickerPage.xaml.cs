@@ -4,7 +4,6 @@ using TORMETO.Shared.Enums;
 using TORMETO.View.Controls.Touchables.Args;
 using TORMETO.View.Extensions;
 using TORMETO.View.Navigation;
-using TORMETO.View.Pages.Base;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel;
 using TORMETO.ViewModel.Sections.Lights.Devices.Groups;

@@ -1,11 +1,8 @@
 using TORMETO.Model;
 using TORMETO.Shared.Enums;
 using TORMETO.Model.Shared.Logging;
-using TORMETO.View.Pages.HomeNavigation.Sections.BlindsNavigation.Helpers;
 using TORMETO.View.Services.Helpers;
 using TORMETO.ViewModel;
-using TORMETO.ViewModel.Events;
-using TORMETO.ViewModel.Interfaces;
 using TORMETO.ViewModel.Sections.Blinds.Preferences;
 using System;
 using Xamarin.Forms;

@@ -141,7 +141,7 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
             try
             {
                 // Only manual (Off) switches to Auto. In any other state the command does nothing.
-                if (Auto == AutoModeEnum.Auto)
+                if (Auto == AutoModeEnum.Off)
                 {
                     // The local state is set before the await so the UI updates at once. It is not
                     // reverted if the send fails.

@@ -1,0 +1,119 @@
+// Stand-in for the phone's screen and the user's finger. Nothing is drawn: what is shown is the popups and the pages the
+// platform shows, and a tap is what Android's Forms platform calls for it: a button's click, a switch's toggle, the
+// TouchEffect's press and release, a tap gesture's recogniser, a list row's tap, a toolbar item's activation.
+// Called on the main thread.
+using System.Collections.Generic;
+using System.Linq;
+using Rg.Plugins.Popup.Services;
+using TORMETO.View.Effects.Touch;
+using Xamarin.Forms;
+
+namespace AndroidHost
+{
+    public static class Screen
+    {
+        // What the user sees, the frontmost first: the popups (the top one first), the page shown, the pages holding it.
+        public static IEnumerable<Page> Pages
+        {
+            get
+            {
+                var shown = new List<Page>();
+                Collect(Application.Current?.MainPage, shown);
+                return Enumerable.Reverse(PopupNavigation.Instance.PopupStack).Concat(Enumerable.Reverse(shown));
+            }
+        }
+
+        // The texts of the frontmost page, in the order of its elements.
+        public static IEnumerable<string> Texts => Pages.Take(1).SelectMany(Elements).Select(Text).Where(text => !string.IsNullOrEmpty(text));
+
+        // The visible element, on the frontmost page that has one, whose AutomationId or text is name; null if none.
+        public static Element Find(string name) =>
+            Pages.SelectMany(Elements).FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
+
+        // Taps the element found by name, or the nearest one holding it that takes taps; false if there is none.
+        public static bool Tap(string name)
+        {
+            for (var element = Find(name); element != null; element = element.Parent)
+            {
+                if (TapOn(element))
+                    return true;
+            }
+            return false;
+        }
+
+        static bool TapOn(Element element)
+        {
+            switch (element)
+            {
+                case Button button:
+                    button.SendClicked();
+                    return true;
+                case Switch toggle:
+                    toggle.IsToggled = !toggle.IsToggled;
+                    return true;
+                case MenuItem item:
+                    ((IMenuItemController)item).Activate();
+                    return true;
+                case Cell cell when cell.Parent is ListView list:
+                    list.NotifyRowTapped(list.TemplatedItems.IndexOf(cell), cell);
+                    return true;
+            }
+
+            if (element.Effects.OfType<TouchEffect>().FirstOrDefault() is TouchEffect touch)
+            {
+                touch.OnTouchAction(element, new TouchActionEventArgs(0, TouchActionTypeEnum.Pressed, Point.Zero, true));
+                touch.OnTouchAction(element, new TouchActionEventArgs(0, TouchActionTypeEnum.Released, Point.Zero, false));
+                return true;
+            }
+
+            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+            {
+                tap.SendTapped(view);
+                return true;
+            }
+            return false;
+        }
+
+        static void Collect(Page page, List<Page> shown)
+        {
+            if (page == null)
+                return;
+            shown.Add(page);
+            if (page is FlyoutPage flyoutPage)
+            {
+                Collect(flyoutPage.Flyout, shown);
+                Collect(flyoutPage.Detail, shown);
+            }
+            if (page is NavigationPage navigationPage)
+                Collect(navigationPage.CurrentPage, shown);
+        }
+
+        // The element and the visible ones in it: a page's toolbar items, a list's rows (their cells), a layout's children.
+        static IEnumerable<Element> Elements(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                yield break;
+            yield return element;
+
+            var children = ((IElementController)element).LogicalChildren.AsEnumerable();
+            if (element is Page page)
+                children = page.ToolbarItems.Concat(children);
+            if (element is ListView list)
+                children = list.TemplatedItems;
+
+            foreach (var child in children.ToList())
+            {
+                foreach (var descendant in Elements(child))
+                    yield return descendant;
+            }
+        }
+
+        static string Text(Element element) => element switch
+        {
+            Label label => label.Text,
+            Button button => button.Text,
+            MenuItem item => item.Text,
+            _ => null
+        };
+    }
+}
