@@ -47,7 +47,7 @@ namespace TORMETO.Tests
             }
         }
 
-        static ViewTests()
+        private static readonly Lazy<bool> Started = new Lazy<bool>(() =>
         {
             var services = new Services();
             DependencyService.RegisterSingleton<ILocalize>(services);
@@ -55,14 +55,14 @@ namespace TORMETO.Tests
             DependencyService.RegisterSingleton<IScreenSize>(services);
             DependencyService.RegisterSingleton<IAppVersion>(services);
             DependencyService.RegisterSingleton<ILaunchInfoService>(services);
-            if (DependencyService.Get<IBleAdapterFactory>() == null)
-                DependencyService.RegisterSingleton<IBleAdapterFactory>(services);
+            DependencyService.RegisterSingleton<IBleAdapterFactory>(services);
             Android.App.Application.Context.StartActivity(typeof(AppActivity));
-            Assert.True(Looper.MainLooper.RunUntil(() => HeadlessPlatform.ShownPage != null && !(HeadlessPlatform.ShownPage is SplashPage), TimeSpan.FromSeconds(30)));
-        }
+            return Looper.MainLooper.RunUntil(() => HeadlessPlatform.ShownPage != null && !(HeadlessPlatform.ShownPage is SplashPage), TimeSpan.FromSeconds(30));
+        });
 
         private static void OnMainLooper(Func<Task> test)
         {
+            Assert.True(Started.Value);
             Task task = null;
             Looper.MainLooper.Post(() => task = test());
             Assert.True(Looper.MainLooper.RunUntil(() => task?.IsCompleted == true, TimeSpan.FromSeconds(60)));
