@@ -23,8 +23,11 @@ namespace AndroidHost
             }
         }
 
-        // The texts of the frontmost page, in the order of its elements.
-        public static IEnumerable<string> Texts => Pages.Take(1).SelectMany(Elements).Select(Text).Where(text => !string.IsNullOrEmpty(text));
+        // What the frontmost page shows, a line per element that has an AutomationId or a text: "[AutomationId] text", with
+        // a switch's state as its text.
+        public static IEnumerable<string> Lines => Pages.Take(1).SelectMany(Elements)
+            .Select(element => ((element.AutomationId == null ? "" : $"[{element.AutomationId}] ") + (element is Switch toggle ? (toggle.IsToggled ? "on" : "off") : Text(element))).Trim())
+            .Where(line => line.Length > 0);
 
         // The visible element, on the frontmost page that has one, whose AutomationId or text is name; null if none.
         public static Element Find(string name) =>

@@ -8,6 +8,7 @@ using Android.OS;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using TORMETO.Model;
+using TORMETO.Model.Shared.Preferences;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Services.BleAdapterFactory;
@@ -17,9 +18,10 @@ using TORMETO.View;
 using TORMETO.View.Navigation;
 using TORMETO.View.Pages.General;
 using TORMETO.View.Services;
+using TORMETO.ViewModel;
 using TORMETO.ViewModel.Navigation.Request.Args;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml.Diagnostics;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using ZalviRen.Foundation.BluetoothLE;
@@ -35,7 +37,7 @@ namespace TORMETO.Tests
     [Collection("Platform")]
     public class ViewTests
     {
-        private const string Unified = "00000000-0000-0000-0000-000000000001";
+        private static readonly Guid Lobby = Guid.Parse("00000000-0000-0000-0000-D0C0DE000001"), Preset = Guid.Parse("00000000-0000-0000-0000-0000000000F1");
 
         class AppActivity : FormsAppCompatActivity
         {
@@ -56,6 +58,7 @@ namespace TORMETO.Tests
             DependencyService.RegisterSingleton<IAppVersion>(services);
             DependencyService.RegisterSingleton<ILaunchInfoService>(services);
             DependencyService.RegisterSingleton<IBleAdapterFactory>(services);
+            PersistenceManager.Instance.IsTermsAndConditionsOpted = true;
             Android.App.Application.Context.StartActivity(typeof(AppActivity));
             return Looper.MainLooper.RunUntil(() => HeadlessPlatform.ShownPage != null && !(HeadlessPlatform.ShownPage is SplashPage), TimeSpan.FromSeconds(30));
         });
@@ -71,52 +74,80 @@ namespace TORMETO.Tests
 
         public static IEnumerable<object[]> Pages() => new Func<Page>[]
         {
-            PageFactory.CreateDrawerMenuPage, PageFactory.CreateAccessPointListPage, () => PageFactory.CreateAutoConnectInformationPopupPage(Guid.Parse(Unified)),
+            PageFactory.CreateDrawerMenuPage, PageFactory.CreateAccessPointListPage, () => PageFactory.CreateAutoConnectInformationPopupPage(Lobby),
             PageFactory.CreateSimulationAccessPointListPage, () => PageFactory.CreatePasscodeEntryPage(new TaskCompletionSource<string>()),
-            PageFactory.CreateTermsAndConditionsPage, () => PageFactory.CreateDeviceConnectionPage(Guid.Parse(Unified), "Unified Sim", false, false),
+            PageFactory.CreateTermsAndConditionsPage, () => PageFactory.CreateDeviceConnectionPage(Lobby, "Unitouch Lobby", false, false),
             () => PageFactory.CreateBleConnectionLostPopupPage(new DeviceConnectionFailedNavigationRequestArgs()),
             () => PageFactory.CreateBleConnectionFailedPage(new DeviceConnectionFailedNavigationRequestArgs()),
-            () => PageFactory.CreateDeepLinkConnectionFailedPopupPage(true, "Unified Sim"),
-            () => PageFactory.CreateDevicePage(new DeviceNavigationRequestArgs { DeviceId = Guid.Parse(Unified) }),
+            () => PageFactory.CreateDeepLinkConnectionFailedPopupPage(true, "Unitouch Lobby"),
+            DevicePage(true, TemperatureSetpointModeEnum.Absolute, FanModeEnum.Analog, BlindConfigurationEnum.LouversRotationPositiveRotationRaiseLower),
+            DevicePage(true, TemperatureSetpointModeEnum.Relative, FanModeEnum.Auto, BlindConfigurationEnum.LouversRotationInfiniteRotationRaiseLower),
+            DevicePage(false, TemperatureSetpointModeEnum.Absolute, FanModeEnum.Auto, BlindConfigurationEnum.None),
+            DevicePage(false, TemperatureSetpointModeEnum.Relative, FanModeEnum.Analog, BlindConfigurationEnum.None),
             PageFactory.CreateDeviceLightGroupPage, () => PageFactory.CreateDeviceLightGroupColorPickerPage(0), PageFactory.CreateDeviceBlindGroupPage,
-            () => PageFactory.CreateDeviceSceneDetailPage(1), PageFactory.CreatePreferenceListPage, PageFactory.CreatePreferenceQuickAccessPopupPage,
+            () => PageFactory.CreateDeviceSceneDetailPage(ModelManager.Instance.ConnectedDevice.Scenes.First().Id), PageFactory.CreatePreferenceListPage, PageFactory.CreatePreferenceQuickAccessPopupPage,
             () => PageFactory.CreatePreferenceNameChangePopupPage(Guid.NewGuid(), true),
             () => PageFactory.CreatePreferenceQuickAccessNameConfirmationPopupPage("Name", Enumerable.Empty<TORMETO.ViewModel.Preferences.PreferenceListItemModificationViewModel>()),
-            () => PageFactory.CreatePreferenceDeletePopupPage(Guid.NewGuid()), () => PageFactory.CreatePreferencePage(Guid.NewGuid(), true),
+            () => PageFactory.CreatePreferenceDeletePopupPage(Preset), () => PageFactory.CreatePreferencePage(Preset, false),
             PageFactory.CreateSettingsPage, PageFactory.CreateAboutPage, PageFactory.CreateTemperatureUnitSelectorPage,
             PageFactory.CreateAppColorThemeSelectorPage, PageFactory.CreateAutoConnectionSelectorPage, PageFactory.CreateAnalyticsPreferencePage,
         }.Select((create, i) => new object[] { i, create });
+
+        // The device page shows the section views that fit the configuration it is given.
+        private static Func<Page> DevicePage(bool ambient, TemperatureSetpointModeEnum setpoint, FanModeEnum fan, BlindConfigurationEnum blinds) => () =>
+            PageFactory.CreateDevicePage(new DeviceNavigationRequestArgs { DeviceId = Lobby, TemperatureHasAmbient = ambient, TemperatureSetpointMode = setpoint, FanMode = fan, BlindMode = blinds });
 
         [Theory]
         [MemberData(nameof(Pages))]
         public void PageLoadsAndItsBindingsResolve(int index, Func<Page> create) => OnMainLooper(async () =>
         {
-            ModelManager.Instance.IsSimulationMode = true;
-            if (ModelManager.Instance.ConnectedDevice == null)
-                Assert.Null((await ModelManager.Instance.ConnectToDeviceAsync(Guid.Parse(Unified), CancellationToken.None, null)).DisconnectionReason);
-            var failures = new BindingFailures();
-            Log.Listeners.Add(failures);
+            if (!ModelManager.Instance.Preferences.Any(p => p.Id == Preset))
+                await ModelManager.Instance.AddPreferenceAsync(new PreferenceModel { Id = Preset, Name = Preset.ToString() });
+            if (ModelManager.Instance.ConnectedDevice?.DeviceId != Lobby)
+            {
+                ModelManager.Instance.IsSimulationMode = false;
+                Assert.True(await ModelManager.Instance.ScanForSpecificAccessPointAsync(Lobby, 5000));
+                Assert.Null((await ModelManager.Instance.ConnectToDeviceAsync(Lobby, CancellationToken.None, null)).DisconnectionReason);
+            }
+            var failures = new List<string>();
+            EventHandler<BindingBaseErrorEventArgs> failed = (s, e) =>
+            {
+                // A two-way binding to a get-only property fails only on the way back, after its value was read.
+                if (!(e.MessageArgs.Length > 1 && e.MessageArgs[1]?.GetType().GetProperty(e.MessageArgs[0] as string ?? "")?.CanRead == true))
+                    failures.Add(string.Format(e.Message, e.MessageArgs));
+            };
+            BindingDiagnostics.BindingFailed += failed;
             try
             {
                 var page = create();
                 var appeared = false;
                 page.Appearing += (s, e) => appeared = true;
-                var navigation = Application.Current.MainPage.Navigation;
+                var navigation = ((Application.Current.MainPage as MasterDetailPage)?.Detail ?? Application.Current.MainPage).Navigation;
                 if (page is PopupPage popup)
                     await PopupNavigation.Instance.PushAsync(popup);
                 else
-                    await navigation.PushModalAsync(page);
-                Assert.True(appeared || page is PopupPage, $"page {index} did not appear");
+                    await navigation.PushAsync(page);
+                for (int i = 0; i < 50 && !appeared; i++)
+                    await Task.Delay(20);
+                Assert.True(appeared, $"page {index} did not appear");
+                // A sectioned page shows each of its sections as the user taps its tab.
+                foreach (var section in (page.BindingContext as BaseSectionedViewModel)?.SectionList.ToList() ?? new List<DeviceSectionViewModel>())
+                {
+                    section.SelectSectionCommand.Execute(null);
+                    for (int i = 0; i < 50 && !section.Selected; i++)
+                        await Task.Delay(20);
+                    Assert.True(section.Selected, $"page {index} did not show {section.Section}");
+                }
                 if (page is PopupPage)
                     await PopupNavigation.Instance.PopAllAsync();
                 else
-                    await navigation.PopModalAsync();
+                    await navigation.PopAsync();
             }
             finally
             {
-                Log.Listeners.Remove(failures);
+                BindingDiagnostics.BindingFailed -= failed;
             }
-            Assert.Empty(failures.Messages);
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
         });
 
         [Fact]
@@ -133,14 +164,24 @@ namespace TORMETO.Tests
             return Task.CompletedTask;
         });
 
-        private class BindingFailures : LogListener
+        [Fact]
+        public void BackGoesToTheTopPopup() => OnMainLooper(async () =>
         {
-            public List<string> Messages { get; } = new List<string>();
-            public override void Warning(string category, string message)
-            {
-                if (category == "Binding")
-                    Messages.Add(message);
-            }
+            var top = new BackHandlingPopup();
+            await PopupNavigation.Instance.PushAsync(new PopupPage());
+            await PopupNavigation.Instance.PushAsync(top);
+
+            Assert.True(Application.Current.MainPage.SendBackButtonPressed());
+
+            Assert.True(top.BackPressed);
+            Assert.Equal(2, PopupNavigation.Instance.PopupStack.Count);
+            await PopupNavigation.Instance.PopAllAsync();
+        });
+
+        private class BackHandlingPopup : PopupPage
+        {
+            public bool BackPressed { get; private set; }
+            protected override bool OnBackButtonPressed() => BackPressed = true;
         }
 
         private class Services : ILocalize, IResourceLocator, IScreenSize, IAppVersion, ILaunchInfoService, IBleAdapterFactory
