@@ -47,7 +47,7 @@ namespace TORMETO.Droid
 
             ConfigureLogging();
             PersistenceManager.Instance.Initialize();
-            // Only the Themed value selects the dark style and toolbar; every other stored value
+            // Only the Dark value selects the dark style and toolbar; every other stored value
             // falls back to the light pair.
             if (PersistenceManager.Instance.PreferedAppColorTheme == AppColorThemeEnum.Dark)
             {

@@ -12,14 +12,16 @@ namespace AndroidHost
 {
     public static class Screen
     {
-        // What the user sees, the frontmost first: the popups (the top one first), the page shown, the pages holding it.
+        // What the user can touch, the frontmost first: the top popup, which covers the rest; without one, the page shown
+        // and the pages holding it.
         public static IEnumerable<Page> Pages
         {
             get
             {
                 var shown = new List<Page>();
                 Collect(Application.Current?.MainPage, shown);
-                return Enumerable.Reverse(PopupNavigation.Instance.PopupStack).Concat(Enumerable.Reverse(shown));
+                var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+                return popup != null ? new[] { popup } : Enumerable.Reverse(shown);
             }
         }
 
@@ -33,10 +35,11 @@ namespace AndroidHost
         public static Element Find(string name) =>
             Pages.SelectMany(Elements).FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
 
-        // Taps the element found by name, or the nearest one holding it that takes taps; false if there is none.
+        // Taps the element found by name, or the nearest one holding it that takes taps; false if there is none, or if a
+        // disabled one takes the tap (it does nothing).
         public static bool Tap(string name)
         {
-            for (var element = Find(name); element != null; element = element.Parent)
+            for (var element = Find(name); element != null && !(element is VisualElement { IsEnabled: false }); element = element.Parent)
             {
                 if (TapOn(element))
                     return true;
