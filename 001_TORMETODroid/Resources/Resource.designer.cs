@@ -23,16 +23,10 @@ namespace TORMETO.Droid
             public const int ToolbarWhite = 0x7f030002;
         }
 
-        public static class Mipmap
-        {
-            public const int ic_logo_app = 0x7f040000;
-        }
-
         public static class Style
         {
             public const int TORMETOThemeDark = 0x7f050000;
             public const int TORMETOThemeLight = 0x7f050001;
-            public const int tormeto_splash = 0x7f050002;
         }
     }
 }

@@ -47,6 +47,15 @@ namespace AndroidHost
             return false;
         }
 
+        // Types text into the frontmost page's first text field, where the keyboard types (the page focuses it); false if none.
+        public static bool Type(string text)
+        {
+            var entry = Pages.Take(1).SelectMany(Elements).OfType<Entry>().FirstOrDefault();
+            if (entry != null)
+                entry.Text = text;
+            return entry != null;
+        }
+
         static bool TapOn(Element element)
         {
             switch (element)
@@ -94,7 +103,8 @@ namespace AndroidHost
                 Collect(navigationPage.CurrentPage, shown);
         }
 
-        // The element and the visible ones in it: a page's toolbar items, a list's rows (their cells), a layout's children.
+        // The element and the visible ones in it: a page's title view and toolbar items, a list's rows (their cells), a
+        // layout's children.
         static IEnumerable<Element> Elements(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible)
@@ -103,7 +113,7 @@ namespace AndroidHost
 
             var children = ((IElementController)element).LogicalChildren.AsEnumerable();
             if (element is Page page)
-                children = page.ToolbarItems.Concat(children);
+                children = page.ToolbarItems.Concat(children).Prepend(NavigationPage.GetTitleView(page)).OfType<Element>();
             if (element is ListView list)
                 children = list.TemplatedItems;
 

@@ -109,7 +109,6 @@ namespace Android.Content
         public Android.Net.Uri Data { get; }
         internal Type Component { get; }
 
-        public Intent PutExtra(string name, Bundle value) { _extras.Values[name] = value; return this; }
         public bool HasExtra(string name) => _extras.ContainsKey(name);
         public Bundle GetBundleExtra(string name) => _extras.Values.GetValueOrDefault(name) as Bundle;
         public int GetIntExtra(string name, int defaultValue) => _extras.Values.GetValueOrDefault(name) is int value ? value : defaultValue;

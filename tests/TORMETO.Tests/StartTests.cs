@@ -3,63 +3,186 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace TORMETO.Tests
 {
     // The program as the README starts it: the stand-in host in a process of its own, with a new home (a first start);
-    // the user reads its output and types the taps.
+    // the user reads its output and types the taps. The simulated panels start afresh with each process.
     public class StartTests
     {
         [Fact]
         public void FirstStartShowsTheTermsThenAfterAcceptanceTheDrawerAndTheSimulatedDevices()
         {
-            var home = Path.Combine(Path.GetTempPath(), "tormeto-start-" + Guid.NewGuid().ToString("N"));
-            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll"))
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            };
-            start.Environment["HOME"] = home;
-            var output = new BlockingCollection<string>();
-            using var host = Process.Start(start);
-            host.OutputDataReceived += (sender, e) => output.Add(e.Data ?? "");
-            host.BeginOutputReadLine();
-            try
-            {
-                // Each page in this order; other lines may come between them.
-                foreach (var page in new[] { "page: SplashPage", "page: TermsAndConditionsPage", "page: DrawerMenuPage", "page: AccessPointListPage" })
-                {
-                    if (page == "page: DrawerMenuPage")
-                    {
-                        host.StandardInput.WriteLine("TermsAndCondtionsSwitch");
-                        host.StandardInput.WriteLine("Accept");
-                    }
-                    string line = null;
-                    while (line == null || !line.StartsWith(page))
-                        Assert.True(output.TryTake(out line, TimeSpan.FromSeconds(60)), $"No {page} within a minute.");
-                }
+            using var host = Host.Start();
+            host.See("[AccessPointNameLabel] Unitouch Lobby", "[AccessPointNameLabel] Unitouch Office", "[AccessPointNameLabel] Unitouch Studio");
+        }
 
-                // The list fills as the scan finds the devices; an empty line prints what the page shows.
-                var devices = new HashSet<string> { "Unitouch Lobby", "Unitouch Office", "Unitouch Studio" };
-                var end = DateTime.UtcNow.AddSeconds(30);
-                while (devices.Count > 0 && DateTime.UtcNow < end)
-                {
-                    host.StandardInput.WriteLine();
-                    while (output.TryTake(out var shown, TimeSpan.FromSeconds(1)))
-                        devices.RemoveWhere(shown.EndsWith);
-                }
-                Assert.Empty(devices);
+        [Fact]
+        public void DemoDeviceLightsTurnOffFromItsPage()
+        {
+            using var host = Host.Start();
+            host.Tap("DrawerMenuDemoContainer", "page: AccessPointListDemoPage");
+            host.Connect("Unified Sim");
+            host.See("[GlobalLightsOnImage]");
+            host.Type("GlobalLightsOnImage");
+            host.See("[GlobalLightsOffImage]");
+        }
 
-                host.StandardInput.Close();
-                Assert.True(host.WaitForExit(10000));
+        [Fact]
+        public void SimulatedPanelConnectsAndReportsItsLightsOffOnTheNextPoll()
+        {
+            using var host = Host.Start();
+            host.Connect("Unitouch Lobby");
+            host.See("[GlobalLightsOnImage]");
+            host.Type("StripControlsLightsOffImage");
+            host.See("[GlobalLightsOffImage]");
+        }
+
+        [Fact]
+        public void PresetCreatedFromTheDeviceIsAppliedThenDeleted()
+        {
+            using var host = Host.Start();
+            host.Connect("Unitouch Lobby");
+            host.See("[GlobalLightsOnImage]");
+            host.Tap("ApplyPreferenceToolbarItem", "popup: PreferenceQuickAccessPopupPage");
+            host.Tap("PreferenceCreateImage", "popup: PreferenceQuickAccessNameConfirmationPopupPage");
+            host.Type("=Evening", "Save");
+            host.See("[PreferenceItemName] Evening");
+            host.Type("Close");
+            host.See("[StripControlsLightsOffImage]");
+            host.Type("StripControlsLightsOffImage");
+            host.See("[GlobalLightsOffImage]");
+
+            host.Tap("ApplyPreferenceToolbarItem", "popup: PreferenceQuickAccessPopupPage");
+            host.Type("Evening");
+            host.See("[GlobalLightsOnImage]");
+
+            host.Tap("DrawerMenuPreferenceContainer", "page: PreferenceListPage");
+            host.Tap("Evening", "page: PreferencePage");
+            host.Tap("DeletePreferenceToolbarItem", "popup: PreferenceDeletePopupPage");
+            host.Type("Delete");
+            host.See("[PreferenceListEmptyLabel]");
+        }
+
+        [Fact]
+        public void EachSettingChangedIsKeptOnTheNextStart()
+        {
+            using var host = Host.Start();
+            host.Tap("DrawerMenuSettingsContainer", "page: SettingsPage");
+            // Each choice on its own page; the next row is tapped on the settings page beneath it.
+            host.Tap("SettingsPreferredTemperatureUnitsContainer", "page: TemperatureUnitSelectorPage");
+            host.Type("Fahrenheit");
+            host.Tap("SettingsAutoConnectContainer", "page: AutoConnectionSelectorPage");
+            host.Type("Single device only");
+            host.Tap("SettingsAppColorThemeContainer", "page: AppColorThemeSelectorPage");
+            host.Type("Dark");
+            host.Tap("SettingsAnalyticsLabel", "page: AnalyticsPreferencePage");
+            host.Tap("AnalyticsOptInSwitch", "[loading] hidden");
+
+            using var next = host.Restart();
+            next.Expect("page: AccessPointListPage");
+            next.Tap("DrawerMenuSettingsContainer", "page: SettingsPage");
+            next.See("[SettingsCurrentPreferredTemperatureUnitLabel] Fahrenheit", "[PreferedAutoConnectionMethodLabel] Single device only",
+                "[PreferedAppColorThemeLabel] Dark", "[SettingsAnalyticsPreferenceLabel] Yes");
+        }
+
+        [Fact]
+        public void DeepLinkOpensTheConnectionToItsDevice()
+        {
+            using var host = Host.Start("tormeto://connect?Id=D0:C0:DE:00:00:01&Name=Unitouch%20Lobby");
+            host.Expect("popup: DeviceConnectionPopupPage", "page: DevicePage");
+            host.See("[PageTitleText] Unitouch Lobby");
+        }
+
+        // The host started in a home (a new one unless given), with a deep link or none; disposing it ends it and drops the home.
+        private sealed class Host : IDisposable
+        {
+            private readonly Process _process;
+            private readonly BlockingCollection<string> _output = new BlockingCollection<string>();
+            private readonly string _home;
+
+            private Host(string home, string uri)
+            {
+                _home = home;
+                var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+                start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll"));
+                if (uri != null)
+                    start.ArgumentList.Add(uri);
+                start.Environment["HOME"] = home;
+                _process = Process.Start(start);
+                _process.OutputDataReceived += (sender, e) => _output.Add(e.Data ?? "");
+                _process.BeginOutputReadLine();
             }
-            finally
+
+            // A first start: the splash, the terms, accepted, then the drawer and the device list, in this order.
+            public static Host Start(string uri = null)
             {
-                if (!host.HasExited)
-                    host.Kill();
-                Directory.Delete(home, true);
+                var host = new Host(Path.Combine(Path.GetTempPath(), "tormeto-start-" + Guid.NewGuid().ToString("N")), uri);
+                host.Expect("page: SplashPage", "page: TermsAndConditionsPage");
+                host.Type("TermsAndCondtionsSwitch", "Accept");
+                host.Expect("page: DrawerMenuPage", "page: AccessPointListPage");
+                return host;
+            }
+
+            // Ends the program as the end of input does, and starts it again in the same home.
+            public Host Restart()
+            {
+                _process.StandardInput.Close();
+                Assert.True(_process.WaitForExit(10000));
+                return new Host(_home, null);
+            }
+
+            public void Type(params string[] lines)
+            {
+                foreach (var line in lines)
+                    _process.StandardInput.WriteLine(line);
+            }
+
+            // Each output line that starts with one of these, in this order; other lines may come between them.
+            public void Expect(params string[] starts)
+            {
+                foreach (var start in starts)
+                {
+                    string line = null;
+                    while (line == null || !line.StartsWith(start))
+                        Assert.True(_output.TryTake(out line, TimeSpan.FromSeconds(60)), $"No {start} within a minute.");
+                }
+            }
+
+            public void Tap(string name, string shown)
+            {
+                Type(name);
+                Expect(shown);
+            }
+
+            // What the shown page lists (an empty line prints it) comes to hold a line starting with each of these.
+            public void See(params string[] starts)
+            {
+                var missing = new HashSet<string>(starts);
+                for (var end = DateTime.UtcNow.AddSeconds(30); missing.Count > 0;)
+                {
+                    Assert.True(DateTime.UtcNow < end, "Not shown: " + string.Join(", ", missing));
+                    Type("");
+                    while (_output.TryTake(out var line, 300))
+                        missing.RemoveWhere(line.Trim().StartsWith);
+                }
+            }
+
+            public void Connect(string name)
+            {
+                See("[AccessPointNameLabel] " + name);
+                Tap(name, "popup: DeviceConnectionPopupPage");
+                Tap("Connect", "page: DevicePage");
+                See("[PageTitleText] " + name);
+            }
+
+            public void Dispose()
+            {
+                if (!_process.HasExited)
+                    _process.Kill();
+                if (Directory.Exists(_home))
+                    Directory.Delete(_home, true);
             }
         }
     }

@@ -9,7 +9,6 @@ namespace TORMETO.Model.Ble.Unitouch.Factories
   /// </summary>
   public interface IUuidProvider
   {
-    Guid WriteServiceUuid { get; }
     Guid WriteServiceResponselessRequestCharacteristicUuid { get; }
 
     Guid ConfigServiceUuid { get; }
@@ -18,7 +17,6 @@ namespace TORMETO.Model.Ble.Unitouch.Factories
     Guid ConfigServiceBlindsCharacteristicUuid { get; }
     Guid ConfigServiceActionsCharacteristicUuid { get; }
 
-    Guid LiveServiceUuid { get; }
     Guid LiveServiceGlobalCharacteristicUuid { get; }
     Guid LiveServiceLightsCharacteristicUuid { get; }
     Guid LiveServiceBlindsCharacteristicUuid { get; }

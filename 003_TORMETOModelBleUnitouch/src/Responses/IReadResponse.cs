@@ -5,9 +5,5 @@ namespace TORMETO.Model.Ble.Unitouch.Responses
     /// </summary>
     public interface IReadResponse
     {
-        /// <summary>
-        /// The number of bytes returned in the `characteristic value`.
-        /// </summary>
-        int PayloadSize { get; }
     }
 }

@@ -1,9 +1,6 @@
-using System.Threading.Tasks;
-
 namespace TORMETO.Shared.Services.BackgroundTaskExecutor
 {
     public interface IBackgroundTaskExecutor
     {
-        Task ExecuteAsync(Task task);
     }
 }

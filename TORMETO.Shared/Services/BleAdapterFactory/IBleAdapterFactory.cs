@@ -5,6 +5,5 @@ namespace TORMETO.Shared.Services.BleAdapterFactory
     public interface IBleAdapterFactory
     {
         IBleAdapter GetBleAdapter();
-        BleAdapterState GetAdapterState();
     }
 }

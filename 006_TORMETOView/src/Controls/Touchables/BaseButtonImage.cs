@@ -44,14 +44,6 @@ namespace TORMETO.View.Controls.Touchables
 				null,
 				BindingMode.TwoWay);
 
-		public static readonly BindableProperty TouchedCommandParameterProperty =
-			BindableProperty.Create(
-				nameof(TouchedCommandParameter),
-				typeof(object),
-				typeof(BaseButtonImage),
-				null,
-				BindingMode.TwoWay);
-
 		private static void AlphaPropertyChanged(BindableObject bindable, object oldValue, object newValue)
 		{
 			if (bindable is BaseButtonImage control)
@@ -87,12 +79,6 @@ namespace TORMETO.View.Controls.Touchables
 		{
 			get => (ICommand)GetValue(TouchedCommandProperty);
 			set => SetValue(TouchedCommandProperty, value);
-		}
-
-		public object TouchedCommandParameter
-		{
-			get => GetValue(TouchedCommandParameterProperty);
-			set => SetValue(TouchedCommandParameterProperty, value);
 		}
 
 		protected bool CanAnimate { get; private set; }
@@ -162,9 +148,9 @@ namespace TORMETO.View.Controls.Touchables
 		{
 			Touched?.Invoke(this, args);
 
-			if (TouchedCommand?.CanExecute(TouchedCommandParameter) ?? false)
+			if (TouchedCommand?.CanExecute(null) ?? false)
 			{
-				TouchedCommand?.Execute(TouchedCommandParameter);
+				TouchedCommand?.Execute(null);
 			}
 		}
 	}

@@ -1,7 +1,0 @@
-namespace TORMETO.Shared.Enums
-{
-    public enum BaseThemeEnum
-    {
-        Dark,
-    }
-}
