@@ -185,7 +185,6 @@ namespace TORMETO.Tests
         private class TestBleAdapterFactory : IBleAdapterFactory
         {
             public IBleAdapter GetBleAdapter() => Adapter;
-            public BleAdapterState GetAdapterState() => Adapter.State;
         }
 
         // The MockBleAdapter's radio, which the test can switch off.

@@ -199,7 +199,6 @@ namespace TORMETO.Tests
             public string ResolveImageResourceKey(string key) => key;
             public void Navigate<TNavigationRequest>(TNavigationRequest request) where TNavigationRequest : INavigationRequest { }
             public IBleAdapter GetBleAdapter() => Adapter;
-            public BleAdapterState GetAdapterState() => Adapter.State;
         }
     }
 }

@@ -196,7 +196,6 @@ namespace TORMETO.Tests
             public LaunchInfo LaunchInfo => null;
             public void ResetLaunchInfo() { }
             public IBleAdapter GetBleAdapter() => Adapter;
-            public BleAdapterState GetAdapterState() => Adapter.State;
         }
     }
 }
