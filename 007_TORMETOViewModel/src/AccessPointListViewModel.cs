@@ -388,6 +388,7 @@ namespace TORMETO.ViewModel
                 {
                     RemoveAccessPoint(accessPoint);
                 }
+                NotifyPropertyChanged(() => FilterSummary);
             }
         }
 
@@ -417,6 +418,7 @@ namespace TORMETO.ViewModel
             }
 
             NotifyPropertyChanged(() => AccessPointsAvailable);
+            NotifyPropertyChanged(() => FilterSummary);
         }
 
         private bool AccessPointPropertiesSatifiesFilters(int  rssi, FavoriteEnum favorite, bool ignoreFavoriteFilter = false,  bool ignoreRssiFilter = false,  bool ignoreMaxDeviceShownFilter = false)

@@ -26,7 +26,7 @@ namespace ZalviRen.Foundation.BluetoothLE
             new MockBleDevice(new Panel("D0C0DE000001", "Unitouch Lobby", -52, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES | ACTIONS)
             {
                 Unit = 0, Min = 16, Max = 30, Step = 0.5f, Mode = ABSOLUTE, Ambient = true, FanSteps = 3, FanAuto = true, GlobalBlinds = NO_ROTATION,
-                Lights = new[] { new Group(0, "Downlights", DIM, Auto: true), new Group(1, "Cove", DIM | CCT, MinCct: 2700, MaxCct: 6500) },
+                Lights = new[] { new Group(0, "Downlights", DIM, Auto: true), new Group(1, "Cove", CCT, MinCct: 2700, MaxCct: 6500) },
                 Blinds = new[] { new Group(0, "Shades", NO_ROTATION, Auto: true) },
                 Actions = new[] { new Group(0, "Night mode"), new Group(1, "Away") }
             }),
@@ -166,10 +166,12 @@ namespace ZalviRen.Foundation.BluetoothLE
                 Put(_global, 22, p.FanSteps > 0 ? 3 : 40);
                 Put(_lights, 0, 50);
                 Put(_lights, 4, 50);
-                for (int i = 8; i < _lights.Length; i += 12)
+                foreach (var group in p.Lights)
                 {
-                    Put(_lights, i, 50);
-                    Put(_lights, i + 4, 50);
+                    // A colour temperature group's level is its temperature in kelvin.
+                    float level = group.Config == CCT ? (group.MinCct + group.MaxCct) / 2 : 50;
+                    Put(_lights, 8 + 12 * group.Index, level);
+                    Put(_lights, 12 + 12 * group.Index, level);
                 }
                 for (int i = 0; i < _blinds.Length; i += 4)
                     Put(_blinds, i, i % 16 < 8 ? 100 : 0);

@@ -90,7 +90,7 @@ namespace TORMETO.Tests
 
             Assert.Equal((3, "Unitouch Lobby"), (configuration.Revision, configuration.Name));
             Assert.Equal(new[] { DeviceSectionEnum.Lights, DeviceSectionEnum.Temperature, DeviceSectionEnum.Fan, DeviceSectionEnum.Blinds, DeviceSectionEnum.Scenes, DeviceSectionEnum.CustomActions }, lobby.OrderedDeviceSections);
-            Assert.Equal(new[] { (0, "Downlights", LightConfigurationEnum.Dim, 0), (1, "Cove", LightConfigurationEnum.Dim | LightConfigurationEnum.CCT, 6500) },
+            Assert.Equal(new[] { (0, "Downlights", LightConfigurationEnum.Dim, 0), (1, "Cove", LightConfigurationEnum.CCT, 6500) },
                 lobby.LightGroups.Select(g => (g.Index, g.Name, g.LightConfiguration, g.MaxCCT)));
             Assert.Equal((16.0, 30.0, TemperatureSetpointModeEnum.Absolute, true), (lobby.Temperature.MinimumSetpoint, lobby.Temperature.MaximumSetpoint, lobby.Temperature.SetpointMode, lobby.Temperature.HasAmbientTemperature));
             Assert.Equal((FanModeEnum.Auto, AutoModeEnum.Off), (lobby.Fan.Mode, lobby.Fan.Auto));
@@ -98,7 +98,7 @@ namespace TORMETO.Tests
             Assert.Equal(new[] { "Shades" }, lobby.BlindGroups.Select(g => g.Name));
             Assert.Equal(new[] { "Night mode", "Away" }, lobby.CustomActions.Select(a => a.Name));
             Assert.Equal(3, lobby.Scenes.Count());
-            await WaitUntil(() => lobby.EcoVue == EcoVueEnum.Level_1 && lobby.Temperature.Temperature == 21.5 && lobby.Scenes.First().IsActive && lobby.LightGroups.Last().Intensity == 50);
+            await WaitUntil(() => lobby.EcoVue == EcoVueEnum.Level_1 && lobby.Temperature.Temperature == 21.5 && lobby.Scenes.First().IsActive && lobby.LightGroups.Last().Intensity == 4600);
 
             // A relative, analog panel without actions.
             var office = await ConnectAsync("Unitouch Office");

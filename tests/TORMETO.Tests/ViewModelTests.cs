@@ -92,6 +92,22 @@ namespace TORMETO.Tests
             demo.ForEach(ap => ap.RSSI = 0);
         });
 
+        [Fact]
+        public void FilterSummaryIsRaisedAfterTheListIsRebuilt() => OnMainLooper(async () =>
+        {
+            await Initialized.Value;
+            ModelManager.Instance.IsSimulationMode = true;
+            var filtersActive = PersistenceManager.Instance.ListFiltersActive;
+            var list = new AccessPointListViewModel { IsBusy = false, FiltersActive = true };
+            string shown = null;
+            list.PropertyChanged += (sender, e) => shown = e.PropertyName == nameof(list.FilterSummary) ? list.FilterSummary : shown;
+
+            list.IsFilteringFavorite = true;
+
+            Assert.Contains("0 / 3", shown);
+            PersistenceManager.Instance.ListFiltersActive = filtersActive;
+        });
+
         [Theory]
         [InlineData(" ", ValidationEnum.Empty)]
         [InlineData(" Taken# ", ValidationEnum.Duplicate)]
@@ -142,6 +158,20 @@ namespace TORMETO.Tests
 
             fan.ChangeFanSpeedCommand.Execute(1.0);
             await WaitFor(() => ModelManager.Instance.ConnectedDevice.Fan.Speed == 1);
+        });
+
+        [Fact]
+        public void AnalogFanShowsItRunsAtTheDevicesSpeed() => OnMainLooper(async () =>
+        {
+            await ConnectAsync(Hvac);
+            var fan = new DeviceFanAnalogViewModel();
+            var raised = new System.Collections.Generic.List<string>();
+            fan.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+
+            fan.OnAppearing();
+
+            Assert.True(fan.LiveSpeedGreaterThanZero);
+            Assert.Contains(nameof(fan.LiveSpeedGreaterThanZero), raised);
         });
 
         [Fact]

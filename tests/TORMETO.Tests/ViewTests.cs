@@ -8,6 +8,7 @@ using Android.OS;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using TORMETO.Model;
+using TORMETO.Model.Demo;
 using TORMETO.Model.Shared.Preferences;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Persistence;
@@ -15,11 +16,14 @@ using TORMETO.Shared.Services.BleAdapterFactory;
 using TORMETO.Shared.Services.LaunchInfo;
 using TORMETO.Shared.Services.ScreenSize;
 using TORMETO.View;
+using TORMETO.View.Controls.Sliders;
 using TORMETO.View.Navigation;
+using TORMETO.View.Pages.Devices.Sections.Lights.Cells;
 using TORMETO.View.Pages.General;
 using TORMETO.View.Services;
 using TORMETO.ViewModel;
 using TORMETO.ViewModel.Navigation.Request.Args;
+using TORMETO.ViewModel.Sections.Lights.Devices.Groups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml.Diagnostics;
 using Xamarin.Forms.Platform.Android;
@@ -177,6 +181,38 @@ namespace TORMETO.Tests
             Assert.Equal(2, PopupNavigation.Instance.PopupStack.Count);
             await PopupNavigation.Instance.PopAllAsync();
         });
+
+        // A light group row binds its colour swatch's touched colour through a one-way converter.
+        [Fact]
+        public void LightGroupRowShowsItsIntensity() => OnMainLooper(() =>
+        {
+            var group = new DeviceLightGroupItemViewModel(new DemoDeviceLightGroupModel { Intensity = 40 });
+            var cell = new LightGroupsDimViewCell { BindingContext = group };
+            Assert.Equal("40 %", Labels(cell.View).Single(l => l.AutomationId == "LightGroupCellValueLabel").Text);
+            return Task.CompletedTask;
+        });
+
+        // After a slide the knob still follows the device's value (the temperature views bind Value one way).
+        [Fact]
+        public void SliderFollowsItsOneWayValueAfterASlide() => OnMainLooper(() =>
+        {
+            var group = new DeviceLightGroupItemViewModel(new DemoDeviceLightGroupModel { Intensity = 50 });
+            var slider = new StepSlider { BindingContext = group };
+            slider.SetBinding(StepSlider.ValueProperty, new Binding(nameof(group.Intensity), BindingMode.OneWay));
+            slider.Layout(new Rectangle(0, 0, 40, 124));
+            IPanGestureController pan = slider.GestureRecognizers.OfType<PanGestureRecognizer>().Single();
+            pan.SendPanStarted(slider, 1);
+            pan.SendPan(slider, 0, -30, 1);
+            pan.SendPanCompleted(slider, 1);
+            Assert.Equal(80, slider.Value);
+
+            group.Intensity = 20;
+            Assert.Equal(20, slider.Value);
+            return Task.CompletedTask;
+        });
+
+        private static IEnumerable<Label> Labels(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(Labels).Prepend(element as Label).OfType<Label>();
 
         private class BackHandlingPopup : PopupPage
         {

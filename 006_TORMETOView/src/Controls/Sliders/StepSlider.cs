@@ -185,7 +185,8 @@ namespace TORMETO.View.Controls.Sliders
             double value = LiveValue;
 
             IsChanging = false;
-            Value = value;
+            // Set as a platform control sets it, so a OneWay binding on Value stays in place.
+            ((IElementController)this).SetValueFromRenderer(ValueProperty, value);
             Execute(SlidedCommand, value);
             Execute(ChangeLevelCommand, value);
         }

@@ -37,7 +37,7 @@ namespace TORMETO.View.Controls.Touchables
 				typeof(Color),
 				typeof(BaseButtonFrame),
 				Color.Default,
-				BindingMode.TwoWay,
+				BindingMode.OneWay,
 				propertyChanged: TouchedColorPropertyChanged);
 
 		public static readonly BindableProperty TouchedCommandProperty =

@@ -76,8 +76,9 @@ namespace TORMETO.ViewModel.Sections.Fan.Devices
 
         private void Refresh(IDeviceFanModel fanModel)
         {
-            // Both values are updated together so the shown speed matches the device's speed.
-            Speed = LiveSpeed = fanModel.Speed;
+            // Both values are updated together so the shown speed matches the device's speed; the live
+            // speed goes through HandleSpeedChanging so the fan images that follow it are told too.
+            HandleSpeedChanging(Speed = fanModel.Speed);
             Auto = fanModel.Auto;
         }
 
@@ -109,7 +110,7 @@ namespace TORMETO.ViewModel.Sections.Fan.Devices
                 switch (e.PropertyName)
                 {
                     case nameof(IDeviceFanModel.Speed):
-                        Speed = LiveSpeed = fanModel.Speed;
+                        HandleSpeedChanging(Speed = fanModel.Speed);
                         break;
                     case nameof(IDeviceFanModel.Auto):
                         Auto = fanModel.Auto;
