@@ -40,6 +40,17 @@ namespace TORMETO.Tests
         }
 
         [Fact]
+        public void SimulatedPanelRunsACustomActionAndShowsItActiveOnTheNextPoll()
+        {
+            using var host = Host.Start();
+            host.Connect("Unitouch Lobby");
+            host.Type("CustomActionsSection");
+            host.See("[ActionItemNameLabel] Night mode");
+            host.Type("Night mode");
+            host.See("[ActionItemCheckmarkImage]");
+        }
+
+        [Fact]
         public void PresetCreatedFromTheDeviceIsAppliedThenDeleted()
         {
             using var host = Host.Start();

@@ -72,9 +72,9 @@ namespace TORMETO.ViewModel.Sections.Actions.Devices
                 {
                     IsInvoking = true;
 
-                    // Sends the current IsActive to the device; IsActive is refreshed only from
-                    // the model, never flipped here.
-                    await Model.ModelManager.Instance.SetConnectedDeviceCustomActionStateAsync(Index, IsActive);
+                    // Asks the device for the other state; IsActive is refreshed only from the
+                    // model, never flipped here.
+                    await Model.ModelManager.Instance.SetConnectedDeviceCustomActionStateAsync(Index, !IsActive);
 
                     // IsInvoking stays true for this extra second, so further taps are ignored and
                     // the pressed state remains visible.
