@@ -1,7 +1,7 @@
 // Stand-in for Android itself: it launches the app's MainLauncher activity with the intent given on the command line
 // (none, or a deep link such as tormeto://connect?Id=D0:C0:DE:00:00:01), runs the main Looper, and prints each page and
-// popup as it is shown. A line of input is a tap on what is shown (Screen.Tap), or after "=" the text typed (Screen.Type);
-// an empty line prints what is shown.
+// popup as it is shown. A line of input is a tap on what is shown (Screen.Tap), or after "=" the text typed (Screen.Type),
+// or "<back>" and "<drawer>" for the back button and the drawer button; an empty line prints what is shown.
 // It runs until Ctrl+C or the end of input.
 using System;
 using System.IO;
@@ -49,7 +49,9 @@ namespace AndroidHost
                     {
                         if (name.Length == 0)
                             Console.WriteLine(string.Join(Environment.NewLine, Screen.Lines.Select(line => "  " + line)));
-                        else if (!(name.StartsWith("=") ? Screen.Type(name.Substring(1)) : Screen.Tap(name)))
+                        else if (name == "<back>")
+                            ((Android.App.Application)Android.App.Application.Context).TopActivity?.OnBackPressed();
+                        else if (name == "<drawer>" ? !Screen.OpenDrawer() : !(name.StartsWith("=") ? Screen.Type(name.Substring(1)) : Screen.Tap(name)))
                             Console.WriteLine($"Nothing to tap: {name}");
                     });
                 }

@@ -31,9 +31,18 @@ namespace AndroidHost
             .Select(element => ((element.AutomationId == null ? "" : $"[{element.AutomationId}] ") + (element is Switch toggle ? (toggle.IsToggled ? "on" : "off") : Text(element))).Trim())
             .Where(line => line.Length > 0);
 
-        // The visible element, on the frontmost page that has one, whose AutomationId or text is name; null if none.
+        // The visible element on the frontmost page whose AutomationId or text is name; null if none.
         public static Element Find(string name) =>
-            Pages.SelectMany(Elements).FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
+            Pages.Take(1).SelectMany(Elements).FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
+
+        // The platform's drawer button opens the drawer of the flyout page shown; false if there is none.
+        public static bool OpenDrawer()
+        {
+            var flyoutPage = Pages.OfType<FlyoutPage>().FirstOrDefault();
+            if (flyoutPage != null)
+                flyoutPage.IsPresented = true;
+            return flyoutPage != null;
+        }
 
         // Taps the element found by name, or the nearest one holding it that takes taps; false if there is none, or if a
         // disabled one takes the tap (it does nothing).
@@ -94,11 +103,9 @@ namespace AndroidHost
             if (page == null)
                 return;
             shown.Add(page);
+            // An open drawer covers the detail.
             if (page is FlyoutPage flyoutPage)
-            {
-                Collect(flyoutPage.Flyout, shown);
-                Collect(flyoutPage.Detail, shown);
-            }
+                Collect(flyoutPage.IsPresented ? flyoutPage.Flyout : flyoutPage.Detail, shown);
             if (page is NavigationPage navigationPage)
                 Collect(navigationPage.CurrentPage, shown);
         }

@@ -22,6 +22,7 @@ namespace TORMETO.Tests
         public void DemoDeviceLightsTurnOffFromItsPage()
         {
             using var host = Host.Start();
+            host.Type("<drawer>");
             host.Tap("DrawerMenuDemoContainer", "page: AccessPointListDemoPage");
             host.Connect("Unified Sim");
             host.See("[GlobalLightsOnImage]");
@@ -69,6 +70,7 @@ namespace TORMETO.Tests
             host.Type("Evening");
             host.See("[GlobalLightsOnImage]");
 
+            host.Type("<drawer>");
             host.Tap("DrawerMenuPreferenceContainer", "page: PreferenceListPage");
             host.Tap("Evening", "page: PreferencePage");
             host.Tap("DeletePreferenceToolbarItem", "popup: PreferenceDeletePopupPage");
@@ -80,19 +82,24 @@ namespace TORMETO.Tests
         public void EachSettingChangedIsKeptOnTheNextStart()
         {
             using var host = Host.Start();
+            host.Type("<drawer>");
             host.Tap("DrawerMenuSettingsContainer", "page: SettingsPage");
-            // Each choice on its own page; the next row is tapped on the settings page beneath it.
+            // Each choice on its own page, left with the back button.
             host.Tap("SettingsPreferredTemperatureUnitsContainer", "page: TemperatureUnitSelectorPage");
             host.Type("Fahrenheit");
+            host.Tap("<back>", "page: SettingsPage");
             host.Tap("SettingsAutoConnectContainer", "page: AutoConnectionSelectorPage");
             host.Type("Single device only");
+            host.Tap("<back>", "page: SettingsPage");
             host.Tap("SettingsAppColorThemeContainer", "page: AppColorThemeSelectorPage");
             host.Type("Dark");
+            host.Tap("<back>", "page: SettingsPage");
             host.Tap("SettingsAnalyticsLabel", "page: AnalyticsPreferencePage");
             host.Tap("AnalyticsOptInSwitch", "[loading] hidden");
 
             using var next = host.Restart();
             next.Expect("page: AccessPointListPage");
+            next.Type("<drawer>");
             next.Tap("DrawerMenuSettingsContainer", "page: SettingsPage");
             next.See("[SettingsCurrentPreferredTemperatureUnitLabel] Fahrenheit", "[PreferedAutoConnectionMethodLabel] Single device only",
                 "[PreferedAppColorThemeLabel] Dark", "[SettingsAnalyticsPreferenceLabel] Yes");
