@@ -49,9 +49,7 @@ namespace AndroidHost
                     {
                         if (name.Length == 0)
                             Console.WriteLine(string.Join(Environment.NewLine, Screen.Lines.Select(line => "  " + line)));
-                        else if (name == "<back>")
-                            ((Android.App.Application)Android.App.Application.Context).TopActivity?.OnBackPressed();
-                        else if (name == "<drawer>" ? !Screen.OpenDrawer() : !(name.StartsWith("=") ? Screen.Type(name.Substring(1)) : Screen.Tap(name)))
+                        else if (!(Phone.Input(name) || Screen.Input(name)))
                             Console.WriteLine($"Nothing to tap: {name}");
                     });
                 }

@@ -35,6 +35,10 @@ namespace AndroidHost
         public static Element Find(string name) =>
             Pages.Take(1).SelectMany(Elements).FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
 
+        // A line of input that is the user's: "<drawer>", "=" and the text typed, or a tap by name; false if it does nothing.
+        public static bool Input(string name) =>
+            name == "<drawer>" ? OpenDrawer() : name.StartsWith("=") ? Type(name.Substring(1)) : Tap(name);
+
         // The platform's drawer button opens the drawer of the flyout page shown; false if there is none.
         public static bool OpenDrawer()
         {
