@@ -187,7 +187,8 @@ namespace TORMETO.Model.Database
                 TemperaturePrecision = model.DisplayPrecision,
                 HasAmbientTemperature = model.HasAmbientTemperature,
                 HasHumidity = model.HasHumidity,
-                HasCO2 = model.HasCO2
+                HasCO2 = model.HasCO2,
+                IsTemperatureRelative = model.IsTemperatureRelative
             };
         }
         private static LightConfigurationEntity CreateLightEntity(Guid deviceId, ILightConfigurationModel model)
@@ -392,7 +393,8 @@ namespace TORMETO.Model.Database
                 DisplayPrecision = entity.TemperaturePrecision,
                 HasAmbientTemperature = entity.HasAmbientTemperature,
                 HasHumidity = entity.HasHumidity,
-                HasCO2 = entity.HasCO2
+                HasCO2 = entity.HasCO2,
+                IsTemperatureRelative = entity.IsTemperatureRelative
             };
         }
 

@@ -1,21 +1,17 @@
 using Microsoft.AppCenter.Analytics;
-using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Telemetry.Events;
 
 namespace TORMETO.Shared.Telemetry
 {
     /// <summary>
-    /// Hands telemetry events to App Center Analytics, only while the user has opted in to
-    /// analytics.
+    /// Hands telemetry events to App Center Analytics, which records them only while it is enabled
+    /// (the user's opt-in choice).
     /// </summary>
     public static class Tracker
     {
         public static void TrackEvent(BaseTelemetryEvent telemetryEvent)
         {
-            if (PersistenceManager.Instance.IsAnalyticsOpted)
-            {
-                Analytics.TrackEvent(telemetryEvent.Name, telemetryEvent.Properties);
-            }
+            Analytics.TrackEvent(telemetryEvent.Name, telemetryEvent.Properties);
         }
     }
 }

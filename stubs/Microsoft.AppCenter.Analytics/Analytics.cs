@@ -1,5 +1,5 @@
-// Stand-in for App Center Analytics (Microsoft.AppCenter.Analytics): sends nothing anywhere; while enabled it writes
-// each tracked event to the console.
+// Stand-in for App Center Analytics (Microsoft.AppCenter.Analytics): sends nothing anywhere; while enabled (off until the
+// app enables it) it writes each tracked event to the console.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,7 @@ namespace Microsoft.AppCenter.Analytics
 {
     public static class Analytics
     {
-        private static bool _enabled = true;
+        private static bool _enabled;
 
         public static Task SetEnabledAsync(bool enabled)
         {

@@ -57,7 +57,7 @@ namespace TORMETO.Tests
             Revision = revision,
             Name = name,
             OrderedDeviceSections = new List<DeviceSectionEnum> { DeviceSectionEnum.Blinds, DeviceSectionEnum.Lights, DeviceSectionEnum.Temperature, DeviceSectionEnum.CustomActions },
-            TemperatureConfiguration = new TemperatureConfigurationModel { TemperatureUnit = TemperatureUnitEnum.Fahrenheit, MinimumSetpoint = 50, MaximumSetpoint = 90, SetpointStep = 0.5, DisplayPrecision = 0.1, HasAmbientTemperature = true, HasCO2 = true },
+            TemperatureConfiguration = new TemperatureConfigurationModel { TemperatureUnit = TemperatureUnitEnum.Fahrenheit, MinimumSetpoint = 50, MaximumSetpoint = 90, SetpointStep = 0.5, DisplayPrecision = 0.1, HasAmbientTemperature = true, HasCO2 = true, IsTemperatureRelative = true },
             LightConfiguration = new LightConfigurationModel { ShouldDisplayGlobalLightControls = true, ControlScheme = GlobalControlSchemeEnum.RaiseLower },
             LightGroupConfigurations = new List<ILightGroupConfigurationModel>
             {
@@ -81,7 +81,7 @@ namespace TORMETO.Tests
             Assert.Equal((3, "Office"), (loaded.Revision, loaded.Name));
             Assert.Equal(new[] { DeviceSectionEnum.Blinds, DeviceSectionEnum.Lights, DeviceSectionEnum.Temperature, DeviceSectionEnum.CustomActions }, loaded.OrderedDeviceSections);
             var t = loaded.TemperatureConfiguration;
-            Assert.Equal((TemperatureUnitEnum.Fahrenheit, 50d, 90d, 0.5, 0.1, true, false, true), (t.TemperatureUnit, t.MinimumSetpoint, t.MaximumSetpoint, t.SetpointStep, t.DisplayPrecision, t.HasAmbientTemperature, t.HasHumidity, t.HasCO2));
+            Assert.Equal((TemperatureUnitEnum.Fahrenheit, 50d, 90d, 0.5, 0.1, true, false, true, true), (t.TemperatureUnit, t.MinimumSetpoint, t.MaximumSetpoint, t.SetpointStep, t.DisplayPrecision, t.HasAmbientTemperature, t.HasHumidity, t.HasCO2, t.IsTemperatureRelative));
             Assert.Equal((true, GlobalControlSchemeEnum.RaiseLower), (loaded.LightConfiguration.ShouldDisplayGlobalLightControls, loaded.LightConfiguration.ControlScheme));
             Assert.Equal(new[] { "0 True Desk Dim True 0 0", "1 False Ceiling CCT False 2700 6500" },
                 loaded.LightGroupConfigurations.Select(g => $"{g.Index} {g.IsEnabled} {g.Name} {g.Configuration} {g.HasAuto} {g.MinCCT} {g.MaxCCT}"));

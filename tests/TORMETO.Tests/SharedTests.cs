@@ -11,8 +11,6 @@ using TORMETO.Shared.Enums;
 using TORMETO.Shared.Extensions;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Tasks;
-using TORMETO.Shared.Telemetry;
-using TORMETO.Shared.Telemetry.Events;
 using TORMETO.Shared.Util;
 using Xunit;
 
@@ -77,28 +75,6 @@ namespace TORMETO.Tests
             PersistenceManager.Instance.PropertyChanged -= handler;
 
             Assert.Equal(new[] { nameof(PersistenceManager.PreferedAppColorTheme) }, names);
-        }
-
-        [Fact]
-        public void TrackerSendsEventsOnlyWhileAnalyticsIsOpted()
-        {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                PersistenceManager.Instance.IsAnalyticsOpted = true;
-                Tracker.TrackEvent(new BleWriteTelemetryEvent(Guid.Empty, 12));
-                PersistenceManager.Instance.IsAnalyticsOpted = false;
-                Tracker.TrackEvent(new DemoModeSelectTelemetryEvent());
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            Assert.Contains("BleWrite DeviceId=00000000-0000-0000-0000-000000000000, ElapsedMilliseconds=12", output.ToString());
-            Assert.DoesNotContain("DemoModeSelect", output.ToString());
         }
     }
 

@@ -36,6 +36,15 @@ namespace TORMETO.Tests
         }
 
         [Fact]
+        public void FirstBackOnTheDevicePageTellsThatASecondOneDisconnects()
+        {
+            using var host = Host.Start();
+            host.Connect("Unitouch Lobby");
+            host.Tap("<back>", "[toast 2 s] Press back again to disconnect from the device");
+            host.Tap("<back>", "page: AccessPointListPage");
+        }
+
+        [Fact]
         public void SimulatedPanelRunsACustomActionAndShowsItActiveOnTheNextPoll()
         {
             using var host = Host.Start();
@@ -90,7 +99,8 @@ namespace TORMETO.Tests
             host.Type("Dark");
             host.Tap("<back>", "page: SettingsPage");
             host.Tap("SettingsAnalyticsLabel", "page: AnalyticsPreferencePage");
-            host.Tap("AnalyticsOptInSwitch", "[loading] hidden");
+            host.Tap("AnalyticsOptInSwitch", "[Analytics] AnalyticsPreferenceChanged IsOpted=True");
+            host.Expect("[loading] hidden");
 
             using var next = host.Restart();
             next.Expect("page: AccessPointListPage");

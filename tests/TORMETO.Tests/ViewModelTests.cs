@@ -6,6 +6,8 @@ using Android.OS;
 using TORMETO.Model;
 using TORMETO.Model.Demo;
 using TORMETO.Model.Shared.Preferences;
+using TORMETO.Model.Shared.Preferences.Modifications;
+using TORMETO.Model.Shared.Preferences.Modifications.Items;
 using TORMETO.Shared.Enums;
 using TORMETO.Shared.Persistence;
 using TORMETO.Shared.Services.BleAdapterFactory;
@@ -16,6 +18,7 @@ using TORMETO.ViewModel.Navigation;
 using TORMETO.ViewModel.Preferences;
 using TORMETO.ViewModel.Sections.Blinds.Devices.Groups;
 using TORMETO.ViewModel.Sections.Fan.Devices;
+using TORMETO.ViewModel.Sections.Fan.Preferences;
 using TORMETO.ViewModel.Sections.Lights.Devices.Groups;
 using TORMETO.ViewModel.Sections.Temperature.Devices.Relative;
 using Xamarin.Forms;
@@ -126,6 +129,30 @@ namespace TORMETO.Tests
             Assert.Equal(validation, nameChange.Validation);
             await ModelManager.Instance.DeletePreferenceAsync(own.Id);
             await ModelManager.Instance.DeletePreferenceAsync(taken.Id);
+        });
+
+        [Fact]
+        public void PresetShowsItsSetpointsInTheChosenUnitAndItsFanRunning() => OnMainLooper(async () =>
+        {
+            await Initialized.Value;
+            var unit = PersistenceManager.Instance.PreferedTemperatureUnit;
+            PersistenceManager.Instance.PreferedTemperatureUnit = TemperatureUnitEnum.Fahrenheit;
+            var preset = new PreferenceModel { Id = Guid.NewGuid(), Name = "Shown" + Guid.NewGuid() };
+            preset.Modifications.Add(new TemperatureModificationModel(new IModificationItemModel[] { new TemperatureAbsoluteSetpointModificationItemModel { Value = 23.0 }, new TemperatureRelativeSetpointModificationItemModel { Value = -5.0 / 6 } }));
+            preset.Modifications.Add(new FanModificationModel(new IModificationItemModel[] { new FanSpeedModificationItemModel { Value = 67 } }));
+            await ModelManager.Instance.AddPreferenceAsync(preset);
+
+            var shown = new PreferenceListViewModel().Preferences.Single(p => p.Id == preset.Id).PreferenceModifications;
+            Assert.Equal(new[] { "73.5", "-1.5", "67" }, shown.Select(m => m.StringValue));
+            var fan = new PreferenceFanAnalogSectionViewModel(preset.Id);
+            var raised = new System.Collections.Generic.List<string>();
+            fan.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            fan.OnAppearing();
+            Assert.True(fan.LiveSpeedGreaterThanZero);
+            Assert.Contains(nameof(fan.LiveSpeedGreaterThanZero), raised);
+
+            PersistenceManager.Instance.PreferedTemperatureUnit = unit;
+            await ModelManager.Instance.DeletePreferenceAsync(preset.Id);
         });
 
         [Fact]

@@ -33,6 +33,8 @@ namespace TORMETO.Model.Database.Entities
 
         public bool HasCO2 { get; set; }
 
+        public bool IsTemperatureRelative { get; set; }
+
         #endregion
 
         #region IPersistableEntity implementation

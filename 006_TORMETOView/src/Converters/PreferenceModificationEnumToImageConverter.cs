@@ -29,9 +29,9 @@ namespace TORMETO.View.Converters
                     case PreferenceModificationEnum.LightIntensity:
                         converted = this.LightIntensityImageKey;
                         break;
-                    // Heating and cooling setpoints deliberately share a single image key.
-                    case PreferenceModificationEnum.TemperatureSetpointHeating:
-                    case PreferenceModificationEnum.TemperatureSetpointCooling:
+                    // Absolute and relative setpoints deliberately share a single image key.
+                    case PreferenceModificationEnum.TemperatureSetpoint:
+                    case PreferenceModificationEnum.TemperatureSetpointRelative:
                         converted = this.TemperatureSetpointImageKey;
                         break;
                     case PreferenceModificationEnum.FanSpeed:

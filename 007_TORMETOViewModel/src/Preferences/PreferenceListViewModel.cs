@@ -164,7 +164,7 @@ namespace TORMETO.ViewModel.Preferences
         #region Methods
 
         /// <summary>
-        /// Flattens the items of every modification into one list, formatting goal temperatures in
+        /// Flattens the items of every modification into one list, formatting temperature setpoints in
         /// the preferred unit and other values with ToString.
         /// </summary>
         private PreferenceEditableListItemViewModel CreatePreferenceEditableListItemViewModel(
@@ -188,22 +188,22 @@ namespace TORMETO.ViewModel.Preferences
                     };
 
                     if (preferenceListItemModificationViewModel.ModificationType ==
-                        PreferenceModificationEnum.GoalTemperature)
+                        PreferenceModificationEnum.TemperatureSetpoint)
                     {
-                        // Stored goal values are in Fahrenheit; the last flag differs between air
-                        // and water conversion and formatting, and the 0.5 arguments are passed
+                        // Stored setpoints are in Celsius; the last flag differs between absolute
+                        // and relative conversion and formatting, and the 0.5 arguments are passed
                         // the same for both.
                         var temperature = TemperatureHelper.ConvertTemperature(
-                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Fahrenheit,
+                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Celsius,
                             PersistenceManager.Instance.PreferedTemperatureUnit, false);
                         preferenceListItemModificationViewModel.StringValue =
                             TemperatureHelper.FormatTemperatureAsString(temperature, 0.5, 0.5, false);
                     }
                     else if (preferenceListItemModificationViewModel.ModificationType ==
-                             PreferenceModificationEnum.GoalH20Temperature)
+                             PreferenceModificationEnum.TemperatureSetpointRelative)
                     {
                         var temperature = TemperatureHelper.ConvertTemperature(
-                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Fahrenheit,
+                            Convert.ToDouble(modificationItem.Value), TemperatureUnitEnum.Celsius,
                             PersistenceManager.Instance.PreferedTemperatureUnit, true);
                         preferenceListItemModificationViewModel.StringValue =
                             TemperatureHelper.FormatTemperatureAsString(temperature, 0.5, 0.5, true);

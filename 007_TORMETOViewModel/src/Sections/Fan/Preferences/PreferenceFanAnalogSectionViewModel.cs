@@ -93,8 +93,9 @@ namespace TORMETO.ViewModel.Sections.Fan.Preferences
             {
                 if (item is FanSpeedModificationItemModel fanSpeeditem)
                 {
-                    // Only fan speed items are applied; if several are present, the last one wins.
-                    Speed = LiveSpeed = fanSpeeditem.IntValue;
+                    // Only fan speed items are applied; if several are present, the last one wins. The live
+                    // speed goes through HandleSpeedChanging so the fan images that follow it are told too.
+                    HandleSpeedChanging(Speed = fanSpeeditem.IntValue);
                 }
             }
         }
