@@ -1,4 +1,4 @@
-// Stand-in for the BLE radio and the wall devices (MockBleAdapter of the BLE foundation library). It advertises three
+// Stand-in for the BLE radio and the wall devices (MockBleAdapter of the BLE foundation library). It advertises four
 // simulated Unitouch panels (V2 UUIDs). Each encodes its configuration the way 003's parsers read it, keeps live data
 // that the app's 8-byte write frames change and that the next poll reads back, and reports a fixed RSSI.
 // Byte layouts follow 003's parsers, live-data reads and write requests. Enum numbers below must match TORMETO.Shared.Enums.
@@ -14,13 +14,18 @@ namespace ZalviRen.Foundation.BluetoothLE
 {
     public class MockBleAdapter : IBleAdapter
     {
-        // DeviceSectionEnum bits, LightConfigurationEnum bits, BlindConfigurationEnum and TemperatureSetpointModeEnum values.
-        // The device page picks the global blinds view from Louvers*Rotation (1, 2), a group's view from BeadChain* (6, 8).
+        // DeviceSectionEnum bits, LightConfigurationEnum bits, BlindConfigurationEnum, TemperatureSetpointModeEnum and
+        // GlobalControlSchemeEnum values.
+        // The device page picks the global blinds view from Louvers*Rotation (1, 2), a group's view from BeadChain* (6, 8);
+        // a group of RollerRaiseLower (5) has raise and lower buttons.
         private const int LIGHTS = 1, TEMPERATURE = 2, FAN = 4, BLINDS = 8, SCENES = 16, ACTIONS = 32;
-        private const int DIM = 1, CCT = 2;
-        private const int NO_ROTATION = 0, POSITIVE_ROTATION = 1, INFINITE_ROTATION = 2, BEAD_CHAIN_POSITIVE = 6, BEAD_CHAIN_UNLIMITED = 8;
-        private const int ABSOLUTE = 0, RELATIVE = 1;
+        private const int RELAY = 0, DIM = 1, CCT = 2, RAISE_LOWER = 4;
+        private const int NO_ROTATION = 0, POSITIVE_ROTATION = 1, INFINITE_ROTATION = 2, ROLLER_RAISE_LOWER = 5, BEAD_CHAIN_POSITIVE = 6, BEAD_CHAIN_UNLIMITED = 8;
+        private const int ABSOLUTE = 0, RELATIVE = 1, RAISE_LOWER_SCHEME = 1;
 
+        // Lobby: dimmed and colour temperature groups, a step fan. Office: a relay group, a colour group, a raise/lower blind
+        // group; its global lights, global blinds and fan start in auto. Studio: a raise/lower light group, raise/lower
+        // global controls. Lounge: a relative setpoint with an ambient reading.
         private readonly MockBleDevice[] _devices =
         {
             new MockBleDevice(new Panel("D0C0DE000001", "Unitouch Lobby", -52, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES | ACTIONS)
@@ -30,17 +35,23 @@ namespace ZalviRen.Foundation.BluetoothLE
                 Blinds = new[] { new Group(0, "Shades", NO_ROTATION, Auto: true) },
                 Actions = new[] { new Group(0, "Night mode"), new Group(1, "Away") }
             }),
-            new MockBleDevice(new Panel("D0C0DE000002", "Unitouch Office", -64, 5, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES)
+            new MockBleDevice(new Panel("D0C0DE000002", "Unitouch Office", -64, 6, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES)
             {
-                Unit = 1, Min = -5, Max = 5, Step = 0.5f, Mode = RELATIVE, Ambient = false, FanSteps = 0, FanAuto = true, GlobalBlinds = POSITIVE_ROTATION,
-                Lights = new[] { new Group(0, "Ceiling", DIM) },
-                Blinds = new[] { new Group(0, "Venetian", BEAD_CHAIN_POSITIVE, Auto: true), new Group(1, "Blackout", NO_ROTATION) }
+                Unit = 1, Min = -5, Max = 5, Step = 0.5f, Mode = RELATIVE, Ambient = false, FanSteps = 0, FanAuto = true, GlobalBlinds = POSITIVE_ROTATION, InAuto = true,
+                Lights = new[] { new Group(0, "Desk", RELAY, Auto: true), new Group(1, "Ceiling", DIM, Color: unchecked((int)0xFF2080FF)) },
+                Blinds = new[] { new Group(0, "Venetian", BEAD_CHAIN_POSITIVE, Auto: true), new Group(1, "Blackout", ROLLER_RAISE_LOWER) }
             }),
-            new MockBleDevice(new Panel("D0C0DE000003", "Unitouch Studio", -77, 2, TEMPERATURE | FAN | BLINDS | ACTIONS)
+            new MockBleDevice(new Panel("D0C0DE000003", "Unitouch Studio", -77, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | ACTIONS)
             {
                 Unit = 0, Min = 18, Max = 26, Step = 1, Mode = ABSOLUTE, Ambient = false, FanSteps = 0, FanAuto = false, GlobalBlinds = INFINITE_ROTATION,
+                LightScheme = RAISE_LOWER_SCHEME, BlindScheme = RAISE_LOWER_SCHEME,
+                Lights = new[] { new Group(0, "Track", RAISE_LOWER) },
                 Blinds = new[] { new Group(0, "Louvres", BEAD_CHAIN_UNLIMITED, Auto: true), new Group(1, "Skylight", BEAD_CHAIN_POSITIVE) },
                 Actions = new[] { new Group(0, "Projector") }
+            }),
+            new MockBleDevice(new Panel("D0C0DE000004", "Unitouch Lounge", -81, 1, TEMPERATURE)
+            {
+                Unit = 0, Min = -3, Max = 3, Step = 0.5f, Mode = RELATIVE, Ambient = true
             })
         };
 
@@ -78,13 +89,14 @@ namespace ZalviRen.Foundation.BluetoothLE
             _scan = null;
         }
 
-        private sealed record Group(int Index, string Name, int Config = 0, bool Auto = false, int MinCct = 0, int MaxCct = 0);
+        private sealed record Group(int Index, string Name, int Config = 0, bool Auto = false, int MinCct = 0, int MaxCct = 0, int Color = 0);
 
+        // LightScheme, BlindScheme: GlobalControlSchemeEnum. InAuto: the global lights, global blinds and fan start in auto.
         private sealed record Panel(string Mac, string Name, int Rssi, int Revision, int Capabilities)
         {
-            public int Unit, Mode, FanSteps, GlobalBlinds;
+            public int Unit, Mode, FanSteps, GlobalBlinds, LightScheme, BlindScheme;
             public float Min, Max, Step;
-            public bool Ambient, FanAuto;
+            public bool Ambient, FanAuto, InAuto;
             public Group[] Lights = new Group[0], Blinds = new Group[0], Actions = new Group[0];
         }
 
@@ -162,9 +174,10 @@ namespace ZalviRen.Foundation.BluetoothLE
                 _global[9] = 1;
                 Put(_global, 10, p.Ambient ? 21.5f : float.NaN);
                 Put(_global, 14, p.Mode == RELATIVE ? 0 : (p.Min + p.Max) / 2);
-                Put(_global, 18, p.FanSteps > 0 ? 3 : 40);
+                // In auto the commanded slot holds the auto code (NaN; a step fan: 1) and the feedback the value reached.
+                Put(_global, 18, p.InAuto ? p.FanSteps > 0 ? 1 : float.NaN : p.FanSteps > 0 ? 3 : 40);
                 Put(_global, 22, p.FanSteps > 0 ? 3 : 40);
-                Put(_lights, 0, 50);
+                Put(_lights, 0, p.InAuto ? float.NaN : 50);
                 Put(_lights, 4, 50);
                 foreach (var group in p.Lights)
                 {
@@ -172,9 +185,15 @@ namespace ZalviRen.Foundation.BluetoothLE
                     float level = group.Config == CCT ? (group.MinCct + group.MaxCct) / 2 : 50;
                     Put(_lights, 8 + 12 * group.Index, level);
                     Put(_lights, 12 + 12 * group.Index, level);
+                    BinaryPrimitives.WriteInt32LittleEndian(_lights.AsSpan(16 + 12 * group.Index), group.Color);
                 }
                 for (int i = 0; i < _blinds.Length; i += 4)
                     Put(_blinds, i, i % 16 < 8 ? 100 : 0);
+                if (p.InAuto)
+                {
+                    Put(_blinds, 0, float.NaN);
+                    Put(_blinds, 8, float.NaN);
+                }
             }
 
             // A frame is i16 block, i16 offset, 4-byte value, all little-endian: "put value at offset of live array block".
@@ -230,8 +249,8 @@ namespace ZalviRen.Foundation.BluetoothLE
                 Flag(b, 0x5F, true);
                 Flag(b, 0x67, true);
                 Flag(b, 0x6F, p.Ambient);
-                Field(b, 0xAC, 0);
-                Field(b, 0xB4, 0);
+                Field(b, 0xAC, (uint)p.LightScheme);
+                Field(b, 0xB4, (uint)p.BlindScheme);
                 return b.ToArray();
             }
 
