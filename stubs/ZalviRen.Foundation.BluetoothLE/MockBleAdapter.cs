@@ -23,9 +23,9 @@ namespace ZalviRen.Foundation.BluetoothLE
         private const int NO_ROTATION = 0, POSITIVE_ROTATION = 1, INFINITE_ROTATION = 2, ROLLER_RAISE_LOWER = 5, BEAD_CHAIN_POSITIVE = 6, BEAD_CHAIN_UNLIMITED = 8;
         private const int ABSOLUTE = 0, RELATIVE = 1, RAISE_LOWER_SCHEME = 1;
 
-        // Lobby: dimmed and colour temperature groups, a step fan. Office: a relay group, a colour group, a raise/lower blind
-        // group; its global lights, global blinds and fan start in auto. Studio: a raise/lower light group, raise/lower
-        // global controls. Lounge: a relative setpoint with an ambient reading.
+        // Lobby: dimmed and colour temperature groups, a step fan. Office: a relay group, a colour group; its global lights,
+        // global blinds and fan start in auto. Studio: raise/lower global controls, a raise/lower light group and blind group.
+        // Lounge: a relative setpoint with an ambient reading.
         private readonly MockBleDevice[] _devices =
         {
             new MockBleDevice(new Panel("D0C0DE000001", "Unitouch Lobby", -52, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES | ACTIONS)
@@ -39,14 +39,14 @@ namespace ZalviRen.Foundation.BluetoothLE
             {
                 Unit = 1, Min = -5, Max = 5, Step = 0.5f, Mode = RELATIVE, Ambient = false, FanSteps = 0, FanAuto = true, GlobalBlinds = POSITIVE_ROTATION, InAuto = true,
                 Lights = new[] { new Group(0, "Desk", RELAY, Auto: true), new Group(1, "Ceiling", DIM, Color: unchecked((int)0xFF2080FF)) },
-                Blinds = new[] { new Group(0, "Venetian", BEAD_CHAIN_POSITIVE, Auto: true), new Group(1, "Blackout", ROLLER_RAISE_LOWER) }
+                Blinds = new[] { new Group(0, "Venetian", BEAD_CHAIN_POSITIVE, Auto: true), new Group(1, "Blackout", NO_ROTATION) }
             }),
             new MockBleDevice(new Panel("D0C0DE000003", "Unitouch Studio", -77, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | ACTIONS)
             {
                 Unit = 0, Min = 18, Max = 26, Step = 1, Mode = ABSOLUTE, Ambient = false, FanSteps = 0, FanAuto = false, GlobalBlinds = INFINITE_ROTATION,
                 LightScheme = RAISE_LOWER_SCHEME, BlindScheme = RAISE_LOWER_SCHEME,
                 Lights = new[] { new Group(0, "Track", RAISE_LOWER) },
-                Blinds = new[] { new Group(0, "Louvres", BEAD_CHAIN_UNLIMITED, Auto: true), new Group(1, "Skylight", BEAD_CHAIN_POSITIVE) },
+                Blinds = new[] { new Group(0, "Louvres", BEAD_CHAIN_UNLIMITED, Auto: true), new Group(1, "Skylight", BEAD_CHAIN_POSITIVE), new Group(2, "Roller", ROLLER_RAISE_LOWER) },
                 Actions = new[] { new Group(0, "Projector") }
             }),
             new MockBleDevice(new Panel("D0C0DE000004", "Unitouch Lounge", -81, 1, TEMPERATURE)
