@@ -32,7 +32,7 @@ namespace TORMETO.View.Controls
 			returnType: typeof(Color),
 			declaringType: typeof(CustomRGBPicker),
 			defaultValue: Color.Default,
-			defaultBindingMode: BindingMode.OneWayToSource,
+			defaultBindingMode: BindingMode.OneWay,
 			propertyChanged: ColorPropertyChanged);
 
 		private static void ColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
