@@ -24,7 +24,8 @@ namespace ZalviRen.Foundation.BluetoothLE
         private const int ABSOLUTE = 0, RELATIVE = 1, RAISE_LOWER_SCHEME = 1;
 
         // Lobby: dimmed and colour temperature groups, a step fan. Office: a relay group, a colour group; its global lights,
-        // global blinds and fan start in auto. Studio: raise/lower global controls, a raise/lower light group and blind group.
+        // global blinds and fan start in auto. Studio: raise/lower global controls, a raise/lower light group and blind group,
+        // a disabled action, no humidity or CO2 sensor.
         // Lounge: a relative setpoint with an ambient reading.
         private readonly MockBleDevice[] _devices =
         {
@@ -44,10 +45,10 @@ namespace ZalviRen.Foundation.BluetoothLE
             new MockBleDevice(new Panel("D0C0DE000003", "Unitouch Studio", -77, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | ACTIONS)
             {
                 Unit = 0, Min = 18, Max = 26, Step = 1, Mode = ABSOLUTE, Ambient = false, FanSteps = 0, FanAuto = false, GlobalBlinds = INFINITE_ROTATION,
-                LightScheme = RAISE_LOWER_SCHEME, BlindScheme = RAISE_LOWER_SCHEME,
+                LightScheme = RAISE_LOWER_SCHEME, BlindScheme = RAISE_LOWER_SCHEME, Sensors = false,
                 Lights = new[] { new Group(0, "Track", RAISE_LOWER) },
                 Blinds = new[] { new Group(0, "Louvres", BEAD_CHAIN_UNLIMITED, Auto: true), new Group(1, "Skylight", BEAD_CHAIN_POSITIVE), new Group(2, "Roller", ROLLER_RAISE_LOWER) },
-                Actions = new[] { new Group(0, "Projector") }
+                Actions = new[] { new Group(0, "Projector"), new Group(1, "Service", Enabled: false) }
             }),
             new MockBleDevice(new Panel("D0C0DE000004", "Unitouch Lounge", -81, 1, TEMPERATURE)
             {
@@ -89,14 +90,15 @@ namespace ZalviRen.Foundation.BluetoothLE
             _scan = null;
         }
 
-        private sealed record Group(int Index, string Name, int Config = 0, bool Auto = false, int MinCct = 0, int MaxCct = 0, int Color = 0);
+        private sealed record Group(int Index, string Name, int Config = 0, bool Auto = false, int MinCct = 0, int MaxCct = 0, int Color = 0, bool Enabled = true);
 
         // LightScheme, BlindScheme: GlobalControlSchemeEnum. InAuto: the global lights, global blinds and fan start in auto.
+        // Sensors: humidity and CO2.
         private sealed record Panel(string Mac, string Name, int Rssi, int Revision, int Capabilities)
         {
             public int Unit, Mode, FanSteps, GlobalBlinds, LightScheme, BlindScheme;
             public float Min, Max, Step;
-            public bool Ambient, FanAuto, InAuto;
+            public bool Ambient, FanAuto, InAuto, Sensors = true;
             public Group[] Lights = new Group[0], Blinds = new Group[0], Actions = new Group[0];
         }
 
@@ -246,8 +248,8 @@ namespace ZalviRen.Foundation.BluetoothLE
                 Field(b, 0x45, ZigZag(p.FanSteps));
                 Flag(b, 0x4F, p.FanAuto);
                 Field(b, 0x55, ZigZag(p.GlobalBlinds));
-                Flag(b, 0x5F, true);
-                Flag(b, 0x67, true);
+                Flag(b, 0x5F, p.Sensors);
+                Flag(b, 0x67, p.Sensors);
                 Flag(b, 0x6F, p.Ambient);
                 Field(b, 0xAC, (uint)p.LightScheme);
                 Field(b, 0xB4, (uint)p.BlindScheme);
@@ -271,7 +273,7 @@ namespace ZalviRen.Foundation.BluetoothLE
                         Field(body, 0x15, ZigZag(g.Config));
                         Flag(body, 0x1F, g.Auto);
                     }
-                    Flag(body, 0x27, true);
+                    Flag(body, 0x27, g.Enabled);
                     if (lights == true && g.MaxCct > 0)
                     {
                         Field(body, 0x2C, (uint)g.MinCct);
