@@ -25,8 +25,7 @@ namespace ZalviRen.Foundation.BluetoothLE
 
         // Lobby: dimmed and colour temperature groups, a step fan. Office: a relay group, a colour group; its global lights,
         // global blinds and fan start in auto. Studio: raise/lower global controls, a raise/lower light group and blind group,
-        // a disabled action, no humidity or CO2 sensor.
-        // Lounge: a relative setpoint with an ambient reading.
+        // a disabled action, no humidity or CO2 sensor. Lounge: a relative setpoint with an ambient reading.
         private readonly MockBleDevice[] _devices =
         {
             new MockBleDevice(new Panel("D0C0DE000001", "Unitouch Lobby", -52, 3, LIGHTS | TEMPERATURE | FAN | BLINDS | SCENES | ACTIONS)
