@@ -1,7 +1,8 @@
 // Stand-in for Android itself: it launches the app's MainLauncher activity with the intent given on the command line
 // (none, or a deep link such as tormeto://connect?Id=D0:C0:DE:00:00:01), runs the main Looper, and prints each page and
 // popup as it is shown. A line of input is a tap on what is shown (Screen.Tap), or after "=" the text typed (Screen.Type),
-// or "<back>" and "<drawer>" for the back button and the drawer button; an empty line prints what is shown.
+// or "<drawer>" for the drawer button, or the phone's buttons and the system's events (Phone.Input: "<back>", "<home>",
+// "<launch>", "<bluetooth off>", "<out of reach NAME>"...); an empty line prints what is shown.
 // It runs until Ctrl+C or the end of input.
 using System;
 using System.IO;
@@ -61,14 +62,15 @@ namespace AndroidHost
         }
 
         // As Android does on a tap of the app's icon (uri null) or of a link to it: starts the activity the manifest
-        // names the MainLauncher, with a VIEW intent for a link. The app's files live in MyDocuments, made here if missing.
+        // names the MainLauncher with a MAIN intent, which brings a running app to the front, or with a VIEW intent for a
+        // link. The app's files live in MyDocuments, made here if missing.
         public static void Launch(string uri)
         {
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 
             var context = Android.App.Application.Context;
             var launcher = typeof(TORMETO.Droid.MainActivity).Assembly.GetTypes().Single(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            context.StartActivity(uri == null ? new Intent(context, launcher) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri), context, launcher));
+            context.StartActivity(uri == null ? new Intent(Intent.ActionMain, null, context, launcher) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri), context, launcher));
         }
 
         // Pages that only hold others (navigation pages) are not printed.

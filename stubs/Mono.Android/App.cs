@@ -1,5 +1,7 @@
 // Stand-in for Mono.Android's Android.App and Android.Content: the application, activities, intents, receivers,
-// the package's version and resources. An activity starts on the main Looper: StartActivity posts its launch.
+// the package's version and resources. An activity starts on the main Looper: StartActivity posts its launch. Activities
+// get Android's lifecycle calls as they come to the front and leave it (one task); a launcher (MAIN) intent brings a
+// running task to the front; registered receivers get the broadcasts sent, on the main Looper.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,25 +25,108 @@ namespace Android.App
         public Application Application => Application.Instance;
         public IWindowManager WindowManager { get; } = new WindowManager();
 
+        bool _started, _resumed, _stopped;
+
         protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnStart() { }
+        protected virtual void OnRestart() { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnNewIntent(Intent intent) { }
         public void SetTheme(int resid) { }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
-        public void Finish() => Application.Instance.Activities.Remove(this);
+
+        // The activity below comes back to the front if this one was there.
+        public void Finish()
+        {
+            var resumed = _resumed;
+            Destroy();
+            if (resumed)
+                Application.Instance.TopActivity?.Show();
+        }
+
+        // As the home button does: the task's activity in front pauses and stops.
+        public bool MoveTaskToBack(bool nonRoot)
+        {
+            Application.Instance.TopActivity?.Hide();
+            return true;
+        }
 
         // As on Android: this instance goes, and a new one of its class starts with the same intent and a saved state.
-        public void Recreate() => Looper.MainLooper.Post(() => { Finish(); Launch(Intent, new Bundle()); });
+        public void Recreate() => Looper.MainLooper.Post(() => { Destroy(); Launch(Intent, new Bundle()); });
 
+        void Show()
+        {
+            if (!_started)
+            {
+                if (_stopped)
+                    OnRestart();
+                _started = true;
+                OnStart();
+            }
+            if (!_resumed)
+            {
+                _resumed = true;
+                OnResume();
+            }
+        }
+
+        void Pause()
+        {
+            if (_resumed)
+            {
+                _resumed = false;
+                OnPause();
+            }
+        }
+
+        void Hide()
+        {
+            Pause();
+            if (_started)
+            {
+                _started = false;
+                _stopped = true;
+                OnStop();
+            }
+        }
+
+        void Destroy()
+        {
+            Hide();
+            Application.Instance.Activities.Remove(this);
+            OnDestroy();
+        }
+
+        // The activity on top pauses; a single-top one of the intent's class takes the intent, else a new one starts and
+        // the one below stops (or finishes, if it keeps no history). A launcher intent brings a running task to the front.
         internal static void Launch(Intent intent, Bundle savedInstanceState)
         {
-            var activities = Application.Instance.Activities;
-            var top = activities.LastOrDefault();
-            if (top != null && top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
-                top.Finish();
+            var top = Application.Instance.TopActivity;
+            if (top != null && intent.Action == Intent.ActionMain)
+            {
+                top.Show();
+                return;
+            }
+            top?.Pause();
+            if (top?.GetType() == intent.Component && intent.Component.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop)
+            {
+                top.OnNewIntent(intent);
+                top.Show();
+                return;
+            }
             var activity = (Activity)Activator.CreateInstance(intent.Component);
             activity.Intent = intent;
-            activities.Add(activity);
+            Application.Instance.Activities.Add(activity);
             activity.OnCreate(savedInstanceState);
+            activity.Show();
+            if (top?.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
+                top.Destroy();
+            else
+                top?.Hide();
         }
     }
 
@@ -49,6 +134,7 @@ namespace Android.App
     {
         internal static readonly Application Instance = new Application();
         internal readonly List<Activity> Activities = new List<Activity>();
+        internal readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> Receivers = new List<(BroadcastReceiver, IntentFilter)>();
 
         public static Context Context => Instance;
 
@@ -89,19 +175,31 @@ namespace Android.Content
         public Resources Resources { get; } = new Resources();
         public Resources.Theme Theme { get; } = new Resources.Theme();
 
-        // Nothing broadcasts here: this machine has no Bluetooth radio whose state could change.
-        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => null;
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            App.Application.Instance.Receivers.Add((receiver, filter));
+            return null;
+        }
+
+        public void SendBroadcast(Intent intent) => Looper.MainLooper.Post(() =>
+        {
+            foreach (var (receiver, filter) in App.Application.Instance.Receivers.Where(r => r.Filter.Action == intent.Action).ToList())
+                receiver.OnReceive(this, intent);
+        });
+
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));
         public void StartActivity(Intent intent) => Looper.MainLooper.Post(() => App.Activity.Launch(intent, null));
     }
 
     public class Intent
     {
+        public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         readonly Bundle _extras = new Bundle();
 
+        public Intent(string action) { Action = action; }
         public Intent(Context packageContext, Type type) { Component = type; }
         public Intent(string action, Android.Net.Uri uri, Context packageContext, Type type) : this(packageContext, type) { Action = action; Data = uri; }
 
@@ -112,11 +210,18 @@ namespace Android.Content
         public bool HasExtra(string name) => _extras.ContainsKey(name);
         public Bundle GetBundleExtra(string name) => _extras.Values.GetValueOrDefault(name) as Bundle;
         public int GetIntExtra(string name, int defaultValue) => _extras.Values.GetValueOrDefault(name) is int value ? value : defaultValue;
+        public Intent PutExtra(string name, int value)
+        {
+            _extras.Values[name] = value;
+            return this;
+        }
     }
 
     public class IntentFilter
     {
-        public IntentFilter(string action) { }
+        public IntentFilter(string action) { Action = action; }
+
+        internal string Action { get; }
     }
 
     public abstract class BroadcastReceiver

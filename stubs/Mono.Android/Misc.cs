@@ -1,5 +1,5 @@
 // Stand-in for the rest of Mono.Android that part 001 calls: Android.Resource, Android.Runtime, Android.Net.Uri,
-// Android.Bluetooth and Java.Util.Locale.
+// Android.Bluetooth (the radio's on/off state and its broadcast) and Java.Util.Locale.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,11 +64,24 @@ namespace Android.Bluetooth
 
         public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
-        // The simulated devices stand in for a radio that is on.
-        public bool IsEnabled => true;
+        // The radio starts on; switching it broadcasts each state it passes through, as Android does.
+        public bool IsEnabled { get; private set; } = true;
+
+        public bool Enable() => Switch(true, State.TurningOn, State.On);
+        public bool Disable() => Switch(false, State.TurningOff, State.Off);
+
+        bool Switch(bool on, State passing, State reached)
+        {
+            if (IsEnabled == on)
+                return false;
+            IsEnabled = on;
+            foreach (var state in new[] { passing, reached })
+                App.Application.Context.SendBroadcast(new Content.Intent(ActionStateChanged).PutExtra(ExtraState, (int)state));
+            return true;
+        }
     }
 
-    public enum State { Off = 10, On = 12 }
+    public enum State { Off = 10, TurningOn = 11, On = 12, TurningOff = 13 }
 }
 
 namespace Android.Bluetooth.LE

@@ -19,8 +19,8 @@ namespace Android.OS
 
     public static class Build
     {
-        // This machine has no radio: it answers as an emulator does.
-        public static string Fingerprint { get; } = "generic/sdk_gphone_x86_64/generic_x86_64:11/RSR1.201013.001/6903271:userdebug/dev-keys";
+        // A phone's, not an emulator's: the app takes its Bluetooth radio (which the simulated panels stand behind).
+        public static string Fingerprint { get; } = "google/oriole/oriole:12/SQ1D.220105.007/8030436:user/release-keys";
     }
 
     // Stand-in for the main Looper and its Handler in one: Post queues work for the main thread, and the thread that

@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity, and for the platform's part in showing pages.
+// Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity (the app's start, sleep and resume from the
+// activity's lifecycle), and for the platform's part in showing pages.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,14 +10,36 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : AppCompatActivity
     {
+        Xamarin.Forms.Application _application;
+        string _previousState, _currentState = nameof(OnCreate);
+
         public static int TabLayoutResource { get; set; }
         public static int ToolbarResource { get; set; }
 
         protected void LoadApplication(Xamarin.Forms.Application application)
         {
+            _application = application;
             Xamarin.Forms.Application.SetCurrentApplication(application);
-            application.SendStart();
             HeadlessPlatform.Show(application);
+        }
+
+        // As the Android platform does, the app starts on the first start, sleeps on a stop after a pause and resumes on
+        // a restart after a stop.
+        protected override void OnStart() => OnStateChanged(nameof(OnStart));
+        protected override void OnRestart() => OnStateChanged(nameof(OnRestart));
+        protected override void OnResume() => OnStateChanged(nameof(OnResume));
+        protected override void OnPause() => OnStateChanged(nameof(OnPause));
+        protected override void OnStop() => OnStateChanged(nameof(OnStop));
+
+        void OnStateChanged(string state)
+        {
+            (_previousState, _currentState) = (_currentState, state);
+            if (_previousState == nameof(OnCreate) && state == nameof(OnStart))
+                _application?.SendStart();
+            else if (_previousState == nameof(OnStop) && state == nameof(OnRestart))
+                _application?.SendResume();
+            else if (_previousState == nameof(OnPause) && state == nameof(OnStop))
+                _application?.SendSleep();
         }
 
         // The page first, as on Android; when it does not handle the press, the activity finishes.

@@ -1,8 +1,10 @@
 // Stand-in for the BLE foundation library's Android part: the adapter on Android's Bluetooth radio, and device ids.
-// This machine has no radio, so the adapter's scan hands on to MockBleAdapter's simulated devices.
+// This machine has no radio, so the adapter's scan hands on to MockBleAdapter's simulated devices, which it switches
+// off and on as Android broadcasts the radio's state.
 using System;
 using Android.Bluetooth;
 using Android.Bluetooth.LE;
+using Android.Content;
 using ZalviRen.Foundation.BluetoothLE;
 
 namespace ZalviRen.Foundation.Android.BluetoothLE
@@ -10,6 +12,8 @@ namespace ZalviRen.Foundation.Android.BluetoothLE
     public class AndroidBleAdapter : IBleAdapter
     {
         readonly MockBleAdapter _radio = new MockBleAdapter();
+
+        public AndroidBleAdapter() => global::Android.App.Application.Context.RegisterReceiver(new RadioReceiver(_radio), new IntentFilter(BluetoothAdapter.ActionStateChanged));
 
         public ScanMode ScanMode { get; set; }
         public BluetoothAdapter Adapter { get; } = BluetoothAdapter.DefaultAdapter;
@@ -30,6 +34,20 @@ namespace ZalviRen.Foundation.Android.BluetoothLE
         {
             State = state;
             StateChanged?.Invoke(this, state);
+        }
+    }
+
+    class RadioReceiver : BroadcastReceiver
+    {
+        readonly MockBleAdapter _radio;
+
+        public RadioReceiver(MockBleAdapter radio) => _radio = radio;
+
+        public override void OnReceive(Context context, Intent intent)
+        {
+            var state = intent.GetIntExtra(BluetoothAdapter.ExtraState, 0);
+            if (state == (int)State.Off || state == (int)State.On)
+                _radio.SetState(state == (int)State.On ? BleAdapterState.PoweredOn : BleAdapterState.PoweredOff);
         }
     }
 

@@ -2,9 +2,12 @@
 // simulated Unitouch panels (V2 UUIDs). Each encodes its configuration the way 003's parsers read it, keeps live data
 // that the app's 8-byte write frames change and that the next poll reads back, and reports a fixed RSSI.
 // Byte layouts follow 003's parsers, live-data reads and write requests. Enum numbers below must match TORMETO.Shared.Enums.
+// Switched off (SetState), the radio finds nothing and its links drop; a panel out of reach (SetInReach, for every radio)
+// doesn't advertise, its links drop and a connect to it fails.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -44,12 +47,34 @@ namespace ZalviRen.Foundation.BluetoothLE
             })
         };
 
+        private static ImmutableHashSet<string> _outOfReach = ImmutableHashSet<string>.Empty;
+        private static event Action ReachChanged;
         private CancellationTokenSource _scan;
 
-        // The mock radio is always on, so its state never changes.
-        public BleAdapterState State => BleAdapterState.PoweredOn;
+        public MockBleAdapter()
+        {
+            foreach (var device in _devices)
+                device.Radio = this;
+        }
+
+        public BleAdapterState State { get; private set; } = BleAdapterState.PoweredOn;
         public event EventHandler<BleAdapterState> StateChanged;
         public event EventHandler<BleScanResultEventArgs> DeviceAdvertised;
+
+        // Stand-in only: the radio switched on or off.
+        public void SetState(BleAdapterState state)
+        {
+            State = state;
+            ReachChanged?.Invoke();
+            StateChanged?.Invoke(this, state);
+        }
+
+        // Stand-in only: the panel of that name switched on or off.
+        public static void SetInReach(string name, bool inReach)
+        {
+            _outOfReach = inReach ? _outOfReach.Remove(name) : _outOfReach.Add(name);
+            ReachChanged?.Invoke();
+        }
 
         // Each panel advertises once a second until StopScan; all of them offer the V2 config service.
         public void StartScan(Guid[] serviceUuids)
@@ -64,7 +89,7 @@ namespace ZalviRen.Foundation.BluetoothLE
                 {
                     foreach (var device in _devices)
                     {
-                        if (!scan.IsCancellationRequested)
+                        if (!scan.IsCancellationRequested && device.InReach)
                             DeviceAdvertised?.Invoke(this, new BleScanResultEventArgs(device, device.Rssi, device.Advertisement));
                     }
                     try { await Task.Delay(1000, scan.Token); } catch (OperationCanceledException) { }
@@ -136,13 +161,17 @@ namespace ZalviRen.Foundation.BluetoothLE
 
             public int Rssi => _panel.Rssi;
             public IList<BleAdvertisementValue> Advertisement { get; }
+            public MockBleAdapter Radio;
+            public bool InReach => Radio.State == BleAdapterState.PoweredOn && !_outOfReach.Contains(_panel.Name);
 
             // Only the characteristics of the services asked for are discovered.
             public override Task<BleConnection> ConnectAsync(IEnumerable<BleServiceDefinition> services, CancellationToken ct)
             {
                 ct.ThrowIfCancellationRequested();
+                if (!InReach)
+                    throw new TimeoutException($"{_panel.Name} does not answer.");
                 var found = services.SelectMany(s => s.Characteristics).Where(c => _gatt.ContainsKey(c.Uuid)).DistinctBy(c => c.Uuid).ToDictionary(c => c.Uuid, c => _gatt[c.Uuid]);
-                return Task.FromResult<BleConnection>(new MockConnection(found, Rssi));
+                return Task.FromResult<BleConnection>(new MockConnection(found, Rssi, () => InReach));
             }
 
             private static Guid Uuid(uint head) => Guid.Parse($"{head:x8}-0000-0000-0000-00137e5a8eef");
@@ -293,11 +322,23 @@ namespace ZalviRen.Foundation.BluetoothLE
         {
             private readonly Dictionary<Guid, MockCharacteristic> _characteristics;
             private readonly int _rssi;
+            private readonly Func<bool> _inReach;
 
-            public MockConnection(Dictionary<Guid, MockCharacteristic> characteristics, int rssi)
+            // The link drops once its panel is out of reach.
+            public MockConnection(Dictionary<Guid, MockCharacteristic> characteristics, int rssi, Func<bool> inReach)
             {
                 _characteristics = characteristics;
                 _rssi = rssi;
+                _inReach = inReach;
+                ReachChanged += Check;
+            }
+
+            private void Check()
+            {
+                if (_inReach())
+                    return;
+                ReachChanged -= Check;
+                OnDisconnected();
             }
 
             public override BleCharacteristicBase GetCharacteristic(Guid characteristicUuid) =>
@@ -305,7 +346,11 @@ namespace ZalviRen.Foundation.BluetoothLE
 
             public override Task<int> GetConnectedRSSI() => Task.FromResult(_rssi);
 
-            public override Task DisconnectAsync() => Task.CompletedTask;
+            public override Task DisconnectAsync()
+            {
+                ReachChanged -= Check;
+                return Task.CompletedTask;
+            }
         }
 
         private sealed class MockCharacteristic : BleCharacteristicBase
