@@ -185,11 +185,10 @@ namespace TORMETO.ViewModel
                         }
                         else
                         {
-                            var scanDuration = scanEndTime.Subtract(DateTime.Now);
-
-                            if (scanDuration.TotalMilliseconds > 0)
+                            // The wait ends once the page is left, so the stop below cannot end a later scan.
+                            while (IsShown && DateTime.Now < scanEndTime)
                             {
-                                await Task.Delay(scanDuration);
+                                await Task.Delay(100);
                             }
                         }
                     }
