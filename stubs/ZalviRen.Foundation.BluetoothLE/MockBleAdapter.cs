@@ -2,12 +2,9 @@
 // simulated Unitouch panels (V2 UUIDs). Each encodes its configuration the way 003's parsers read it, keeps live data
 // that the app's 8-byte write frames change and that the next poll reads back, and reports a fixed RSSI.
 // Byte layouts follow 003's parsers, live-data reads and write requests. Enum numbers below must match TORMETO.Shared.Enums.
-// Switched off (SetState), the radio finds nothing and its links drop; a panel out of reach (SetInReach, for every radio)
-// doesn't advertise, its links drop and a connect to it fails.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.Collections.Immutable;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -47,7 +44,9 @@ namespace ZalviRen.Foundation.BluetoothLE
             })
         };
 
-        private static ImmutableHashSet<string> _outOfReach = ImmutableHashSet<string>.Empty;
+        // Switched off (SetState), the radio finds nothing and its links drop; a panel out of reach (SetInReach, for every
+        // radio) doesn't advertise, its links drop and a connect to it fails.
+        private static System.Collections.Immutable.ImmutableHashSet<string> _outOfReach = System.Collections.Immutable.ImmutableHashSet<string>.Empty;
         private static event Action ReachChanged;
         private CancellationTokenSource _scan;
 
