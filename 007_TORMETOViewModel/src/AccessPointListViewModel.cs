@@ -169,8 +169,8 @@ namespace TORMETO.ViewModel
                 {
                     var connectId = await ModelManager.Instance.StartAccessPointScanForAutoConnectionAsync(launchInfo);
 
-                    // Auto-connect and the remaining wait happen only while the page is shown. The
-                    // scan is still stopped either way.
+                    // Auto-connect, the remaining wait and the stop happen only while the page is
+                    // shown: a page left has stopped its scan, and a later scan is not this refresh's.
                     if (IsShown)
                     {
                         if (connectId != null)
@@ -185,7 +185,6 @@ namespace TORMETO.ViewModel
                         }
                         else
                         {
-                            // The wait ends once the page is left, so the stop below cannot end a later scan.
                             while (IsShown && DateTime.Now < scanEndTime)
                             {
                                 await Task.Delay(100);
@@ -193,7 +192,10 @@ namespace TORMETO.ViewModel
                         }
                     }
 
-                    ModelManager.Instance.StopAccessPointScan();
+                    if (IsShown)
+                    {
+                        ModelManager.Instance.StopAccessPointScan();
+                    }
                 }
                 catch (DeepLinkDuplicateDeviceFoundException ex)
                 {
