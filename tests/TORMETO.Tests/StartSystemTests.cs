@@ -47,15 +47,18 @@ namespace TORMETO.Tests
         }
 
         [Fact]
-        public void BluetoothOffCancelsTheConnectionShowsItsViewAndLeavesTheDevicePage()
+        public void BluetoothOffCancelsTheConnectionShowsItsViewAndLeavesTheDevicePageAndItsReturnScansAgain()
         {
             using var host = Host.Start();
             host.See("[AccessPointNameLabel] Unitouch Lobby");
-            host.Tap("Unitouch Lobby", "popup: DeviceConnectionPopupPage");
+            host.Type("AccessPointFavoriteContainer");
+            host.See("[AccessPointFavoriteSelected]");
+            host.Tap("Unitouch Office", "popup: DeviceConnectionPopupPage");
             host.Type("<bluetooth off>");
             host.See("[NoBLEImage]", "[NoBLELabel]");
-            host.Type("<bluetooth on>");
-            host.Connect("Unitouch Lobby");
+            host.Type("<out of reach Unitouch Lobby>", "<bluetooth on>");
+            host.See("[AccessPointOutOfRangeNameLabel] Unitouch Lobby");
+            host.Connect("Unitouch Office");
             host.Type("<bluetooth off>");
             host.Expect("page: AccessPointListPage");
         }
