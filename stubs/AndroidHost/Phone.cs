@@ -44,6 +44,6 @@ namespace AndroidHost
 
         // What follows start up to the closing ">"; null if the line is not of that form.
         static string Argument(string name, string start) =>
-            name.StartsWith(start) && name.EndsWith(">") ? name.Substring(start.Length, name.Length - start.Length - 1).Trim() : null;
+            name.StartsWith(start) && name.EndsWith(">") ? name[start.Length..^1].Trim() : null;
     }
 }
