@@ -169,8 +169,8 @@ namespace TORMETO.ViewModel
                 {
                     var connectId = await ModelManager.Instance.StartAccessPointScanForAutoConnectionAsync(launchInfo);
 
-                    // Auto-connect and the remaining wait happen only while the page is shown. The
-                    // scan is still stopped either way.
+                    // Auto-connect, the remaining wait and the stop happen only while the page is
+                    // shown: a page left has stopped its scan, and a later scan is not this refresh's.
                     if (IsShown)
                     {
                         if (connectId != null)
@@ -185,16 +185,17 @@ namespace TORMETO.ViewModel
                         }
                         else
                         {
-                            var scanDuration = scanEndTime.Subtract(DateTime.Now);
-
-                            if (scanDuration.TotalMilliseconds > 0)
+                            while (IsShown && DateTime.Now < scanEndTime)
                             {
-                                await Task.Delay(scanDuration);
+                                await Task.Delay(100);
                             }
                         }
                     }
 
-                    ModelManager.Instance.StopAccessPointScan();
+                    if (IsShown)
+                    {
+                        ModelManager.Instance.StopAccessPointScan();
+                    }
                 }
                 catch (DeepLinkDuplicateDeviceFoundException ex)
                 {
