@@ -1,6 +1,8 @@
-// Stand-in for Rg.Plugins.Popup: the popup page and its animation settings, which are kept but not played.
+// Stand-in for Rg.Plugins.Popup: the popup page and its animation settings, which are kept but not played. A click on
+// its background (SendBackgroundClick, as the platform sends it) removes it if CloseWhenBackgroundIsClicked.
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Pages
@@ -23,6 +25,12 @@ namespace Rg.Plugins.Popup.Pages
         {
             get => (FadeAnimation)GetValue(AnimationProperty);
             set => SetValue(AnimationProperty, value);
+        }
+
+        public void SendBackgroundClick()
+        {
+            if (CloseWhenBackgroundIsClicked)
+                PopupNavigation.Instance.RemovePageAsync(this);
         }
 
         // A popup does not consume back by default: the caller then closes it.
