@@ -185,6 +185,7 @@ namespace TORMETO.Model.Database
                 MaximumSetpoint = model.MaximumSetpoint,
                 SetpointStep = model.SetpointStep,
                 TemperaturePrecision = model.DisplayPrecision,
+                IsTemperatureRelative = model.IsTemperatureRelative,
                 HasAmbientTemperature = model.HasAmbientTemperature,
                 HasHumidity = model.HasHumidity,
                 HasCO2 = model.HasCO2
@@ -390,6 +391,7 @@ namespace TORMETO.Model.Database
                 MaximumSetpoint = entity.MaximumSetpoint,
                 SetpointStep = entity.SetpointStep,
                 DisplayPrecision = entity.TemperaturePrecision,
+                IsTemperatureRelative = entity.IsTemperatureRelative,
                 HasAmbientTemperature = entity.HasAmbientTemperature,
                 HasHumidity = entity.HasHumidity,
                 HasCO2 = entity.HasCO2

@@ -34,7 +34,7 @@ namespace TORMETO.Model.Database
         /// that records the new number, or the stored version never reaches it and the upgrade runs
         /// again on every start.
         /// </summary>
-        public const int VERSION = 11;
+        public const int VERSION = 12;
 
         public static TormetoAsyncDataService Instance
         {
@@ -316,9 +316,7 @@ namespace TORMETO.Model.Database
 
                             await ConnectionAsync.InsertAsync(new DatabaseInfo { Version = 10 });
                             break;
-                        // This label equals VERSION, currently 11, so it is the last step. It
-                        // always records VERSION as the stored version.
-                        case TormetoAsyncDataService.VERSION:
+                        case 11:
                             // Version 11 -> 12 - BlindConfigurationTable, Add GlobalControlScheme
                             //                    LightConfigurationTable, Add GlobalControlScheme
 
@@ -341,6 +339,18 @@ namespace TORMETO.Model.Database
                             await ConnectionAsync.CreateTableAsync<LightConfigurationEntity>();
                             await ConnectionAsync.InsertAllAsync(v11BlindConfigurationTableContent);
                             await ConnectionAsync.InsertAllAsync(v11LightConfigurationTableContent);
+
+                            await ConnectionAsync.InsertAsync(new DatabaseInfo { Version = 11 });
+                            break;
+                        // This label equals VERSION, currently 12, so it is the last step. It
+                        // always records VERSION as the stored version.
+                        case TormetoAsyncDataService.VERSION:
+                            // Version 12 -> 13 - TemperatureConfigurationTable, Add IsTemperatureRelative
+                            // (creating the table adds the column); as in step 9, Revision 0 rewrites each device.
+                            await ConnectionAsync.CreateTableAsync<TemperatureConfigurationEntity>();
+                            var v12deviceEntityList = await ConnectionAsync.Table<DeviceConfigurationEntity>().ToListAsync();
+                            v12deviceEntityList.ForEach(deviceConfigurationEntity => deviceConfigurationEntity.Revision = 0);
+                            await ConnectionAsync.UpdateAllAsync(v12deviceEntityList);
 
                             await ConnectionAsync.InsertAsync(new DatabaseInfo { Version = VERSION });
                             break;

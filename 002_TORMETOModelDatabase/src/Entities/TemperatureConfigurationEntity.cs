@@ -27,6 +27,8 @@ namespace TORMETO.Model.Database.Entities
 
         public double TemperaturePrecision { get; set; }
 
+        public bool IsTemperatureRelative { get; set; }
+
         public bool HasAmbientTemperature { get; set; }
 
         public bool HasHumidity { get; set; }
