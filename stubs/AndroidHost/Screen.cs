@@ -37,7 +37,8 @@ namespace AndroidHost
         static IEnumerable<Element> Shown => Pages.Take(1).SelectMany(Elements);
 
         // What the frontmost page shows, a line per element that has an AutomationId or shows something: "[AutomationId]
-        // text", with a switch's state, a slider's value, an entry's text or an image's file as its text.
+        // text", with a switch's state, a slider's value, an entry's text, an image's file or a list's refreshing
+        // as its text.
         public static IEnumerable<string> Lines => Shown
             .Select(element => ((element.AutomationId == null ? "" : $"[{element.AutomationId}] ") + (element switch
             {
@@ -46,6 +47,7 @@ namespace AndroidHost
                 StepSlider slider => Math.Round(slider.Value, 2).ToString(CultureInfo.InvariantCulture),
                 Entry entry => entry.Text,
                 Image { Source: FileImageSource file } => file.File,
+                ListView { IsRefreshing: true } => "refreshing",
                 _ => Text(element)
             })).Trim())
             .Where(line => line.Length > 0);
