@@ -1,7 +1,8 @@
 // Stand-in for Android itself: it launches the app's MainLauncher activity with the intent given on the command line
 // (none, or a deep link such as tormeto://connect?Id=D0:C0:DE:00:00:01), runs the main Looper, and prints each page and
-// popup as it is shown. A line of input is a tap on what is shown (Screen.Tap), or after "=" the text typed (Screen.Type),
-// or "<back>" and "<drawer>" for the back button and the drawer button; an empty line prints what is shown.
+// popup as it is shown. A line of input is the phone's (Phone.Input: "<back>") or the screen's (Screen.Input: a tap on
+// what is shown, "name=value" typed into a field or slid to on a slider, "<drawer>", "<pull>", "<background>",
+// "<swipe left>" and "<swipe right>"); an empty line prints what is shown.
 // It runs until Ctrl+C or the end of input.
 using System;
 using System.IO;

@@ -48,6 +48,7 @@ namespace AndroidHost
                 Entry entry => entry.Text,
                 Image { Source: FileImageSource file } => file.File,
                 ListView { IsRefreshing: true } => "refreshing",
+                PullToRefreshLayout layout when (bool)layout.GetValue(PullToRefreshLayout.IsRefreshingProperty) => "refreshing",
                 _ => Text(element)
             })).Trim())
             .Where(line => line.Length > 0);

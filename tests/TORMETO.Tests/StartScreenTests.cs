@@ -7,23 +7,25 @@ namespace TORMETO.Tests
     public class StartScreenTests
     {
         [Fact]
-        public void DeviceListPullsToRefreshClosesHelpOnItsBackgroundAndLimitsTheDevicesShown()
+        public void EmptyDeviceListPullsToRefreshHelpClosesOnItsBackgroundAndALimitKeepsAStarredDevice()
         {
             using var host = Host.Start();
             Thread.Sleep(12000); // the first refresh scans for ten seconds
+            host.Type("FilterToolbarItem", "FilterSummaryLayout", "FavoriteFilterImage");
+            host.See("[NoDeviceLabel]");
             host.Type("<pull>");
-            host.See("[AccessPointList] refreshing");
+            host.See("[FilterSummaryString] Scanning...");
+            host.Type("FavoriteFilterImage", "Unitouch Studio > AccessPointFavoriteContainer");
+            host.See("[AccessPointFavoriteSelected]");
+            host.Type("MaxDeviceShownFilterStepSlider=4");
+            host.See("[MaxDeviceShownFilterStepSlider] 4", "[FilterSummaryString] Filter: 3 / 3 devices shown");
             host.Tap("HelpToolbarItem", "popup: HelpContainerPopupPage");
             host.Type("<background>");
             host.See("[HelpToolbarItem]");
-            host.Type("Unitouch Studio > AccessPointFavoriteContainer");
-            host.See("[AccessPointFavoriteSelected]");
-            host.Type("FilterToolbarItem", "FilterSummaryLayout", "MaxDeviceShownFilterStepSlider=4");
-            host.See("[MaxDeviceShownFilterStepSlider] 4", "[FilterSummaryString] Filter: 3 / 3 devices shown");
         }
 
         [Fact]
-        public void SecondFavouriteShowsTheAutoConnectionInformationAndTheNextStartConnectsToAFavourite()
+        public void SecondFavouriteShowsTheAutoConnectionInformationAndAPullConnectsToAFavourite()
         {
             using var host = Host.Start();
             host.Type("<drawer>");
@@ -35,10 +37,10 @@ namespace TORMETO.Tests
             host.Type("Unitouch Lobby > AccessPointFavoriteContainer");
             host.Tap("Unitouch Studio > AccessPointFavoriteContainer", "popup: AutoConnectInformationPopupPage");
             host.Type("AutoConnectConfirmButton");
-
-            using var next = host.Restart();
-            next.Expect("page: AccessPointListPage", "popup: DeviceConnectionPopupPage", "page: DevicePage");
-            next.See("[PageTitleText] Unitouch Lobby");
+            host.See("[HelpToolbarItem]");
+            host.Type("<pull>");
+            host.Expect("popup: DeviceConnectionPopupPage", "page: DevicePage");
+            host.See("[PageTitleText] Unitouch Lobby");
         }
 
         [Fact]
