@@ -185,10 +185,10 @@ namespace TORMETO.Model.Database
                 MaximumSetpoint = model.MaximumSetpoint,
                 SetpointStep = model.SetpointStep,
                 TemperaturePrecision = model.DisplayPrecision,
+                IsTemperatureRelative = model.IsTemperatureRelative,
                 HasAmbientTemperature = model.HasAmbientTemperature,
                 HasHumidity = model.HasHumidity,
-                HasCO2 = model.HasCO2,
-                IsTemperatureRelative = model.IsTemperatureRelative
+                HasCO2 = model.HasCO2
             };
         }
         private static LightConfigurationEntity CreateLightEntity(Guid deviceId, ILightConfigurationModel model)
@@ -391,10 +391,10 @@ namespace TORMETO.Model.Database
                 MaximumSetpoint = entity.MaximumSetpoint,
                 SetpointStep = entity.SetpointStep,
                 DisplayPrecision = entity.TemperaturePrecision,
+                IsTemperatureRelative = entity.IsTemperatureRelative,
                 HasAmbientTemperature = entity.HasAmbientTemperature,
                 HasHumidity = entity.HasHumidity,
-                HasCO2 = entity.HasCO2,
-                IsTemperatureRelative = entity.IsTemperatureRelative
+                HasCO2 = entity.HasCO2
             };
         }
 

@@ -1,8 +1,9 @@
 // Stand-in for Android itself: it launches the app's MainLauncher activity with the intent given on the command line
 // (none, or a deep link such as tormeto://connect?Id=D0:C0:DE:00:00:01), runs the main Looper, and prints each page and
-// popup as it is shown. A line of input is a tap on what is shown (Screen.Tap), or after "=" the text typed (Screen.Type),
-// or "<drawer>" for the drawer button, or the phone's buttons and the system's events (Phone.Input: "<back>", "<home>",
-// "<launch>", "<bluetooth off>", "<out of reach NAME>"...); an empty line prints what is shown.
+// popup as it is shown. A line of input is the phone's or the system's (Phone.Input: "<back>", "<home>", "<launch>",
+// "<bluetooth off>", "<out of reach NAME>"...) or the screen's (Screen.Input: a tap on what is shown, "name=value" typed
+// into a field or slid to on a slider, "<drawer>", "<pull>", "<background>", "<swipe left>" and "<swipe right>"); an
+// empty line prints what is shown.
 // It runs until Ctrl+C or the end of input.
 using System;
 using System.IO;

@@ -27,13 +27,13 @@ namespace TORMETO.Model.Database.Entities
 
         public double TemperaturePrecision { get; set; }
 
+        public bool IsTemperatureRelative { get; set; }
+
         public bool HasAmbientTemperature { get; set; }
 
         public bool HasHumidity { get; set; }
 
         public bool HasCO2 { get; set; }
-
-        public bool IsTemperatureRelative { get; set; }
 
         #endregion
 
