@@ -5,9 +5,10 @@ namespace TORMETO.Tests
     // The simulated panels' kinds of section and group from the start, by taps (see MockBleAdapter for which panel has what).
     public class StartPanelTests
     {
-        // The colour picker's Accept sends the colour it opened with; the global lights off shows a poll after both writes.
+        // The colour picker opens with the group's colour and Accept sends what was typed; the global lights off shows a
+        // poll after both writes.
         [Fact]
-        public void RelayGroupTogglesOffAndTheColourGroupKeepsItsColourThroughThePicker()
+        public void RelayGroupTogglesOffAndTheColourGroupTakesTheColourTypedInThePicker()
         {
             using var host = Host.Start();
             host.Connect("Unitouch Office");
@@ -15,12 +16,16 @@ namespace TORMETO.Tests
             host.See("[LightGroupCellContentSwitch] on", "[LightGroupColor]");
             host.Type("LightGroupCellContentSwitch");
             host.Tap("LightGroupColor", "page: DeviceLightGroupColorPickerPage");
+            host.See("[ColorPickerRGBPickerViewRedEntry] 32", "[ColorPickerRGBPickerViewGreenEntry] 128");
+            host.Type("ColorPickerRGBPickerViewGreenEntry=120");
             host.Tap("ColorPickerSaveButton", "page: DeviceLightGroupsPage");
             host.Tap("<back>", "page: DevicePage");
             host.Type("StripControlsLightsOffImage");
             host.See("[GlobalLightsOffImage]");
             host.Tap("LightsDetailButton", "page: DeviceLightGroupsPage");
             host.See("[LightGroupCellContentSwitch] off", "[LightGroupColor]");
+            host.Tap("LightGroupColor", "page: DeviceLightGroupColorPickerPage");
+            host.See("[ColorPickerRGBPickerViewRedEntry] 32", "[ColorPickerRGBPickerViewGreenEntry] 120");
         }
 
         [Fact]

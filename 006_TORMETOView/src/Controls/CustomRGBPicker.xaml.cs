@@ -78,7 +78,7 @@ namespace TORMETO.View.Controls
 			returnType: typeof(ICommand),
 			declaringType: typeof(CustomRGBPicker),
 			defaultValue: null,
-			defaultBindingMode: BindingMode.OneWayToSource,
+			defaultBindingMode: BindingMode.OneWay,
 			propertyChanged: null);
 
 		public ICommand ColorChangedCommand
