@@ -21,12 +21,14 @@ namespace AndroidHost
     public static class Screen
     {
         // What the user can touch, the frontmost first: the top popup, which covers the rest; without one, the page shown
-        // and the pages holding it.
+        // and the pages holding it. Nothing while the app is not in front.
         public static IEnumerable<Page> Pages
         {
             get
             {
                 var shown = new List<Page>();
+                if (((Android.App.Application)Android.App.Application.Context).TopActivity?.HasWindowFocus != true)
+                    return shown;
                 Collect(Application.Current?.MainPage, shown);
                 var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
                 return popup != null ? new[] { popup } : Enumerable.Reverse(shown);

@@ -27,6 +27,9 @@ namespace Android.App
 
         bool _started, _resumed, _stopped;
 
+        // In front, taking the user's touches.
+        public bool HasWindowFocus => _resumed;
+
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnRestart() { }
