@@ -136,7 +136,7 @@ namespace TORMETO.Model.Database
             if (version < VERSION) // New schema version
             {
                 // The bound is inclusive and the loop starts at the stored version itself. With a
-                // stored 5, cases 5 through 11 run; the data-copying steps keep their rows when
+                // stored 5, cases 5 through 12 run; the data-copying steps keep their rows when
                 // run again.
                 for (int i = version; i <= VERSION; i++)
                 {

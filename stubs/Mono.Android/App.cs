@@ -36,8 +36,6 @@ namespace Android.App
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
-        protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { }
         public void SetTheme(int resid) { }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
@@ -101,10 +99,9 @@ namespace Android.App
         {
             Hide();
             Application.Instance.Activities.Remove(this);
-            OnDestroy();
         }
 
-        // The activity on top pauses; a single-top one of the intent's class takes the intent, else a new one starts and
+        // The activity on top pauses; a single-top one of the intent's class comes back to the front, else a new one starts and
         // the one below stops (or finishes, if it keeps no history). A launcher intent brings a running task to the front.
         internal static void Launch(Intent intent, Bundle savedInstanceState)
         {
@@ -117,7 +114,6 @@ namespace Android.App
             top?.Pause();
             if (top?.GetType() == intent.Component && intent.Component.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop)
             {
-                top.OnNewIntent(intent);
                 top.Show();
                 return;
             }
