@@ -439,12 +439,17 @@ namespace TORMETO.Model
             await device.DisconnectAsync();
         }
 
+        /// <summary>
+        /// A link that drops as Bluetooth is switched off is reported as Bluetooth off.
+        /// </summary>
         private void HandleLinkLost(IDeviceModel device, DisconnectionReasonEnum reason) => Device.BeginInvokeOnMainThread(() =>
         {
             if (device == null || device != ConnectedDevice)
                 return;
 
             ConnectedDevice = null;
+            if (_bleAdapter.State != BleAdapterState.PoweredOn)
+                reason = DisconnectionReasonEnum.BluetoothNotAvaliable;
             ConnectedDeviceUnexpectedlyDisconnected?.Invoke(this, new DisconnectionEventArgs(reason));
         });
 

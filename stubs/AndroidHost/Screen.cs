@@ -40,7 +40,7 @@ namespace AndroidHost
 
         // What the frontmost page shows, a line per element that has an AutomationId or shows something: "[AutomationId]
         // text", with a switch's state, a slider's value, an entry's text, an image's file or a list's refreshing
-        // as its text.
+        // as its text; a toolbar item's icon file follows its text.
         public static IEnumerable<string> Lines => Shown
             .Select(element => ((element.AutomationId == null ? "" : $"[{element.AutomationId}] ") + (element switch
             {
@@ -49,21 +49,22 @@ namespace AndroidHost
                 StepSlider slider => Math.Round(slider.Value, 2).ToString(CultureInfo.InvariantCulture),
                 Entry entry => entry.Text,
                 Image { Source: FileImageSource file } => file.File,
+                MenuItem { IconImageSource: FileImageSource icon } item => $"{item.Text} {icon.File}".Trim(),
                 ListView { IsRefreshing: true } => "refreshing",
                 PullToRefreshLayout layout when (bool)layout.GetValue(PullToRefreshLayout.IsRefreshingProperty) => "refreshing",
                 _ => Text(element)
             })).Trim())
             .Where(line => line.Length > 0);
 
-        // The visible element on the frontmost page whose AutomationId or text is name; null if none. "row > name" is
-        // the one named so in the row showing row: the nearest holder of the element showing row that holds one.
+        // The visible element on the frontmost page whose AutomationId or trimmed text is name; null if none. "row > name"
+        // is the one named so in the row showing row: the nearest holder of the element showing row that holds one.
         public static Element Find(string name) => Find(Shown, name);
 
         static Element Find(IEnumerable<Element> shown, string name)
         {
             var split = name.IndexOf(" > ");
             if (split < 0)
-                return shown.FirstOrDefault(element => element.AutomationId == name || Text(element) == name);
+                return shown.FirstOrDefault(element => element.AutomationId == name || Text(element)?.Trim() == name);
             return Find(shown, name.Substring(0, split)) is Element row
                 ? Holders(row).Select(holder => Find(Elements(holder), name.Substring(split + 3))).FirstOrDefault(found => found != null)
                 : null;

@@ -248,13 +248,23 @@ namespace ZalviRen.Foundation.BluetoothLE
                     bool isLevel = block == 513 ? offset == 0 || offset >= 8 && (offset - 8) % 12 == 0 : block == 514 && offset % 16 == 0;
                     bool hasFeedback = isFan || isLevel || block == 514 && offset % 16 == 8;
                     Array.Copy(frame, 4, data, offset, 4);
-                    // 101 and 102 are momentary raise and lower: full travel up or down.
+                    // 101 and 102 are momentary raise and lower: full travel up or down. A blind's level is kept as
+                    // the app sends it, 100 closed, so a raised blind is at 0.
                     if (isLevel && (value == 101 || value == 102))
-                        Put(data, offset, value == 101 ? 100 : 0);
+                        Put(data, offset, (value == 101) != (block == 514) ? 100 : 0);
                     // NaN (a step fan: 1) enters auto, keeping the feedback; any other value is reached at once.
                     bool auto = float.IsNaN(value) || isFan && _panel.FanSteps > 0 && value == 1;
                     if (hasFeedback && !auto)
                         Array.Copy(data, offset, data, offset + 4, 4);
+                    // The global lights' level goes to each group but the colour temperature ones, as the demo panel does.
+                    if (block == 513 && offset == 0 && !auto)
+                    {
+                        foreach (var group in _panel.Lights.Where(g => (g.Config & CCT) == 0))
+                        {
+                            Array.Copy(data, 0, data, 8 + 12 * group.Index, 4);
+                            Array.Copy(data, 0, data, 12 + 12 * group.Index, 4);
+                        }
+                    }
                 }
             }
 

@@ -52,7 +52,7 @@ namespace TORMETO.Tests
             host.Type("BlindsSection");
             host.See("[GlobalBlindsRaiseButton]", "[GlobalBlindsLowerButton]");
             host.Tap("BlindsDetailButton", "page: DeviceBlindGroupsPage");
-            host.Type("BlindGroupBlindsLowerImage");
+            host.Type("BlindGroupBlindsRaiseImage");
             host.See("[BlindGroupCellValueLabel] 100 %");
         }
 

@@ -61,6 +61,7 @@ namespace TORMETO.Tests
             host.Connect("Unitouch Office");
             host.Type("<bluetooth off>");
             host.Expect("page: AccessPointListPage");
+            host.See("[NoBLELabel]");
         }
 
         [Fact]
@@ -68,7 +69,7 @@ namespace TORMETO.Tests
         {
             using var host = Host.Start();
             host.Type("<bluetooth off>");
-            host.See("[SimulationDevicesButton]");
+            host.See("[NoBLELabel] Devices are found over Bluetooth. Bluetooth is off. Turn it on", "[SimulationDevicesButton]");
             host.Tap("SimulationDevicesButton", "page: AccessPointListDemoPage");
         }
 

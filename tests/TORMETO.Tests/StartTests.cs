@@ -19,10 +19,15 @@ namespace TORMETO.Tests
             using var host = Host.Start();
             host.Type("<drawer>");
             host.Tap("DrawerMenuDemoContainer", "page: AccessPointListDemoPage");
-            host.Connect("Unified Sim");
-            host.See("[GlobalLightsOnImage]");
+            host.Connect("nLight Sim");
+            host.See("[GlobalLightsOnImage]", "[EcovueToolbarItem] ic_ecovue_");
             host.Type("GlobalLightsOnImage");
             host.See("[GlobalLightsOffImage]");
+            // Its relay group, off with the other lights, is named "LG-04 ", with a space at its end.
+            host.Tap("LightsDetailButton", "page: DeviceLightGroupsPage");
+            host.See("[EcovueToolbarItem] ic_ecovue_", "[LightGroupCellContentSwitch] off");
+            host.Type("LG-04 > LightGroupCellContentSwitch");
+            host.See("[LightGroupCellContentSwitch] on");
         }
 
         [Fact]
@@ -33,6 +38,8 @@ namespace TORMETO.Tests
             host.See("[GlobalLightsOnImage]");
             host.Type("StripControlsLightsOffImage");
             host.See("[GlobalLightsOffImage]");
+            host.Tap("LightsDetailButton", "page: DeviceLightGroupsPage");
+            host.See("[LightGroupCellValueLabel] 0 %");
         }
 
         [Fact]
