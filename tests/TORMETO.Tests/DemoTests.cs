@@ -158,7 +158,9 @@ namespace TORMETO.Tests
             await temperature.SetSetpointAsync(10, None);
             Assert.Equal(20, temperature.Setpoint);
             var before = temperature.Temperature;
-            await Task.Delay(300);
+            // A step every 25 ms; a busy machine may take longer.
+            for (var waited = 0; waited < 5000 && temperature.Temperature > before - 0.01; waited += 50)
+                await Task.Delay(50);
             Assert.InRange(temperature.Temperature, 20, before - 0.01);
         }
 

@@ -33,7 +33,7 @@ namespace TORMETO.Tests
             host.Tap("SettingsAutoConnectContainer", "page: AutoConnectionSelectorPage");
             host.Type("First device found", "<back>", "<back>");
             host.Expect("page: AccessPointListPage");
-            Thread.Sleep(12000); // favourites starred while the list scans would be connected to at once
+            Thread.Sleep(15000); // favourites starred while the list scans (10 s) would be connected to at once
             host.Type("Unitouch Lobby > AccessPointFavoriteContainer");
             host.Tap("Unitouch Studio > AccessPointFavoriteContainer", "popup: AutoConnectInformationPopupPage");
             host.Type("AutoConnectConfirmButton");
