@@ -44,7 +44,7 @@ namespace TORMETO.Tests
         }
 
         [Fact]
-        public void SlidesSetThePanelsLightsGroupsSetpointAndFanAndARowOpensTheSecondScene()
+        public void SlidesSetThePanelsLightsGroupsSetpointFanAndBlindsAndARowOpensTheSecondScene()
         {
             using var host = Host.Start();
             host.Connect("Unitouch Lobby");
@@ -69,6 +69,31 @@ namespace TORMETO.Tests
             host.Tap("<back>", "page: DevicePage");
             host.Type("LightsSection");
             host.See("[LightSlider] 30");
+            // The global blinds of a panel with no rotation, read again on a new connection.
+            host.Type("BlindsSection");
+            host.See("[BlindsLevelControlSlider]");
+            host.Type("BlindsLevelControlSlider=60");
+            host.See("[BlindsLevelControlSlider] 60");
+            host.Type("<back>", "<back>");
+            host.Expect("page: AccessPointListPage");
+            host.Connect("Unitouch Lobby");
+            host.Type("BlindsSection");
+            host.See("[BlindsLevelControlSlider] 60");
+        }
+
+        [Fact]
+        public void DemoGlobalBlindsSlideOutOfAutoAndMoveTheBlindGroups()
+        {
+            using var host = Host.Start();
+            host.Type("<drawer>");
+            host.Tap("DrawerMenuDemoContainer", "page: AccessPointListDemoPage");
+            host.Connect("Unified Sim");
+            host.Type("BlindsSection");
+            host.See("[BlindsLevelControlSlider]");
+            host.Type("BlindsLevelControlSlider=30");
+            host.See("[BlindsLevelControlSlider] 30", "Off");
+            host.Tap("BlindsDetailButton", "page: DeviceBlindGroupsPage");
+            host.See("[BlindGroupCellValueLabel] 30 %");
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace TORMETO.View.Pages.Devices.Sections.Blinds
 
             // Assigned to the Slider property rather than a local, so the instance stays reachable
             // outside this method.
-            Slider = new StepSlider();
+            Slider = new StepSlider { AutomationId = "BlindsLevelControlSlider" };
             Slider.SetBinding(StepSlider.LiveValueProperty, new Binding(nameof(DeviceGlobalBlindsNoRotationSectionViewModel.LiveLevel), BindingMode.TwoWay));
             Slider.SetBinding(StepSlider.IsChangingProperty, new Binding(nameof(DeviceGlobalBlindsNoRotationSectionViewModel.Changing), BindingMode.TwoWay));
             Slider.SetBinding(StepSlider.AutoModeProperty, new Binding(nameof(DeviceGlobalBlindsNoRotationSectionViewModel.LevelAuto), BindingMode.TwoWay));
