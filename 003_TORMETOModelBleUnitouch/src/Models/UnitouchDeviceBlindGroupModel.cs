@@ -117,12 +117,16 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 var requestArgs = new WriteBlindRequestArgs { Level = reversedLevel };
                 var response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
 
-                // If the echo differs, the request is sent once more. The second response is not
-                // checked.
+                // If the echo differs, the request is sent once more; success needs a matching
+                // echo.
                 if (reversedLevel != response.Level)
                 {
-                    await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
-                    WriteSuccessCallback?.Invoke(); 
+                    response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (reversedLevel == response.Level)
+                {
+                    WriteSuccessCallback?.Invoke();
                 }
             }
             catch (BleCharacteristicNotFoundException e)
@@ -268,9 +272,7 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
             try
             {
-                // The chained assignment also sets this model's RotationAuto property and raises
-                // its change notification before the request is sent.
-                var requestArgs = new WriteBlindRequestArgs { LevelAuto = RotationAuto = auto };
+                var requestArgs = new WriteBlindRequestArgs { LevelAuto = auto, RotationAuto = auto };
                 var response = await WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
                 
                 // Resends once if either auto value in the echo differs from the requested one.
