@@ -154,8 +154,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // One repeat at most on a mismatched reply; a second mismatch is not reported.
                 if (reversedLevel != responseArgs.Level)
                 {
-                    await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (reversedLevel == responseArgs.Level)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -185,8 +188,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindRotationRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (rotation != responseArgs.Rotation)
                 {
-                    await this.WriteBlindRotationRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindRotationRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (rotation == responseArgs.Rotation)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -215,8 +221,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (auto != responseArgs.LevelAuto)
                 {
-                    await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (auto == responseArgs.LevelAuto)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -243,8 +252,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (auto != responseArgs.RotationAuto)
                 {
-                    await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (auto == responseArgs.RotationAuto)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -273,8 +285,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (101 != responseArgs.Level)
                 {
-                    await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (101 == responseArgs.Level)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -303,8 +318,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (102 != responseArgs.Level)
                 {
-                    await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (102 == responseArgs.Level)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -324,18 +342,21 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             this._stopwatch.Restart();
             try
             {
-                // This assignment also stores auto into RotationAuto on the model, raising its
-                // change notification, before anything is sent.
+                // Both auto fields of the request are set to the same value.
                 var requestArgs = new WriteBlindRequestArgs()
                 {
-                    LevelAuto = this.RotationAuto = auto
+                    LevelAuto = auto,
+                    RotationAuto = auto
                 };
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
                 // A mismatch in either auto field causes the single repeat.
                 if (auto != responseArgs.LevelAuto || auto != responseArgs.RotationAuto)
                 {
-                    await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (auto == responseArgs.LevelAuto && auto == responseArgs.RotationAuto)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
