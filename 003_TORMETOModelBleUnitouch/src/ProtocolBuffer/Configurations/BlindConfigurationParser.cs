@@ -31,7 +31,7 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                 // follows that field.
                 int offset = GetVariablePayloadSize(payload, 2) + 2;
 
-                while (payload.Length > offset && payload[offset] == GROUP_TAG_INDEX)
+                while (payload.Length > offset + 1 && payload[offset] == GROUP_TAG_INDEX)
                 {
                     // Each group is a group tag, then a length field of variable width, then the
                     // group bytes. This reads how wide the length field is.
@@ -84,6 +84,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                 switch (payload[i])
                 {
                     case INDEX_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return blindConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
@@ -93,6 +97,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         blindConfigurationEntity.Index = ParsingHelper.ToSignedInt(indexByteArray);
                         break;
                     case DISPLAY_NAME_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return blindConfigurationEntity;
+                        }
                         int displayNameSize = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, displayNameSize))
                         {
@@ -110,6 +118,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         blindConfigurationEntity.DisplayName = ParsingHelper.ToUTF8String(displayNameByteArray);
                         break;
                     case ROTATION_MODE_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return blindConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
