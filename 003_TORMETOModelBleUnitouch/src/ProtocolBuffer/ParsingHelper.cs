@@ -28,10 +28,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer
         /// <returns></returns>
         private static byte[] RemoveMsbFromVariablePayload(this byte[] payload)
         {
-            int decimalValue = 0;
+            long decimalValue = 0;
             for (int i = 0; i < payload.Length; i++)
             {
-                decimalValue += (payload[i] & -129) << (i * 7);
+                decimalValue += (long) (payload[i] & -129) << (i * 7);
             }
 
             return BitConverter.GetBytes(decimalValue);
@@ -49,7 +49,11 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer
         private static byte[] XorIfLsbSet(this byte[] payload)
         {
             var isSignSet = (payload[0] & 0b0000001) == 0b0000001;
-            payload[0] = (byte) (payload[0] >> 1);
+            for (int i = 0; i < payload.Length; i++)
+            {
+                var carry = i + 1 < payload.Length ? payload[i + 1] << 7 : 0;
+                payload[i] = (byte) ((payload[i] >> 1) | carry);
+            }
 
             if (isSignSet)
             {
@@ -89,12 +93,12 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer
         
         public static long ToUnsignedLong(this byte[] payload)
         {
-            return BitConverter.ToInt32(payload.RemoveMsbFromVariablePayload(), 0);
+            return BitConverter.ToInt64(payload.RemoveMsbFromVariablePayload(), 0);
         }
 
         public static long ToSignedLong(this byte[] payload)
         {
-            return BitConverter.ToInt32(payload.RemoveMsbFromVariablePayload().XorIfLsbSet(), 0);
+            return BitConverter.ToInt64(payload.RemoveMsbFromVariablePayload().XorIfLsbSet(), 0);
         }
 
         public static float ToFloat(this byte[] payload)
