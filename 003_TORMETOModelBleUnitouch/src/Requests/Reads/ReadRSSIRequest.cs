@@ -14,11 +14,18 @@ namespace TORMETO.Model.Ble.Unitouch.Requests.Reads
         {
             Task.Run(async () =>
             {
-                var rssiValue = await RequestConfig.Connection.GetConnectedRSSI();
-                requestTCS.SetResult(new ReadRSSIResponse()
+                try
                 {
-                    RSSI = rssiValue
-                });
+                    var rssiValue = await RequestConfig.Connection.GetConnectedRSSI();
+                    requestTCS.SetResult(new ReadRSSIResponse()
+                    {
+                        RSSI = rssiValue
+                    });
+                }
+                catch (Exception ex)
+                {
+                    requestTCS.TrySetException(ex);
+                }
             });
         }
     }
