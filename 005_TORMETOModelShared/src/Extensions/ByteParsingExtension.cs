@@ -82,7 +82,7 @@ namespace TORMETO.Model.Shared.Extensions
 
 				result = guidFromBytes == guid;
 			}
-			catch (InvalidOperationException)
+			catch (Exception ex) when (ex is InvalidOperationException || ex is IndexOutOfRangeException)
 			{
 				result = false;
 			}
