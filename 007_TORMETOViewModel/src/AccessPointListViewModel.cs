@@ -385,7 +385,7 @@ namespace TORMETO.ViewModel
                 {
                     AddAccessPoint(accessPoint);
                 }
-                else if (accessPointItem is AccessPointListInRangeItemViewModel && !AccessPointPropertiesSatifiesFilters(accessPoint.RSSI, accessPoint.Favorite, ignoreFavoriteFilter: false, ignoreRssiFilter: true, ignoreMaxDeviceShownFilter: false))
+                else if (accessPointItem is AccessPointListInRangeItemViewModel && !AccessPointPropertiesSatifiesFilters(accessPoint.RSSI, accessPoint.Favorite, ignoreFavoriteFilter: false, ignoreRssiFilter: true, ignoreMaxDeviceShownFilter: true))
                 {
                     RemoveAccessPoint(accessPoint);
                 }
@@ -460,7 +460,7 @@ namespace TORMETO.ViewModel
             // Favorites are placed first and never count toward the limit. Non-favorites follow,
             // cut to MaxDevicesShown. With favorites-only filtering, only favorites pass the
             // query, so no cut is needed.
-            if (!IsFilteringFavorite && MaxDevicesShown != 0)
+            if (FiltersActive && !IsFilteringFavorite && MaxDevicesShown != 0)
             {
                 filteredAccessPoints.AddRange(inRangeAccessPoints.Where(ap => ap.Favorite == FavoriteEnum.Favorite));
                 filteredAccessPoints.AddRange(inRangeAccessPoints.Where(ap => ap.Favorite != FavoriteEnum.Favorite).Take(MaxDevicesShown));
@@ -495,7 +495,7 @@ namespace TORMETO.ViewModel
 
         private void AddAccessPoint(IAccessPointModel accessPoint)
         {
-            if (AccessPointPropertiesSatifiesFilters(accessPoint.RSSI, accessPoint.Favorite, ignoreFavoriteFilter: false, ignoreRssiFilter: false, ignoreMaxDeviceShownFilter: false))
+            if (!(accessPoint is OutOfRangeAccessPointModel) && AccessPointPropertiesSatifiesFilters(accessPoint.RSSI, accessPoint.Favorite, ignoreFavoriteFilter: false, ignoreRssiFilter: false, ignoreMaxDeviceShownFilter: false))
             {
                 // In-range items go before the header so the out-of-range group always stays at
                 // the end of the list.

@@ -77,7 +77,7 @@ namespace TORMETO.Tests
         [InlineData(false, 1, -120, "HVAC Sim,Unified Sim")]
         [InlineData(false, 0, -70, "Unified Sim,HVAC Sim")]
         [InlineData(true, 0, -120, "HVAC Sim")]
-        public void DeviceListFiltersAndPutsFavoritesFirst(bool favoritesOnly, int maxDevices, int minRssi, string shown) => OnMainLooper(async () =>
+        public void DeviceListFiltersPutsFavoritesFirstAndShowsAllWithFiltersOff(bool favoritesOnly, int maxDevices, int minRssi, string shown) => OnMainLooper(async () =>
         {
             await Initialized.Value;
             ModelManager.Instance.IsSimulationMode = true;
@@ -90,6 +90,8 @@ namespace TORMETO.Tests
             var list = new AccessPointListViewModel { IsFilteringFavorite = favoritesOnly, MaxDevicesShown = maxDevices, MinRssiShown = minRssi, FiltersActive = true };
 
             Assert.Equal(shown, string.Join(",", list.AccessPoints.OfType<AccessPointListInRangeItemViewModel>().Select(ap => ap.Name)));
+            list.FiltersActive = false;
+            Assert.Equal(3, list.AccessPoints.OfType<AccessPointListInRangeItemViewModel>().Count());
             PersistenceManager.Instance.ListFiltersActive = filtersActive;
             hvac.ToggleFavoriteCommand.Execute(null);
             demo.ForEach(ap => ap.RSSI = 0);
