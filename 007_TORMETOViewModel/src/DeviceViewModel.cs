@@ -348,8 +348,9 @@ namespace TORMETO.ViewModel
                         _deviceModel = new WeakReference<IDeviceModel>(device = ModelManager.Instance.ConnectedDevice);
                     }
 
-                    // Attached on every call without removing it first when the device is
-                    // unchanged, so repeated calls for the same device add the handler again.
+                    // Removed before attaching so repeated calls for the same device keep a
+                    // single handler.
+                    device.PropertyChanged -= DeviceModel_PropertyChanged;
                     device.PropertyChanged += DeviceModel_PropertyChanged;
                 }
             }
