@@ -30,16 +30,17 @@ namespace TORMETO.ViewModel.Preferences
                 // Keeps IsBusy set for half a second after applying, so repeated taps are ignored.
                 await Task.Delay(500);
 
-                // Reset only on success; after any exception IsBusy stays true and later
-                // ApplyAsync calls return at once.
+                // Reset on success; the catch blocks reset it after an exception.
                 IsBusy = false;
             }
             catch (NullReferenceException)
             {
+                IsBusy = false;
                 return;
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 Log.ErrorException(ex.Message, ex);
             }
         }
