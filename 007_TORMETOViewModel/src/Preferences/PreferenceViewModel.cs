@@ -131,6 +131,10 @@ namespace TORMETO.ViewModel.Preferences
             // Uses the sender when it is a PreferenceModel; otherwise looks the preference up by
             // id, which throws if it is absent.
             var preference = sender as PreferenceModel ?? ModelManager.Instance.Preferences.First(p => p.Id == eventArgs.PreferenceId);
+            if (preference.Id != PreferenceId)
+            {
+                return;
+            }
             PreferenceName = preference.Name;
             // Only the active section is re-evaluated; the other sections keep their earlier
             // flags. This throws if ActiveSection is not in SectionList.
