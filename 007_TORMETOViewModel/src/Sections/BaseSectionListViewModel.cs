@@ -155,7 +155,7 @@ namespace TORMETO.ViewModel.Sections
 
         void ViewModelManager_ConnectionRestored(object sender, System.EventArgs e)
         {
-            _ = OnConnectionRestored();
+            HandleConnectionRestore();
         }
 
         void OnItemsAppearing()
