@@ -57,8 +57,7 @@ namespace TORMETO.ViewModel.Sections
 
         /// <summary>
         /// Swaps to the current model when GetModel returns a different instance, moving the
-        /// handler across. The handler is added on every call even when it is already attached to
-        /// the same model.
+        /// handler across. The handler is attached at most once to the same model.
         /// </summary>
         public virtual void RestoreModel()
         {
@@ -71,6 +70,7 @@ namespace TORMETO.ViewModel.Sections
                     _sectionModel = new WeakReference<TModel>(sectionModel = GetModel());
                 }
 
+                ((INotifyPropertyChanged)sectionModel).PropertyChanged -= _modelPropertyChangedEventHandler;
                 ((INotifyPropertyChanged)sectionModel).PropertyChanged += _modelPropertyChangedEventHandler;
                 _refreshAction(sectionModel);
             }
