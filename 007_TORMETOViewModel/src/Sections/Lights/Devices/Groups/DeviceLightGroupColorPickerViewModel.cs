@@ -221,6 +221,11 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
 
             ViewModelManager.Instance.ConnectionRestored -= this.ViewModelManager_ConnectionRestored;
             ModelManager.Instance.ConnectedDeviceUnexpectedlyDisconnected -= this.HandleUnexpectedDisconnection;
+
+            if (this._deviceModel.TryGetTarget(out var model))
+            {
+                model.PropertyChanged -= this.DeviceModel_PropertyChanged;
+            }
         }
 
         private void ViewModelManager_ConnectionRestored(object sender, EventArgs e)
@@ -262,8 +267,9 @@ namespace TORMETO.ViewModel.Sections.Lights.Devices.Groups
                         this._deviceModel = new WeakReference<IDeviceModel>(model = ModelManager.Instance.ConnectedDevice);
                     }
 
-                    // Attaching again on the same model doubles the handler, since
-                    // UnregisterEvents does not detach it.
+                    // Detached first so attaching again on the same model does not double
+                    // the handler.
+                    model.PropertyChanged -= this.DeviceModel_PropertyChanged;
                     model.PropertyChanged += this.DeviceModel_PropertyChanged;
                 }
             }
