@@ -150,7 +150,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
                 if (rotation != response.Rotation)
                 {
-                    await WriteBlindRotationRequest.GetRequestTask(requestArgs, cancellationToken);
+                    response = await WriteBlindRotationRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (rotation == response.Rotation)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
             }
@@ -175,6 +179,10 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 if (auto != response.LevelAuto)
                 {
                     response = await WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (auto == response.LevelAuto)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
             }
@@ -199,6 +207,10 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 if (auto != response.RotationAuto)
                 {
                     response = await WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (auto == response.RotationAuto)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
             }
@@ -225,7 +237,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
                 if (101 != response.Level)
                 {
-                    await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                    response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (101 == response.Level)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
             }
@@ -252,7 +268,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
                 if (102 != response.Level)
                 {
-                    await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                    response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (102 == response.Level)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
                 
@@ -279,6 +299,10 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 if (auto != response.LevelAuto || auto != response.RotationAuto)
                 {
                     response = await WriteBlindAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
+
+                if (auto == response.LevelAuto && auto == response.RotationAuto)
+                {
                     WriteSuccessCallback?.Invoke(); 
                 }
             }

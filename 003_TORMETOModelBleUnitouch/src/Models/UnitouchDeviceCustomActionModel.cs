@@ -78,11 +78,13 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // The device answers with the state it now holds; a mismatch triggers one repeat
                 // of the same write.
                 bool responseIsActive = await this.WriteActionStateRequest.GetRequestTask(isActive, cancellationToken);
-                // The success callback runs only when the first reply differed and the repeat
-                // completed, never after a first-try match.
                 if (lastIsActive != responseIsActive)
                 {
-                    await this.WriteActionStateRequest.GetRequestTask(isActive, cancellationToken);
+                    responseIsActive = await this.WriteActionStateRequest.GetRequestTask(isActive, cancellationToken);
+                }
+
+                if (lastIsActive == responseIsActive)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }

@@ -121,8 +121,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // and no failure is reported.
                 if (speed != responseArgs.FanSpeed)
                 {
-                    await this.WriteFanSpeedRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteFanSpeedRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (speed == responseArgs.FanSpeed)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }
@@ -153,8 +156,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 WriteFanRequestArgs responseArgs = await this.WriteFanAutoRequest.GetRequestTask(requestArgs, cancellationToken);
                 if (auto != responseArgs.Auto)
                 {
-                    await this.WriteFanAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                    responseArgs = await this.WriteFanAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (auto == responseArgs.Auto)
+                {
                     this.WriteSuccessCallback?.Invoke();
                 }
             }

@@ -102,14 +102,13 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
                 // The cancellation token is not passed to this request or the resend.
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
-                // The success callback fires only on the resend path; a first reply that already
-                // matches invokes neither callback.
                 if (intensity != output.Intensity)
                 {
-                    // The reply to the resend is not checked, so the success callback runs
-                    // whatever the device then holds.
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                }
 
+                if (intensity == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -139,8 +138,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // The device reply is compared with the same 101 that was sent.
                 if (101 != output.Intensity)
                 {
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                }
 
+                if (101 == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -167,8 +169,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 if (102 != output.Intensity)
                 {
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                }
 
+                if (102 == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -197,8 +202,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // Only the Auto field of the reply is compared; its intensity is ignored.
                 if (auto != output.Auto)
                 {
-                    await WriteLightAutoRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightAutoRequest.GetRequestTask(requestArgs);
+                }
 
+                if (auto == output.Auto)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }

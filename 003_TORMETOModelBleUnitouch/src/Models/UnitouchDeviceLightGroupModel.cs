@@ -131,14 +131,13 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // The first send takes no token while the resend does, so cancellation only
                 // affects the resend.
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
-                // The success callback fires only when the first reply differs and a resend
-                // follows; a matching first reply reports nothing.
                 if (intensity != output.Intensity)
                 {
-                    // The resend's reply is discarded, so success is reported without confirming
-                    // the device took the value.
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs, cancellationToken);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (intensity == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -168,8 +167,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 if (101 != output.Intensity)
                 {
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                }
 
+                if (101 == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -197,8 +199,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 if (102 != output.Intensity)
                 {
-                    await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                    output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
+                }
 
+                if (102 == output.Intensity)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -229,8 +234,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // goes unnoticed.
                 if (auto != output.Auto)
                 {
-                    await WriteLightAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                    output = await WriteLightAutoRequest.GetRequestTask(requestArgs, cancellationToken);
+                }
 
+                if (auto == output.Auto)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }
@@ -258,8 +266,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 {
                     // The Color property is not updated here; callers must set it if the cached
                     // value should follow the write.
-                    await WriteLightColorRequest.GetRequestTask(color, cancellationToken);
+                    output = await WriteLightColorRequest.GetRequestTask(color, cancellationToken);
+                }
 
+                if (input == output)
+                {
                     WriteSuccessCallback?.Invoke();
                 }
             }

@@ -131,7 +131,11 @@ namespace TORMETO.Model.Ble.Unitouch.Models
         if (modelSetpoint != clampedSetpoint)
         {
           // The second write sends the same locally clamped value again.
-          await this.WriteSetpointRequest.GetRequestTask(setpoint, cancellationToken); // write again to ensure success
+          clampedSetpoint = await this.WriteSetpointRequest.GetRequestTask(setpoint, cancellationToken); // write again to ensure success
+        }
+
+        if (modelSetpoint == clampedSetpoint)
+        {
           WriteSuccessCallback?.Invoke();
         }
       }
