@@ -31,7 +31,7 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                 // Skips the list header so offset lands on the first group tag.
                 int offset = GetVariablePayloadSize(payload, 1) + 1;
 
-                while (payload.Length > offset && payload[offset] == GROUP_TAG_INDEX)
+                while (payload.Length > offset + 1 && payload[offset] == GROUP_TAG_INDEX)
                 {
                     // Each group is a group tag, a length field of variable width, then the group
                     // body.
@@ -80,6 +80,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                 switch (payload[i])
                 {
                     case INDEX_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return lightConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
@@ -89,6 +93,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         lightConfigurationEntity.Index = ParsingHelper.ToSignedInt(indexByteArray);
                         break;
                     case DISPLAY_NAME_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return lightConfigurationEntity;
+                        }
                         int displayNameSize = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, displayNameSize))
                         {
@@ -106,6 +114,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         lightConfigurationEntity.DisplayName = ParsingHelper.ToUTF8String(displayNameByteArray);
                         break;
                     case CAPABILITIES_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return lightConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
@@ -123,6 +135,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         lightConfigurationEntity.Enabled = true;
                         break;
                     case MIN_CCT_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return lightConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
@@ -134,6 +150,10 @@ namespace TORMETO.Model.Ble.Unitouch.ProtocolBuffer.Configurations
                         lightConfigurationEntity.MinCCT = ParsingHelper.ToUnsignedInt(minCCTByteArray);
                         break;
                     case MAX_CCT_TAG_INDEX:
+                        if (i + 1 >= payload.Length)
+                        {
+                            return lightConfigurationEntity;
+                        }
                         offset = GetVariablePayloadSize(payload, i + 1);
                         if (!IsWithinPayload(payload, i + 1, offset))
                         {
