@@ -121,8 +121,9 @@ namespace TORMETO.ViewModel.Sections
                     DeviceModel.TryGetTarget(out deviceModel);
                 }
                 
-                // Added on every successful call with no removal on the same instance, so a
-                // repeated call attaches the handler again.
+                // Removed before attaching so a repeated call on the same instance keeps a single
+                // handler.
+                deviceModel.PropertyChanged -= DeviceModel_PropertyChanged;
                 deviceModel.PropertyChanged += DeviceModel_PropertyChanged;
                 RSSI = deviceModel.RSSI;
                 EcoVue = deviceModel.EcoVue;

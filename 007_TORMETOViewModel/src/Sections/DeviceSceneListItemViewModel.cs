@@ -119,8 +119,8 @@ namespace TORMETO.ViewModel.Sections
                     target.PropertyChanged -= SceneModel_PropertyChanged;
                     _sceneModel = new WeakReference<IDeviceSceneModel>(target = ModelManager.Instance.ConnectedDevice.Scenes.First(s => s.Id == this.Id));
                 }
-                // Called each time events are registered, so unregistering must run between calls
-                // or the handler is attached twice.
+                // Removed before attaching so a restore on the same model keeps a single handler.
+                target.PropertyChanged -= SceneModel_PropertyChanged;
                 target.PropertyChanged += SceneModel_PropertyChanged;
             }
         }
