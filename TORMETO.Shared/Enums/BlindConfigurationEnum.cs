@@ -1,8 +1,8 @@
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Read from the device (signed) and stored by 002 as an integer. None (0) has no rotation:
-    /// 003 tests the value against 0.
+    /// Read from the device (signed) and stored by TORMETO.Model.Database as an integer. None (0) has no rotation:
+    /// TORMETO.Model.Ble.Unitouch tests the value against 0.
     /// </summary>
     public enum BlindConfigurationEnum
     {

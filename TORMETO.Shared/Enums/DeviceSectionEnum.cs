@@ -3,7 +3,7 @@ using System;
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// One bit per section: the device advertises its sections as one bitmask, and 002 stores
+    /// One bit per section: the device advertises its sections as one bitmask, and TORMETO.Model.Database stores
     /// single sections as integers.
     /// </summary>
     [Flags]

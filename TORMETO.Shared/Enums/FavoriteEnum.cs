@@ -1,7 +1,7 @@
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Stored by 002 as an integer.
+    /// Stored by TORMETO.Model.Database as an integer.
     /// </summary>
     public enum FavoriteEnum
     {

@@ -1,7 +1,7 @@
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Read from the device and stored by 002; 0 is the scheme of devices from before it existed.
+    /// Read from the device and stored by TORMETO.Model.Database; 0 is the scheme of devices from before it existed.
     /// </summary>
     public enum GlobalControlSchemeEnum
     {

@@ -3,7 +3,7 @@ using System;
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Capability bits, read from the device and stored by 002; RelayOnly (0) is on/off only.
+    /// Capability bits, read from the device and stored by TORMETO.Model.Database; RelayOnly (0) is on/off only.
     /// </summary>
     [Flags]
     public enum LightConfigurationEnum

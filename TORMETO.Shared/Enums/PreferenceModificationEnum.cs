@@ -1,7 +1,7 @@
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Stored by 002 as an integer; preference lists are shown in this order.
+    /// Stored by TORMETO.Model.Database as an integer; preference lists are shown in this order.
     /// </summary>
     public enum PreferenceModificationEnum
     {

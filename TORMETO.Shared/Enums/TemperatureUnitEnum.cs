@@ -1,7 +1,7 @@
 namespace TORMETO.Shared.Enums
 {
     /// <summary>
-    /// Read from the device (signed) and stored by 002 as an integer.
+    /// Read from the device (signed) and stored by TORMETO.Model.Database as an integer.
     /// </summary>
     public enum TemperatureUnitEnum
     {

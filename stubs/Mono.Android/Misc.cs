@@ -1,4 +1,4 @@
-// Stand-in for the rest of Mono.Android that part 001 calls: Android.Resource, Android.Runtime, Android.Net.Uri,
+// Stand-in for the rest of Mono.Android that TORMETO.Droid calls: Android.Resource, Android.Runtime, Android.Net.Uri,
 // Android.Bluetooth (the radio's on/off state and its broadcast) and Java.Util.Locale.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android's renderer base classes that part 001 derives from, with the members it
+// Stand-in for Xamarin.Forms.Platform.Android's renderer base classes that TORMETO.Droid derives from, with the members it
 // overrides or reads. The headless platform draws nothing and creates no renderer.
 using System;
 using System.ComponentModel;

@@ -1,7 +1,7 @@
 // Stand-in for the BLE radio and the wall devices (MockBleAdapter of the BLE foundation library). It advertises four
-// simulated Unitouch panels (V2 UUIDs). Each encodes its configuration the way 003's parsers read it, keeps live data
+// simulated Unitouch panels (V2 UUIDs). Each encodes its configuration the way TORMETO.Model.Ble.Unitouch's parsers read it, keeps live data
 // that the app's 8-byte write frames change and that the next poll reads back, and reports a fixed RSSI.
-// Byte layouts follow 003's parsers, live-data reads and write requests. Enum numbers below must match TORMETO.Shared.Enums.
+// Byte layouts follow TORMETO.Model.Ble.Unitouch's parsers, live-data reads and write requests. Enum numbers below must match TORMETO.Shared.Enums.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -26,8 +26,8 @@ namespace TORMETO.Tests
     {
     }
 
-    // ModelManager through the parts it joins: the demo (004), the BLE model (003) on the MockBleAdapter's simulated
-    // panels, and the database (002). Each test takes a ModelManager of its own; they share the database file, the
+    // ModelManager through the parts it joins: the demo, the BLE model on the MockBleAdapter's simulated
+    // panels, and the database. Each test takes a ModelManager of its own; they share the database file, the
     // demo's connected device and the main Looper with other tests, so they run alone.
     [Collection(nameof(ModelManagerTests))]
     public class ModelManagerTests
