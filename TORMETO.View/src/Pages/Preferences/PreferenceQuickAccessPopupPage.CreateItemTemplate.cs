@@ -12,7 +12,7 @@ namespace TORMETO.View.Pages.Preferences
 {
 	public partial class PreferenceQuickAccessPopupPage : PopupPage
 	{
-		private sealed partial class ap
+		private sealed partial class CreateItemTemplateLoader
 		{
 			internal object[] parentValues;
 			internal PreferenceQuickAccessPopupPage root;
@@ -35,7 +35,7 @@ namespace TORMETO.View.Pages.Preferences
 				repeater.Style = (Style)FindResource("PreferenceItemCreateFlexRepeaterStyle");
 				repeater.SetBinding(RepeatableFlex.ItemsSourceProperty, new Binding("PreferenceModifications"));
 
-				var itemLoader = new aq { root = root };
+				var itemLoader = new ModificationItemTemplateLoader { root = root };
 				var itemTemplate = new DataTemplate(itemLoader.LoadDataTemplate);
 				// The item loader gets this cell's own elements first, then the parents of this
 				// cell, so resource lookup searches from the innermost element outward.
@@ -92,7 +92,7 @@ namespace TORMETO.View.Pages.Preferences
 				throw new XamlParseException($"StaticResource not found for key {key}");
 			}
 
-			internal sealed partial class aq
+			internal sealed partial class ModificationItemTemplateLoader
 			{
 				internal object[] parentValues;
 				internal PreferenceQuickAccessPopupPage root;

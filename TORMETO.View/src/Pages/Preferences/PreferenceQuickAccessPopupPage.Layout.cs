@@ -272,7 +272,7 @@ namespace TORMETO.View.Pages.Preferences
 
             var headerDataTemplate = CreateListHeaderTemplate();
             resources.Add("HeaderDataTemplate", headerDataTemplate);
-            var createItemDataTemplate = new DataTemplate(new ap { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            var createItemDataTemplate = new DataTemplate(new CreateItemTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             resources.Add("CreateItemDataTemplate", createItemDataTemplate);
             var applyItemDataTemplate = CreatePreferenceItemTemplate();
             resources.Add("ApplyItemDataTemplate", applyItemDataTemplate);

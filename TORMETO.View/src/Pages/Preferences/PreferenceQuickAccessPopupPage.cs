@@ -5,8 +5,8 @@ using TORMETO.View.Controls;
 
 namespace TORMETO.View.Pages.Preferences {
 	public partial class PreferenceQuickAccessPopupPage : Rg.Plugins.Popup.Pages.PopupPage {
-		private sealed partial class ar {
-			internal sealed partial class at {
+		private sealed partial class CreateItemTemplateLoader {
+			internal sealed partial class ModificationItemTemplateLoader {
 				/// <summary>
 				/// Builds one preference row: an icon for ModificationType and a label for
 				/// StringValue, both bound to the row's binding context.
