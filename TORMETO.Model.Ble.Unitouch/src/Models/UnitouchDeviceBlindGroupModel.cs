@@ -232,15 +232,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
             try
             {
-                var requestArgs = new WriteBlindRequestArgs { Level = 101 };
+                var requestArgs = new WriteBlindRequestArgs { Level = WriteBlindRequestArgs.RAISE_SINGLE };
                 var response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
 
-                if (101 != response.Level)
+                if (WriteBlindRequestArgs.RAISE_SINGLE != response.Level)
                 {
                     response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 }
 
-                if (101 == response.Level)
+                if (WriteBlindRequestArgs.RAISE_SINGLE == response.Level)
                 {
                     WriteSuccessCallback?.Invoke(); 
                 }
@@ -263,15 +263,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
 
             try
             {
-                var requestArgs = new WriteBlindRequestArgs { Level = 102 };
+                var requestArgs = new WriteBlindRequestArgs { Level = WriteBlindRequestArgs.LOWER_SINGLE };
                 var response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
 
-                if (102 != response.Level)
+                if (WriteBlindRequestArgs.LOWER_SINGLE != response.Level)
                 {
                     response = await WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 }
 
-                if (102 == response.Level)
+                if (WriteBlindRequestArgs.LOWER_SINGLE == response.Level)
                 {
                     WriteSuccessCallback?.Invoke(); 
                 }

@@ -280,15 +280,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // range that reversed levels produce.
                 var requestArgs = new WriteBlindRequestArgs()
                 {
-                    Level = 101,
+                    Level = WriteBlindRequestArgs.RAISE_SINGLE,
                 };
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
-                if (101 != responseArgs.Level)
+                if (WriteBlindRequestArgs.RAISE_SINGLE != responseArgs.Level)
                 {
                     responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 }
 
-                if (101 == responseArgs.Level)
+                if (WriteBlindRequestArgs.RAISE_SINGLE == responseArgs.Level)
                 {
                     this.WriteSuccessCallback?.Invoke();
                 }
@@ -313,15 +313,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // range that reversed levels produce.
                 var requestArgs = new WriteBlindRequestArgs()
                 {
-                    Level = 102,
+                    Level = WriteBlindRequestArgs.LOWER_SINGLE,
                 };
                 WriteBlindRequestArgs responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
-                if (102 != responseArgs.Level)
+                if (WriteBlindRequestArgs.LOWER_SINGLE != responseArgs.Level)
                 {
                     responseArgs = await this.WriteBlindLevelRequest.GetRequestTask(requestArgs, cancellationToken);
                 }
 
-                if (102 == responseArgs.Level)
+                if (WriteBlindRequestArgs.LOWER_SINGLE == responseArgs.Level)
                 {
                     this.WriteSuccessCallback?.Invoke();
                 }

@@ -132,16 +132,16 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // SetIntensityAsync, which sends the current Auto.
                 var requestArgs = new WriteLightRequestArgs()
                 {
-                    Intensity = 101
+                    Intensity = WriteLightRequestArgs.RAISE_SINGLE
                 };
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 // The device reply is compared with the same 101 that was sent.
-                if (101 != output.Intensity)
+                if (WriteLightRequestArgs.RAISE_SINGLE != output.Intensity)
                 {
                     output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 }
 
-                if (101 == output.Intensity)
+                if (WriteLightRequestArgs.RAISE_SINGLE == output.Intensity)
                 {
                     WriteSuccessCallback?.Invoke();
                 }
@@ -164,15 +164,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // with 102.
                 var requestArgs = new WriteLightRequestArgs()
                 {
-                    Intensity = 102
+                    Intensity = WriteLightRequestArgs.LOWER_SINGLE
                 };
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
-                if (102 != output.Intensity)
+                if (WriteLightRequestArgs.LOWER_SINGLE != output.Intensity)
                 {
                     output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 }
 
-                if (102 == output.Intensity)
+                if (WriteLightRequestArgs.LOWER_SINGLE == output.Intensity)
                 {
                     WriteSuccessCallback?.Invoke();
                 }

@@ -162,15 +162,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // SetIntensityAsync, which carries the current Auto.
                 var requestArgs = new WriteLightRequestArgs()
                 {
-                    Intensity = 101,
+                    Intensity = WriteLightRequestArgs.RAISE_SINGLE,
                 };
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
-                if (101 != output.Intensity)
+                if (WriteLightRequestArgs.RAISE_SINGLE != output.Intensity)
                 {
                     output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 }
 
-                if (101 == output.Intensity)
+                if (WriteLightRequestArgs.RAISE_SINGLE == output.Intensity)
                 {
                     WriteSuccessCallback?.Invoke();
                 }
@@ -194,15 +194,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
                 // takes the cancellation token.
                 var requestArgs = new WriteLightRequestArgs()
                 {
-                    Intensity = 102
+                    Intensity = WriteLightRequestArgs.LOWER_SINGLE
                 };
                 var output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
-                if (102 != output.Intensity)
+                if (WriteLightRequestArgs.LOWER_SINGLE != output.Intensity)
                 {
                     output = await WriteLightIntensityRequest.GetRequestTask(requestArgs);
                 }
 
-                if (102 == output.Intensity)
+                if (WriteLightRequestArgs.LOWER_SINGLE == output.Intensity)
                 {
                     WriteSuccessCallback?.Invoke();
                 }
