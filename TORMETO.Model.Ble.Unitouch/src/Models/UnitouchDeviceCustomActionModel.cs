@@ -74,16 +74,15 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             this._stopwatch.Restart();
             try
             {
-                bool lastIsActive = isActive;
                 // The device answers with the state it now holds; a mismatch triggers one repeat
                 // of the same write.
                 bool responseIsActive = await this.WriteActionStateRequest.GetRequestTask(isActive, cancellationToken);
-                if (lastIsActive != responseIsActive)
+                if (isActive != responseIsActive)
                 {
                     responseIsActive = await this.WriteActionStateRequest.GetRequestTask(isActive, cancellationToken);
                 }
 
-                if (lastIsActive == responseIsActive)
+                if (isActive == responseIsActive)
                 {
                     this.WriteSuccessCallback?.Invoke();
                 }

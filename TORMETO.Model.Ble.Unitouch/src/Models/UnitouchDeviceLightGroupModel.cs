@@ -257,19 +257,17 @@ namespace TORMETO.Model.Ble.Unitouch.Models
             _stopwatch.Restart();
             try
             {
-                // input is the same value as color; it is compared with the device's reply.
-                var input = color;
                 var output = await WriteLightColorRequest.GetRequestTask(color, cancellationToken);
                 // Color equality compares ARGB and name state, so a named colour and an equal ARGB
                 // colour differ and trigger a resend.
-                if (input != output)
+                if (color != output)
                 {
                     // The Color property is not updated here; callers must set it if the cached
                     // value should follow the write.
                     output = await WriteLightColorRequest.GetRequestTask(color, cancellationToken);
                 }
 
-                if (input == output)
+                if (color == output)
                 {
                     WriteSuccessCallback?.Invoke();
                 }

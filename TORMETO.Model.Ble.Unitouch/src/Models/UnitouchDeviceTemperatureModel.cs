@@ -124,17 +124,16 @@ namespace TORMETO.Model.Ble.Unitouch.Models
         else if (setpoint < this.MinimumSetpoint)
           setpoint = this.MinimumSetpoint;
 
-        double modelSetpoint = setpoint; // reference setpoint (modded)
         // The request returns the setpoint the device reports after the write. It is compared with
         // the locally clamped value.
         double clampedSetpoint = await this.WriteSetpointRequest.GetRequestTask(setpoint, cancellationToken); // clamped setpoint (from device)
-        if (modelSetpoint != clampedSetpoint)
+        if (setpoint != clampedSetpoint)
         {
           // The second write sends the same locally clamped value again.
           clampedSetpoint = await this.WriteSetpointRequest.GetRequestTask(setpoint, cancellationToken); // write again to ensure success
         }
 
-        if (modelSetpoint == clampedSetpoint)
+        if (setpoint == clampedSetpoint)
         {
           WriteSuccessCallback?.Invoke();
         }
