@@ -260,12 +260,13 @@ namespace TORMETO.Model
 
             if (!IsSimulationMode)
             {
-                await Database.UpsertFavoriteAsync(accessPoint);
-                // As the database does, a known row changes only its Favorite.
+                // As the database does, a known row changes only its Favorite. The favourites are
+                // kept in the order they were starred, whichever write ends first.
                 if (_favorites.TryGetValue(accessPointId, out var favoriteEntity))
                     favoriteEntity.Favorite = favorite;
                 else
                     _favorites[accessPointId] = new FavoriteEntity { Id = accessPointId, Name = accessPoint.Name, ConfigurationRevision = accessPoint.ConfigurationRevision, Favorite = favorite, DeviceSection = accessPoint.DeviceSection };
+                await Database.UpsertFavoriteAsync(accessPoint);
             }
 
             if (accessPoint is OutOfRangeAccessPointModel)
