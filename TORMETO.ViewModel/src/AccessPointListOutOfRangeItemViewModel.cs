@@ -29,11 +29,12 @@ namespace TORMETO.ViewModel
 
         public string Name { get; private set; }
 
-        /// <summary>
-        /// A plain property with no change notification, so a toggled value reaches bound views
-        /// only if they read it again.
-        /// </summary>
-        public FavoriteEnum Favorite { get; private set; }
+        public FavoriteEnum Favorite
+        {
+            get => _favorite;
+            private set => SetProperty(ref _favorite, value);
+        }
+        private FavoriteEnum _favorite;
 
         /// <summary>
         /// Gets a Command that toggles if the accessPoint is favorite or not.

@@ -50,10 +50,6 @@ namespace TORMETO.View.Services.Managers
         public void InitializeAppCenter()
         {
             var tempLogPath = Path.Combine(LogFiles.FolderPath, "tempLog.log");
-            // Crashes must be started here before the attachment callback and the sent handler
-            // below are registered, so those hooks apply to this session's reports.
-            AppCenter.Start($"ios={APP_CENTER_ID_IOS};android={APP_CENTER_ID_ANDROID};", typeof(Analytics), typeof(Crashes));
-            
             // The crash service invokes this callback when it builds a report. If reading the log
             // fails, the exception is logged and null is returned, so the report is sent with no
             // attachment.
@@ -86,6 +82,10 @@ namespace TORMETO.View.Services.Managers
                     File.Delete(tempLogPath);
                 }
             };
+
+            // Crashes is started after the attachment callback and the sent handler are registered,
+            // as the reports pending from a crash in the last session are processed at start.
+            AppCenter.Start($"ios={APP_CENTER_ID_IOS};android={APP_CENTER_ID_ANDROID};", typeof(Analytics), typeof(Crashes));
         }
 
         private string GetLatestLogs(string tempLogPath)
