@@ -94,9 +94,10 @@ namespace TORMETO.View
                 {
                     // The static flag outlives this App instance, so only a second or later
                     // construction in the same process triggers a resume. The first start only
-                    // sets the flag. The task is not awaited, so the constructor returns before
-                    // the resume finishes.
-                    Task.Run(async () => await ViewModelManager.Instance.ResumeAsync(DependencyService.Get<Shared.Services.LaunchInfo.ILaunchInfoService>().LaunchInfo));
+                    // sets the flag. The resume starts on this thread, so the device list that
+                    // follows sees the app resumed; it is not awaited, so the constructor returns
+                    // before the resume finishes.
+                    _ = ViewModelManager.Instance.ResumeAsync(DependencyService.Get<Shared.Services.LaunchInfo.ILaunchInfoService>().LaunchInfo);
                 }
                 else
                 {
